@@ -1,0 +1,1206 @@
+namespace IxviVan
+{
+    partial class frmMessVideoSnaps
+    {
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmMessVideoSnaps));
+            this.lblTitolo = new System.Windows.Forms.Label();
+            this.tabVideosnaps = new System.Windows.Forms.TabControl();
+            this.tabOpzioni = new System.Windows.Forms.TabPage();
+            this.txtEseguibileMess = new ctlFileSelection();
+            this.txtPathList3 = new ctlFolderSelection();
+            this.txtPathList2 = new ctlFolderSelection();
+            this.txtPathList1 = new ctlFolderSelection();
+            this.txtPathRoms3 = new ctlFolderSelection();
+            this.txtPathRoms2 = new ctlFolderSelection();
+            this.txtPathRoms1 = new ctlFolderSelection();
+            this.label29 = new System.Windows.Forms.Label();
+            this.label30 = new System.Windows.Forms.Label();
+            this.txtOpzioniMessConv = new System.Windows.Forms.TextBox();
+            this.label13 = new System.Windows.Forms.Label();
+            this.label14 = new System.Windows.Forms.Label();
+            this.label22 = new System.Windows.Forms.Label();
+            this.label23 = new System.Windows.Forms.Label();
+            this.label24 = new System.Windows.Forms.Label();
+            this.label25 = new System.Windows.Forms.Label();
+            this.lnkGoogleDriveWin64 = new System.Windows.Forms.LinkLabel();
+            this.lnkGoogleDriveWin32 = new System.Windows.Forms.LinkLabel();
+            this.label11 = new System.Windows.Forms.Label();
+            this.lnkXvid = new System.Windows.Forms.LinkLabel();
+            this.lblNota = new System.Windows.Forms.Label();
+            this.label18 = new System.Windows.Forms.Label();
+            this.label19 = new System.Windows.Forms.Label();
+            this.label15 = new System.Windows.Forms.Label();
+            this.label16 = new System.Windows.Forms.Label();
+            this.label9 = new System.Windows.Forms.Label();
+            this.label8 = new System.Windows.Forms.Label();
+            this.lnkMameGuide = new System.Windows.Forms.LinkLabel();
+            this.lnkGoogleDrive = new System.Windows.Forms.LinkLabel();
+            this.lnkCommandLine = new System.Windows.Forms.LinkLabel();
+            this.chkEliminaTemp = new System.Windows.Forms.CheckBox();
+            this.label7 = new System.Windows.Forms.Label();
+            this.label4 = new System.Windows.Forms.Label();
+            this.label6 = new System.Windows.Forms.Label();
+            this.label5 = new System.Windows.Forms.Label();
+            this.txtOpzioniMess = new System.Windows.Forms.TextBox();
+            this.label3 = new System.Windows.Forms.Label();
+            this.lblUserName = new System.Windows.Forms.Label();
+            this.tabSelezioneGioco = new System.Windows.Forms.TabPage();
+            this.chkPatchJoy1 = new System.Windows.Forms.CheckBox();
+            this.label28 = new System.Windows.Forms.Label();
+            this.pnlFiltri = new System.Windows.Forms.Panel();
+            this.lblTotalPages = new System.Windows.Forms.Label();
+            this.lblTotals = new System.Windows.Forms.Label();
+            this.label27 = new System.Windows.Forms.Label();
+            this.cmdLastPage = new System.Windows.Forms.Button();
+            this.cmdPrevPage = new System.Windows.Forms.Button();
+            this.cmdFirstPage = new System.Windows.Forms.Button();
+            this.txtPageNumber = new System.Windows.Forms.TextBox();
+            this.cmdNextPage = new System.Windows.Forms.Button();
+            this.panel1 = new System.Windows.Forms.Panel();
+            this.optTipoTutti = new System.Windows.Forms.RadioButton();
+            this.optTipoParent = new System.Windows.Forms.RadioButton();
+            this.optTipoClone = new System.Windows.Forms.RadioButton();
+            this.label26 = new System.Windows.Forms.Label();
+            this.cboCompatibilita = new System.Windows.Forms.ComboBox();
+            this.cboSistema = new System.Windows.Forms.ComboBox();
+            this.label21 = new System.Windows.Forms.Label();
+            this.chkSearchRom = new System.Windows.Forms.CheckBox();
+            this.panel4 = new System.Windows.Forms.Panel();
+            this.dtpToday = new System.Windows.Forms.DateTimePicker();
+            this.cboUserName = new System.Windows.Forms.ComboBox();
+            this.optGiocoShortplay = new System.Windows.Forms.RadioButton();
+            this.optGiocoFreeplay = new System.Windows.Forms.RadioButton();
+            this.cboSoftwareList = new System.Windows.Forms.ComboBox();
+            this.label1 = new System.Windows.Forms.Label();
+            this.label20 = new System.Windows.Forms.Label();
+            this.txtGameFilter = new System.Windows.Forms.TextBox();
+            this.cboVersioneMess = new System.Windows.Forms.ComboBox();
+            this.label17 = new System.Windows.Forms.Label();
+            this.panel3 = new System.Windows.Forms.Panel();
+            this.optStatoConNote = new System.Windows.Forms.RadioButton();
+            this.optStatoDaConvertire = new System.Windows.Forms.RadioButton();
+            this.optStatoErrore = new System.Windows.Forms.RadioButton();
+            this.optStatoFatti = new System.Windows.Forms.RadioButton();
+            this.optStatoTutti = new System.Windows.Forms.RadioButton();
+            this.optStatoPrenotati = new System.Windows.Forms.RadioButton();
+            this.optStatoLiberi = new System.Windows.Forms.RadioButton();
+            this.label12 = new System.Windows.Forms.Label();
+            this.lblNotaGioco = new System.Windows.Forms.Label();
+            this.picLoadingStatic = new System.Windows.Forms.PictureBox();
+            this.picTitle = new System.Windows.Forms.PictureBox();
+            this.cmdStatoErrore = new System.Windows.Forms.Button();
+            this.cmdStatoNota = new System.Windows.Forms.Button();
+            this.cmdStatoLibero = new System.Windows.Forms.Button();
+            this.cmdStatoPrenota = new System.Windows.Forms.Button();
+            this.picIngame = new System.Windows.Forms.PictureBox();
+            this.cmdProvaGioco = new System.Windows.Forms.Button();
+            this.lvwGames = new System.Windows.Forms.ListView();
+            this.lblGameName = new System.Windows.Forms.Label();
+            this.cmdRegistraPartita = new System.Windows.Forms.Button();
+            this.cmdStatoFinito = new System.Windows.Forms.Button();
+            this.lnkVideoDownload = new System.Windows.Forms.LinkLabel();
+            this.lnkVideoPlay = new System.Windows.Forms.LinkLabel();
+            this.lnkScheda = new System.Windows.Forms.LinkLabel();
+            this.tabCodaLavori = new System.Windows.Forms.TabPage();
+            this.lblLogConversione = new System.Windows.Forms.Label();
+            this.cmdAggiungiPartita = new System.Windows.Forms.Button();
+            this.label10 = new System.Windows.Forms.Label();
+            this.cmdCaricaTuttoStop = new System.Windows.Forms.Button();
+            this.lblCaricaTutto = new System.Windows.Forms.Label();
+            this.chkInviaFreeplay = new System.Windows.Forms.CheckBox();
+            this.cmdEliminaTutto = new System.Windows.Forms.Button();
+            this.label2 = new System.Windows.Forms.Label();
+            this.cmdCaricaTutto = new System.Windows.Forms.Button();
+            this.lvwCoda = new System.Windows.Forms.ListView();
+            this.cmdCaricaCoda = new System.Windows.Forms.Button();
+            this.cmdConvertiMP4 = new System.Windows.Forms.Button();
+            this.cmdModificaTempi = new System.Windows.Forms.Button();
+            this.cmdConvertiAVI = new System.Windows.Forms.Button();
+            this.cmdElimina = new System.Windows.Forms.Button();
+            this.cmdCarica = new System.Windows.Forms.Button();
+            this.cmdVideoQuit = new System.Windows.Forms.Button();
+            this.webVideo = new System.Windows.Forms.WebBrowser();
+            this.picAnteprimaLarge = new System.Windows.Forms.PictureBox();
+            this.pnlFinestra = new System.Windows.Forms.Panel();
+            this.tmrRefresh = new System.Windows.Forms.Timer(this.components);
+            this.toolTip = new System.Windows.Forms.ToolTip(this.components);
+            this.mnuVideoDownload = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.mnuGoogleDrive = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.tabVideosnaps.SuspendLayout();
+            this.tabOpzioni.SuspendLayout();
+            this.tabSelezioneGioco.SuspendLayout();
+            this.pnlFiltri.SuspendLayout();
+            this.panel1.SuspendLayout();
+            this.panel4.SuspendLayout();
+            this.panel3.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.picLoadingStatic)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picTitle)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picIngame)).BeginInit();
+            this.tabCodaLavori.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.picAnteprimaLarge)).BeginInit();
+            this.pnlFinestra.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // lblTitolo
+            // 
+            this.lblTitolo.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.lblTitolo, "lblTitolo");
+            this.lblTitolo.ForeColor = System.Drawing.Color.FromArgb(96, 0, 0);
+            this.lblTitolo.Name = "lblTitolo";
+            this.lblTitolo.UseMnemonic = false;
+            // 
+            // tabVideosnaps
+            // 
+            resources.ApplyResources(this.tabVideosnaps, "tabVideosnaps");
+            this.tabVideosnaps.Controls.Add(this.tabOpzioni);
+            this.tabVideosnaps.Controls.Add(this.tabSelezioneGioco);
+            this.tabVideosnaps.Controls.Add(this.tabCodaLavori);
+            this.tabVideosnaps.Name = "tabVideosnaps";
+            this.tabVideosnaps.SelectedIndex = 0;
+            this.tabVideosnaps.SelectedIndexChanged += new System.EventHandler(this.tabVideosnaps_SelectedIndexChanged);
+            // 
+            // tabOpzioni
+            // 
+            this.tabOpzioni.Controls.Add(this.txtEseguibileMess);
+            this.tabOpzioni.Controls.Add(this.txtPathList3);
+            this.tabOpzioni.Controls.Add(this.txtPathList2);
+            this.tabOpzioni.Controls.Add(this.txtPathList1);
+            this.tabOpzioni.Controls.Add(this.txtPathRoms3);
+            this.tabOpzioni.Controls.Add(this.txtPathRoms2);
+            this.tabOpzioni.Controls.Add(this.txtPathRoms1);
+            this.tabOpzioni.Controls.Add(this.label29);
+            this.tabOpzioni.Controls.Add(this.label30);
+            this.tabOpzioni.Controls.Add(this.txtOpzioniMessConv);
+            this.tabOpzioni.Controls.Add(this.label13);
+            this.tabOpzioni.Controls.Add(this.label14);
+            this.tabOpzioni.Controls.Add(this.label22);
+            this.tabOpzioni.Controls.Add(this.label23);
+            this.tabOpzioni.Controls.Add(this.label24);
+            this.tabOpzioni.Controls.Add(this.label25);
+            this.tabOpzioni.Controls.Add(this.lnkGoogleDriveWin64);
+            this.tabOpzioni.Controls.Add(this.lnkGoogleDriveWin32);
+            this.tabOpzioni.Controls.Add(this.label11);
+            this.tabOpzioni.Controls.Add(this.lnkXvid);
+            this.tabOpzioni.Controls.Add(this.lblNota);
+            this.tabOpzioni.Controls.Add(this.label18);
+            this.tabOpzioni.Controls.Add(this.label19);
+            this.tabOpzioni.Controls.Add(this.label15);
+            this.tabOpzioni.Controls.Add(this.label16);
+            this.tabOpzioni.Controls.Add(this.label9);
+            this.tabOpzioni.Controls.Add(this.label8);
+            this.tabOpzioni.Controls.Add(this.lnkMameGuide);
+            this.tabOpzioni.Controls.Add(this.lnkGoogleDrive);
+            this.tabOpzioni.Controls.Add(this.lnkCommandLine);
+            this.tabOpzioni.Controls.Add(this.chkEliminaTemp);
+            this.tabOpzioni.Controls.Add(this.label7);
+            this.tabOpzioni.Controls.Add(this.label4);
+            this.tabOpzioni.Controls.Add(this.label6);
+            this.tabOpzioni.Controls.Add(this.label5);
+            this.tabOpzioni.Controls.Add(this.txtOpzioniMess);
+            this.tabOpzioni.Controls.Add(this.label3);
+            this.tabOpzioni.Controls.Add(this.lblUserName);
+            resources.ApplyResources(this.tabOpzioni, "tabOpzioni");
+            this.tabOpzioni.Name = "tabOpzioni";
+            this.tabOpzioni.UseVisualStyleBackColor = true;
+            // 
+            // txtEseguibileMess
+            // 
+            this.txtEseguibileMess.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.txtEseguibileMess, "txtEseguibileMess");
+            this.txtEseguibileMess.Name = "txtEseguibileMess";
+            // 
+            // txtPathList3
+            // 
+            this.txtPathList3.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.txtPathList3, "txtPathList3");
+            this.txtPathList3.Name = "txtPathList3";
+            // 
+            // txtPathList2
+            // 
+            this.txtPathList2.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.txtPathList2, "txtPathList2");
+            this.txtPathList2.Name = "txtPathList2";
+            // 
+            // txtPathList1
+            // 
+            this.txtPathList1.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.txtPathList1, "txtPathList1");
+            this.txtPathList1.Name = "txtPathList1";
+            // 
+            // txtPathRoms3
+            // 
+            this.txtPathRoms3.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.txtPathRoms3, "txtPathRoms3");
+            this.txtPathRoms3.Name = "txtPathRoms3";
+            // 
+            // txtPathRoms2
+            // 
+            this.txtPathRoms2.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.txtPathRoms2, "txtPathRoms2");
+            this.txtPathRoms2.Name = "txtPathRoms2";
+            // 
+            // txtPathRoms1
+            // 
+            this.txtPathRoms1.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.txtPathRoms1, "txtPathRoms1");
+            this.txtPathRoms1.Name = "txtPathRoms1";
+            // 
+            // label29
+            // 
+            this.label29.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            resources.ApplyResources(this.label29, "label29");
+            this.label29.Name = "label29";
+            this.label29.UseMnemonic = false;
+            // 
+            // label30
+            // 
+            resources.ApplyResources(this.label30, "label30");
+            this.label30.Name = "label30";
+            this.label30.UseMnemonic = false;
+            // 
+            // txtOpzioniMessConv
+            // 
+            this.txtOpzioniMessConv.BackColor = System.Drawing.Color.LemonChiffon;
+            resources.ApplyResources(this.txtOpzioniMessConv, "txtOpzioniMessConv");
+            this.txtOpzioniMessConv.Name = "txtOpzioniMessConv";
+            // 
+            // label13
+            // 
+            this.label13.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            resources.ApplyResources(this.label13, "label13");
+            this.label13.Name = "label13";
+            this.label13.UseMnemonic = false;
+            // 
+            // label14
+            // 
+            resources.ApplyResources(this.label14, "label14");
+            this.label14.Name = "label14";
+            this.label14.UseMnemonic = false;
+            // 
+            // label22
+            // 
+            this.label22.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            resources.ApplyResources(this.label22, "label22");
+            this.label22.Name = "label22";
+            this.label22.UseMnemonic = false;
+            // 
+            // label23
+            // 
+            resources.ApplyResources(this.label23, "label23");
+            this.label23.Name = "label23";
+            this.label23.UseMnemonic = false;
+            // 
+            // label24
+            // 
+            this.label24.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            resources.ApplyResources(this.label24, "label24");
+            this.label24.Name = "label24";
+            this.label24.UseMnemonic = false;
+            // 
+            // label25
+            // 
+            resources.ApplyResources(this.label25, "label25");
+            this.label25.Name = "label25";
+            this.label25.UseMnemonic = false;
+            // 
+            // lnkGoogleDriveWin64
+            // 
+            resources.ApplyResources(this.lnkGoogleDriveWin64, "lnkGoogleDriveWin64");
+            this.lnkGoogleDriveWin64.Image = global::IxviVan.Properties.Resources.link_external;
+            this.lnkGoogleDriveWin64.Name = "lnkGoogleDriveWin64";
+            this.lnkGoogleDriveWin64.TabStop = true;
+            this.toolTip.SetToolTip(this.lnkGoogleDriveWin64, resources.GetString("lnkGoogleDriveWin64.ToolTip"));
+            this.lnkGoogleDriveWin64.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkGoogleDriveWin64_LinkClicked);
+            // 
+            // lnkGoogleDriveWin32
+            // 
+            resources.ApplyResources(this.lnkGoogleDriveWin32, "lnkGoogleDriveWin32");
+            this.lnkGoogleDriveWin32.Image = global::IxviVan.Properties.Resources.link_external;
+            this.lnkGoogleDriveWin32.Name = "lnkGoogleDriveWin32";
+            this.lnkGoogleDriveWin32.TabStop = true;
+            this.toolTip.SetToolTip(this.lnkGoogleDriveWin32, resources.GetString("lnkGoogleDriveWin32.ToolTip"));
+            this.lnkGoogleDriveWin32.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkGoogleDriveWin32_LinkClicked);
+            // 
+            // label11
+            // 
+            resources.ApplyResources(this.label11, "label11");
+            this.label11.ForeColor = System.Drawing.Color.Maroon;
+            this.label11.Name = "label11";
+            this.label11.UseMnemonic = false;
+            // 
+            // lnkXvid
+            // 
+            resources.ApplyResources(this.lnkXvid, "lnkXvid");
+            this.lnkXvid.Image = global::IxviVan.Properties.Resources.link_external;
+            this.lnkXvid.Name = "lnkXvid";
+            this.lnkXvid.TabStop = true;
+            this.lnkXvid.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkXvid_LinkClicked);
+            // 
+            // lblNota
+            // 
+            resources.ApplyResources(this.lblNota, "lblNota");
+            this.lblNota.Name = "lblNota";
+            this.lblNota.UseMnemonic = false;
+            // 
+            // label18
+            // 
+            this.label18.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            resources.ApplyResources(this.label18, "label18");
+            this.label18.Name = "label18";
+            this.label18.UseMnemonic = false;
+            // 
+            // label19
+            // 
+            resources.ApplyResources(this.label19, "label19");
+            this.label19.Name = "label19";
+            this.label19.UseMnemonic = false;
+            // 
+            // label15
+            // 
+            this.label15.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            resources.ApplyResources(this.label15, "label15");
+            this.label15.Name = "label15";
+            this.label15.UseMnemonic = false;
+            // 
+            // label16
+            // 
+            resources.ApplyResources(this.label16, "label16");
+            this.label16.Name = "label16";
+            this.label16.UseMnemonic = false;
+            // 
+            // label9
+            // 
+            this.label9.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            resources.ApplyResources(this.label9, "label9");
+            this.label9.Name = "label9";
+            this.label9.UseMnemonic = false;
+            // 
+            // label8
+            // 
+            resources.ApplyResources(this.label8, "label8");
+            this.label8.Name = "label8";
+            this.label8.UseMnemonic = false;
+            // 
+            // lnkMameGuide
+            // 
+            this.lnkMameGuide.Image = global::IxviVan.Properties.Resources.link_external;
+            resources.ApplyResources(this.lnkMameGuide, "lnkMameGuide");
+            this.lnkMameGuide.Name = "lnkMameGuide";
+            this.lnkMameGuide.TabStop = true;
+            this.lnkMameGuide.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkMameGuide_LinkClicked);
+            // 
+            // lnkGoogleDrive
+            // 
+            resources.ApplyResources(this.lnkGoogleDrive, "lnkGoogleDrive");
+            this.lnkGoogleDrive.Image = global::IxviVan.Properties.Resources.link_external;
+            this.lnkGoogleDrive.Name = "lnkGoogleDrive";
+            this.lnkGoogleDrive.TabStop = true;
+            this.toolTip.SetToolTip(this.lnkGoogleDrive, resources.GetString("lnkGoogleDrive.ToolTip"));
+            this.lnkGoogleDrive.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkGoogleDrive_LinkClicked);
+            // 
+            // lnkCommandLine
+            // 
+            this.lnkCommandLine.Image = global::IxviVan.Properties.Resources.link_external;
+            resources.ApplyResources(this.lnkCommandLine, "lnkCommandLine");
+            this.lnkCommandLine.Name = "lnkCommandLine";
+            this.lnkCommandLine.TabStop = true;
+            this.lnkCommandLine.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkCommandLine_LinkClicked);
+            // 
+            // chkEliminaTemp
+            // 
+            resources.ApplyResources(this.chkEliminaTemp, "chkEliminaTemp");
+            this.chkEliminaTemp.Checked = true;
+            this.chkEliminaTemp.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkEliminaTemp.Name = "chkEliminaTemp";
+            this.chkEliminaTemp.UseVisualStyleBackColor = true;
+            // 
+            // label7
+            // 
+            resources.ApplyResources(this.label7, "label7");
+            this.label7.Name = "label7";
+            this.label7.UseMnemonic = false;
+            // 
+            // label4
+            // 
+            resources.ApplyResources(this.label4, "label4");
+            this.label4.Name = "label4";
+            this.label4.UseMnemonic = false;
+            // 
+            // label6
+            // 
+            this.label6.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            resources.ApplyResources(this.label6, "label6");
+            this.label6.Name = "label6";
+            this.label6.UseMnemonic = false;
+            // 
+            // label5
+            // 
+            resources.ApplyResources(this.label5, "label5");
+            this.label5.Name = "label5";
+            this.label5.UseMnemonic = false;
+            // 
+            // txtOpzioniMess
+            // 
+            this.txtOpzioniMess.BackColor = System.Drawing.Color.LemonChiffon;
+            resources.ApplyResources(this.txtOpzioniMess, "txtOpzioniMess");
+            this.txtOpzioniMess.Name = "txtOpzioniMess";
+            // 
+            // label3
+            // 
+            resources.ApplyResources(this.label3, "label3");
+            this.label3.Name = "label3";
+            this.label3.UseMnemonic = false;
+            // 
+            // lblUserName
+            // 
+            resources.ApplyResources(this.lblUserName, "lblUserName");
+            this.lblUserName.Name = "lblUserName";
+            // 
+            // tabSelezioneGioco
+            // 
+            this.tabSelezioneGioco.Controls.Add(this.chkPatchJoy1);
+            this.tabSelezioneGioco.Controls.Add(this.label28);
+            this.tabSelezioneGioco.Controls.Add(this.pnlFiltri);
+            this.tabSelezioneGioco.Controls.Add(this.lblNotaGioco);
+            this.tabSelezioneGioco.Controls.Add(this.picLoadingStatic);
+            this.tabSelezioneGioco.Controls.Add(this.picTitle);
+            this.tabSelezioneGioco.Controls.Add(this.cmdStatoErrore);
+            this.tabSelezioneGioco.Controls.Add(this.cmdStatoNota);
+            this.tabSelezioneGioco.Controls.Add(this.cmdStatoLibero);
+            this.tabSelezioneGioco.Controls.Add(this.cmdStatoPrenota);
+            this.tabSelezioneGioco.Controls.Add(this.picIngame);
+            this.tabSelezioneGioco.Controls.Add(this.cmdProvaGioco);
+            this.tabSelezioneGioco.Controls.Add(this.lvwGames);
+            this.tabSelezioneGioco.Controls.Add(this.lblGameName);
+            this.tabSelezioneGioco.Controls.Add(this.cmdRegistraPartita);
+            this.tabSelezioneGioco.Controls.Add(this.cmdStatoFinito);
+            this.tabSelezioneGioco.Controls.Add(this.lnkVideoDownload);
+            this.tabSelezioneGioco.Controls.Add(this.lnkVideoPlay);
+            this.tabSelezioneGioco.Controls.Add(this.lnkScheda);
+            resources.ApplyResources(this.tabSelezioneGioco, "tabSelezioneGioco");
+            this.tabSelezioneGioco.Name = "tabSelezioneGioco";
+            this.tabSelezioneGioco.UseVisualStyleBackColor = true;
+            // 
+            // chkPatchJoy1
+            // 
+            resources.ApplyResources(this.chkPatchJoy1, "chkPatchJoy1");
+            this.chkPatchJoy1.Name = "chkPatchJoy1";
+            this.toolTip.SetToolTip(this.chkPatchJoy1, resources.GetString("chkPatchJoy1.ToolTip"));
+            this.chkPatchJoy1.UseVisualStyleBackColor = true;
+            // 
+            // label28
+            // 
+            resources.ApplyResources(this.label28, "label28");
+            this.label28.Name = "label28";
+            this.label28.UseMnemonic = false;
+            // 
+            // pnlFiltri
+            // 
+            this.pnlFiltri.Controls.Add(this.lblTotalPages);
+            this.pnlFiltri.Controls.Add(this.lblTotals);
+            this.pnlFiltri.Controls.Add(this.label27);
+            this.pnlFiltri.Controls.Add(this.cmdLastPage);
+            this.pnlFiltri.Controls.Add(this.cmdPrevPage);
+            this.pnlFiltri.Controls.Add(this.cmdFirstPage);
+            this.pnlFiltri.Controls.Add(this.txtPageNumber);
+            this.pnlFiltri.Controls.Add(this.cmdNextPage);
+            this.pnlFiltri.Controls.Add(this.panel1);
+            this.pnlFiltri.Controls.Add(this.label26);
+            this.pnlFiltri.Controls.Add(this.cboCompatibilita);
+            this.pnlFiltri.Controls.Add(this.cboSistema);
+            this.pnlFiltri.Controls.Add(this.label21);
+            this.pnlFiltri.Controls.Add(this.chkSearchRom);
+            this.pnlFiltri.Controls.Add(this.panel4);
+            this.pnlFiltri.Controls.Add(this.cboSoftwareList);
+            this.pnlFiltri.Controls.Add(this.label1);
+            this.pnlFiltri.Controls.Add(this.label20);
+            this.pnlFiltri.Controls.Add(this.txtGameFilter);
+            this.pnlFiltri.Controls.Add(this.cboVersioneMess);
+            this.pnlFiltri.Controls.Add(this.label17);
+            this.pnlFiltri.Controls.Add(this.panel3);
+            this.pnlFiltri.Controls.Add(this.label12);
+            resources.ApplyResources(this.pnlFiltri, "pnlFiltri");
+            this.pnlFiltri.Name = "pnlFiltri";
+            // 
+            // lblTotalPages
+            // 
+            resources.ApplyResources(this.lblTotalPages, "lblTotalPages");
+            this.lblTotalPages.Name = "lblTotalPages";
+            this.lblTotalPages.UseMnemonic = false;
+            // 
+            // lblTotals
+            // 
+            resources.ApplyResources(this.lblTotals, "lblTotals");
+            this.lblTotals.Name = "lblTotals";
+            // 
+            // label27
+            // 
+            resources.ApplyResources(this.label27, "label27");
+            this.label27.Name = "label27";
+            this.label27.UseMnemonic = false;
+            // 
+            // cmdLastPage
+            // 
+            resources.ApplyResources(this.cmdLastPage, "cmdLastPage");
+            this.cmdLastPage.Image = global::IxviVan.Properties.Resources.input_lastpage;
+            this.cmdLastPage.Name = "cmdLastPage";
+            this.toolTip.SetToolTip(this.cmdLastPage, resources.GetString("cmdLastPage.ToolTip"));
+            this.cmdLastPage.UseVisualStyleBackColor = true;
+            this.cmdLastPage.Click += new System.EventHandler(this.cmdLastPage_Click);
+            // 
+            // cmdPrevPage
+            // 
+            resources.ApplyResources(this.cmdPrevPage, "cmdPrevPage");
+            this.cmdPrevPage.Image = global::IxviVan.Properties.Resources.input_prevpage;
+            this.cmdPrevPage.Name = "cmdPrevPage";
+            this.toolTip.SetToolTip(this.cmdPrevPage, resources.GetString("cmdPrevPage.ToolTip"));
+            this.cmdPrevPage.UseVisualStyleBackColor = true;
+            this.cmdPrevPage.Click += new System.EventHandler(this.cmdPrevPage_Click);
+            // 
+            // cmdFirstPage
+            // 
+            resources.ApplyResources(this.cmdFirstPage, "cmdFirstPage");
+            this.cmdFirstPage.Image = global::IxviVan.Properties.Resources.input_firstpage;
+            this.cmdFirstPage.Name = "cmdFirstPage";
+            this.toolTip.SetToolTip(this.cmdFirstPage, resources.GetString("cmdFirstPage.ToolTip"));
+            this.cmdFirstPage.UseVisualStyleBackColor = true;
+            this.cmdFirstPage.Click += new System.EventHandler(this.cmdFirstPage_Click);
+            // 
+            // txtPageNumber
+            // 
+            resources.ApplyResources(this.txtPageNumber, "txtPageNumber");
+            this.txtPageNumber.BackColor = System.Drawing.Color.LemonChiffon;
+            this.txtPageNumber.Name = "txtPageNumber";
+            this.txtPageNumber.Leave += new System.EventHandler(this.txtPageNumber_Leave);
+            // 
+            // cmdNextPage
+            // 
+            resources.ApplyResources(this.cmdNextPage, "cmdNextPage");
+            this.cmdNextPage.Image = global::IxviVan.Properties.Resources.input_nextpage;
+            this.cmdNextPage.Name = "cmdNextPage";
+            this.toolTip.SetToolTip(this.cmdNextPage, resources.GetString("cmdNextPage.ToolTip"));
+            this.cmdNextPage.UseVisualStyleBackColor = true;
+            this.cmdNextPage.Click += new System.EventHandler(this.cmdNextPage_Click);
+            // 
+            // panel1
+            // 
+            this.panel1.Controls.Add(this.optTipoTutti);
+            this.panel1.Controls.Add(this.optTipoParent);
+            this.panel1.Controls.Add(this.optTipoClone);
+            resources.ApplyResources(this.panel1, "panel1");
+            this.panel1.Name = "panel1";
+            // 
+            // optTipoTutti
+            // 
+            this.optTipoTutti.AutoCheck = false;
+            this.optTipoTutti.Checked = true;
+            resources.ApplyResources(this.optTipoTutti, "optTipoTutti");
+            this.optTipoTutti.Name = "optTipoTutti";
+            this.optTipoTutti.TabStop = true;
+            this.optTipoTutti.Tag = "all";
+            this.toolTip.SetToolTip(this.optTipoTutti, resources.GetString("optTipoTutti.ToolTip"));
+            this.optTipoTutti.UseVisualStyleBackColor = true;
+            this.optTipoTutti.Click += new System.EventHandler(this.optTipoTutti_Click);
+            // 
+            // optTipoParent
+            // 
+            this.optTipoParent.AutoCheck = false;
+            resources.ApplyResources(this.optTipoParent, "optTipoParent");
+            this.optTipoParent.Name = "optTipoParent";
+            this.optTipoParent.Tag = "parent";
+            this.toolTip.SetToolTip(this.optTipoParent, resources.GetString("optTipoParent.ToolTip"));
+            this.optTipoParent.UseVisualStyleBackColor = true;
+            this.optTipoParent.Click += new System.EventHandler(this.optTipoParent_Click);
+            // 
+            // optTipoClone
+            // 
+            this.optTipoClone.AutoCheck = false;
+            resources.ApplyResources(this.optTipoClone, "optTipoClone");
+            this.optTipoClone.Name = "optTipoClone";
+            this.optTipoClone.Tag = "clone";
+            this.toolTip.SetToolTip(this.optTipoClone, resources.GetString("optTipoClone.ToolTip"));
+            this.optTipoClone.UseVisualStyleBackColor = true;
+            this.optTipoClone.Click += new System.EventHandler(this.optTipoClone_Click);
+            // 
+            // label26
+            // 
+            resources.ApplyResources(this.label26, "label26");
+            this.label26.Name = "label26";
+            this.label26.UseMnemonic = false;
+            // 
+            // cboCompatibilita
+            // 
+            this.cboCompatibilita.BackColor = System.Drawing.Color.LemonChiffon;
+            this.cboCompatibilita.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.cboCompatibilita, "cboCompatibilita");
+            this.cboCompatibilita.FormattingEnabled = true;
+            this.cboCompatibilita.Name = "cboCompatibilita";
+            this.toolTip.SetToolTip(this.cboCompatibilita, resources.GetString("cboCompatibilita.ToolTip"));
+            this.cboCompatibilita.SelectedIndexChanged += new System.EventHandler(this.cboCompatibilita_SelectedIndexChanged);
+            // 
+            // cboSistema
+            // 
+            this.cboSistema.BackColor = System.Drawing.Color.LemonChiffon;
+            this.cboSistema.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cboSistema.DropDownWidth = 500;
+            resources.ApplyResources(this.cboSistema, "cboSistema");
+            this.cboSistema.FormattingEnabled = true;
+            this.cboSistema.Name = "cboSistema";
+            this.cboSistema.SelectedIndexChanged += new System.EventHandler(this.cboSistema_SelectedIndexChanged);
+            // 
+            // label21
+            // 
+            resources.ApplyResources(this.label21, "label21");
+            this.label21.Name = "label21";
+            this.label21.UseMnemonic = false;
+            // 
+            // chkSearchRom
+            // 
+            resources.ApplyResources(this.chkSearchRom, "chkSearchRom");
+            this.chkSearchRom.Checked = true;
+            this.chkSearchRom.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.chkSearchRom.Name = "chkSearchRom";
+            this.toolTip.SetToolTip(this.chkSearchRom, resources.GetString("chkSearchRom.ToolTip"));
+            this.chkSearchRom.UseVisualStyleBackColor = true;
+            this.chkSearchRom.CheckedChanged += new System.EventHandler(this.chkSearchRom_CheckedChanged);
+            // 
+            // panel4
+            // 
+            this.panel4.BackColor = System.Drawing.Color.WhiteSmoke;
+            this.panel4.Controls.Add(this.dtpToday);
+            this.panel4.Controls.Add(this.cboUserName);
+            this.panel4.Controls.Add(this.optGiocoShortplay);
+            this.panel4.Controls.Add(this.optGiocoFreeplay);
+            resources.ApplyResources(this.panel4, "panel4");
+            this.panel4.Name = "panel4";
+            // 
+            // dtpToday
+            // 
+            resources.ApplyResources(this.dtpToday, "dtpToday");
+            this.dtpToday.CalendarMonthBackground = System.Drawing.Color.LemonChiffon;
+            this.dtpToday.CalendarTitleBackColor = System.Drawing.Color.LemonChiffon;
+            this.dtpToday.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dtpToday.Name = "dtpToday";
+            // 
+            // cboUserName
+            // 
+            resources.ApplyResources(this.cboUserName, "cboUserName");
+            this.cboUserName.BackColor = System.Drawing.Color.Khaki;
+            this.cboUserName.FormattingEnabled = true;
+            this.cboUserName.Name = "cboUserName";
+            this.cboUserName.TabStop = false;
+            this.cboUserName.SelectedIndexChanged += new System.EventHandler(this.cboUserName_SelectedIndexChanged);
+            // 
+            // optGiocoShortplay
+            // 
+            resources.ApplyResources(this.optGiocoShortplay, "optGiocoShortplay");
+            this.optGiocoShortplay.AutoCheck = false;
+            this.optGiocoShortplay.Checked = true;
+            this.optGiocoShortplay.Name = "optGiocoShortplay";
+            this.optGiocoShortplay.Tag = "shortplay";
+            this.toolTip.SetToolTip(this.optGiocoShortplay, resources.GetString("optGiocoShortplay.ToolTip"));
+            this.optGiocoShortplay.UseVisualStyleBackColor = true;
+            this.optGiocoShortplay.Click += new System.EventHandler(this.optGiocoShortplay_Click);
+            // 
+            // optGiocoFreeplay
+            // 
+            resources.ApplyResources(this.optGiocoFreeplay, "optGiocoFreeplay");
+            this.optGiocoFreeplay.AutoCheck = false;
+            this.optGiocoFreeplay.Name = "optGiocoFreeplay";
+            this.optGiocoFreeplay.Tag = "freeplay";
+            this.toolTip.SetToolTip(this.optGiocoFreeplay, resources.GetString("optGiocoFreeplay.ToolTip"));
+            this.optGiocoFreeplay.UseVisualStyleBackColor = true;
+            this.optGiocoFreeplay.Click += new System.EventHandler(this.optGiocoFreeplay_Click);
+            // 
+            // cboSoftwareList
+            // 
+            this.cboSoftwareList.BackColor = System.Drawing.Color.LemonChiffon;
+            this.cboSoftwareList.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cboSoftwareList.DropDownWidth = 500;
+            resources.ApplyResources(this.cboSoftwareList, "cboSoftwareList");
+            this.cboSoftwareList.FormattingEnabled = true;
+            this.cboSoftwareList.Name = "cboSoftwareList";
+            this.cboSoftwareList.SelectedIndexChanged += new System.EventHandler(this.cboSoftwareList_SelectedIndexChanged);
+            // 
+            // label1
+            // 
+            resources.ApplyResources(this.label1, "label1");
+            this.label1.Name = "label1";
+            this.label1.UseMnemonic = false;
+            // 
+            // label20
+            // 
+            resources.ApplyResources(this.label20, "label20");
+            this.label20.Name = "label20";
+            this.label20.UseMnemonic = false;
+            // 
+            // txtGameFilter
+            // 
+            this.txtGameFilter.BackColor = System.Drawing.Color.LemonChiffon;
+            resources.ApplyResources(this.txtGameFilter, "txtGameFilter");
+            this.txtGameFilter.Name = "txtGameFilter";
+            this.toolTip.SetToolTip(this.txtGameFilter, resources.GetString("txtGameFilter.ToolTip"));
+            this.txtGameFilter.TextChanged += new System.EventHandler(this.txtGameFilter_TextChanged);
+            // 
+            // cboVersioneMess
+            // 
+            this.cboVersioneMess.BackColor = System.Drawing.Color.LemonChiffon;
+            this.cboVersioneMess.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cboVersioneMess.DropDownWidth = 300;
+            resources.ApplyResources(this.cboVersioneMess, "cboVersioneMess");
+            this.cboVersioneMess.FormattingEnabled = true;
+            this.cboVersioneMess.Name = "cboVersioneMess";
+            this.cboVersioneMess.SelectedIndexChanged += new System.EventHandler(this.cboVersioneMess_SelectedIndexChanged);
+            // 
+            // label17
+            // 
+            resources.ApplyResources(this.label17, "label17");
+            this.label17.Name = "label17";
+            this.label17.UseMnemonic = false;
+            // 
+            // panel3
+            // 
+            this.panel3.Controls.Add(this.optStatoConNote);
+            this.panel3.Controls.Add(this.optStatoDaConvertire);
+            this.panel3.Controls.Add(this.optStatoErrore);
+            this.panel3.Controls.Add(this.optStatoFatti);
+            this.panel3.Controls.Add(this.optStatoTutti);
+            this.panel3.Controls.Add(this.optStatoPrenotati);
+            this.panel3.Controls.Add(this.optStatoLiberi);
+            resources.ApplyResources(this.panel3, "panel3");
+            this.panel3.Name = "panel3";
+            // 
+            // optStatoConNote
+            // 
+            this.optStatoConNote.AutoCheck = false;
+            resources.ApplyResources(this.optStatoConNote, "optStatoConNote");
+            this.optStatoConNote.Name = "optStatoConNote";
+            this.optStatoConNote.Tag = "note";
+            this.toolTip.SetToolTip(this.optStatoConNote, resources.GetString("optStatoConNote.ToolTip"));
+            this.optStatoConNote.UseVisualStyleBackColor = true;
+            this.optStatoConNote.Click += new System.EventHandler(this.optStatoConNote_Click);
+            // 
+            // optStatoDaConvertire
+            // 
+            this.optStatoDaConvertire.AutoCheck = false;
+            resources.ApplyResources(this.optStatoDaConvertire, "optStatoDaConvertire");
+            this.optStatoDaConvertire.Name = "optStatoDaConvertire";
+            this.optStatoDaConvertire.Tag = "da_convertire";
+            this.toolTip.SetToolTip(this.optStatoDaConvertire, resources.GetString("optStatoDaConvertire.ToolTip"));
+            this.optStatoDaConvertire.UseVisualStyleBackColor = true;
+            this.optStatoDaConvertire.Click += new System.EventHandler(this.optStatoDaConvertire_Click);
+            // 
+            // optStatoErrore
+            // 
+            this.optStatoErrore.AutoCheck = false;
+            resources.ApplyResources(this.optStatoErrore, "optStatoErrore");
+            this.optStatoErrore.Name = "optStatoErrore";
+            this.optStatoErrore.Tag = "errore";
+            this.toolTip.SetToolTip(this.optStatoErrore, resources.GetString("optStatoErrore.ToolTip"));
+            this.optStatoErrore.UseVisualStyleBackColor = true;
+            this.optStatoErrore.Click += new System.EventHandler(this.optStatoErrore_Click);
+            // 
+            // optStatoFatti
+            // 
+            this.optStatoFatti.AutoCheck = false;
+            resources.ApplyResources(this.optStatoFatti, "optStatoFatti");
+            this.optStatoFatti.Name = "optStatoFatti";
+            this.optStatoFatti.Tag = "ok";
+            this.toolTip.SetToolTip(this.optStatoFatti, resources.GetString("optStatoFatti.ToolTip"));
+            this.optStatoFatti.UseVisualStyleBackColor = true;
+            this.optStatoFatti.Click += new System.EventHandler(this.optStatoFatti_Click);
+            // 
+            // optStatoTutti
+            // 
+            this.optStatoTutti.AutoCheck = false;
+            this.optStatoTutti.Checked = true;
+            resources.ApplyResources(this.optStatoTutti, "optStatoTutti");
+            this.optStatoTutti.Name = "optStatoTutti";
+            this.optStatoTutti.TabStop = true;
+            this.optStatoTutti.Tag = "all";
+            this.toolTip.SetToolTip(this.optStatoTutti, resources.GetString("optStatoTutti.ToolTip"));
+            this.optStatoTutti.UseVisualStyleBackColor = true;
+            this.optStatoTutti.Click += new System.EventHandler(this.optStatoTutti_Click);
+            // 
+            // optStatoPrenotati
+            // 
+            this.optStatoPrenotati.AutoCheck = false;
+            resources.ApplyResources(this.optStatoPrenotati, "optStatoPrenotati");
+            this.optStatoPrenotati.Name = "optStatoPrenotati";
+            this.optStatoPrenotati.Tag = "prenotato";
+            this.toolTip.SetToolTip(this.optStatoPrenotati, resources.GetString("optStatoPrenotati.ToolTip"));
+            this.optStatoPrenotati.UseVisualStyleBackColor = true;
+            this.optStatoPrenotati.Click += new System.EventHandler(this.optStatoPrenotati_Click);
+            // 
+            // optStatoLiberi
+            // 
+            this.optStatoLiberi.AutoCheck = false;
+            resources.ApplyResources(this.optStatoLiberi, "optStatoLiberi");
+            this.optStatoLiberi.Name = "optStatoLiberi";
+            this.optStatoLiberi.Tag = "libero";
+            this.toolTip.SetToolTip(this.optStatoLiberi, resources.GetString("optStatoLiberi.ToolTip"));
+            this.optStatoLiberi.UseVisualStyleBackColor = true;
+            this.optStatoLiberi.Click += new System.EventHandler(this.optStatoLiberi_Click);
+            // 
+            // label12
+            // 
+            resources.ApplyResources(this.label12, "label12");
+            this.label12.Name = "label12";
+            this.label12.UseMnemonic = false;
+            // 
+            // lblNotaGioco
+            // 
+            resources.ApplyResources(this.lblNotaGioco, "lblNotaGioco");
+            this.lblNotaGioco.ForeColor = System.Drawing.Color.Maroon;
+            this.lblNotaGioco.Name = "lblNotaGioco";
+            this.lblNotaGioco.UseMnemonic = false;
+            // 
+            // picLoadingStatic
+            // 
+            this.picLoadingStatic.BackColor = System.Drawing.Color.Transparent;
+            resources.ApplyResources(this.picLoadingStatic, "picLoadingStatic");
+            this.picLoadingStatic.Name = "picLoadingStatic";
+            this.picLoadingStatic.TabStop = false;
+            // 
+            // picTitle
+            // 
+            resources.ApplyResources(this.picTitle, "picTitle");
+            this.picTitle.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.picTitle.Name = "picTitle";
+            this.picTitle.TabStop = false;
+            this.toolTip.SetToolTip(this.picTitle, resources.GetString("picTitle.ToolTip"));
+            this.picTitle.Click += new System.EventHandler(this.picTitle_Click);
+            // 
+            // cmdStatoErrore
+            // 
+            resources.ApplyResources(this.cmdStatoErrore, "cmdStatoErrore");
+            this.cmdStatoErrore.ForeColor = System.Drawing.Color.Red;
+            this.cmdStatoErrore.Name = "cmdStatoErrore";
+            this.cmdStatoErrore.UseVisualStyleBackColor = true;
+            this.cmdStatoErrore.Click += new System.EventHandler(this.cmdStatoErrore_Click);
+            // 
+            // cmdStatoNota
+            // 
+            resources.ApplyResources(this.cmdStatoNota, "cmdStatoNota");
+            this.cmdStatoNota.Name = "cmdStatoNota";
+            this.cmdStatoNota.UseVisualStyleBackColor = true;
+            this.cmdStatoNota.Click += new System.EventHandler(this.cmdStatoNota_Click);
+            // 
+            // cmdStatoLibero
+            // 
+            resources.ApplyResources(this.cmdStatoLibero, "cmdStatoLibero");
+            this.cmdStatoLibero.Name = "cmdStatoLibero";
+            this.cmdStatoLibero.UseVisualStyleBackColor = true;
+            this.cmdStatoLibero.Click += new System.EventHandler(this.cmdStatoLibero_Click);
+            // 
+            // cmdStatoPrenota
+            // 
+            resources.ApplyResources(this.cmdStatoPrenota, "cmdStatoPrenota");
+            this.cmdStatoPrenota.Name = "cmdStatoPrenota";
+            this.cmdStatoPrenota.UseVisualStyleBackColor = true;
+            this.cmdStatoPrenota.Click += new System.EventHandler(this.cmdStatoPrenota_Click);
+            // 
+            // picIngame
+            // 
+            resources.ApplyResources(this.picIngame, "picIngame");
+            this.picIngame.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.picIngame.Name = "picIngame";
+            this.picIngame.TabStop = false;
+            this.toolTip.SetToolTip(this.picIngame, resources.GetString("picIngame.ToolTip"));
+            this.picIngame.Click += new System.EventHandler(this.picIngame_Click);
+            // 
+            // cmdProvaGioco
+            // 
+            resources.ApplyResources(this.cmdProvaGioco, "cmdProvaGioco");
+            this.cmdProvaGioco.Image = global::IxviVan.Properties.Resources.link_sito_mame;
+            this.cmdProvaGioco.Name = "cmdProvaGioco";
+            this.cmdProvaGioco.UseVisualStyleBackColor = true;
+            this.cmdProvaGioco.Click += new System.EventHandler(this.cmdProvaGioco_Click);
+            // 
+            // lvwGames
+            // 
+            resources.ApplyResources(this.lvwGames, "lvwGames");
+            this.lvwGames.MultiSelect = false;
+            this.lvwGames.Name = "lvwGames";
+            this.lvwGames.UseCompatibleStateImageBehavior = false;
+            this.lvwGames.View = System.Windows.Forms.View.Details;
+            this.lvwGames.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lvwGames_ColumnClick);
+            this.lvwGames.SelectedIndexChanged += new System.EventHandler(this.lvwGames_SelectedIndexChanged);
+            // 
+            // lblGameName
+            // 
+            resources.ApplyResources(this.lblGameName, "lblGameName");
+            this.lblGameName.Name = "lblGameName";
+            this.lblGameName.UseMnemonic = false;
+            // 
+            // cmdRegistraPartita
+            // 
+            resources.ApplyResources(this.cmdRegistraPartita, "cmdRegistraPartita");
+            this.cmdRegistraPartita.Image = global::IxviVan.Properties.Resources.favicon;
+            this.cmdRegistraPartita.Name = "cmdRegistraPartita";
+            this.cmdRegistraPartita.UseVisualStyleBackColor = true;
+            this.cmdRegistraPartita.Click += new System.EventHandler(this.cmdRegistraPartita_Click);
+            // 
+            // cmdStatoFinito
+            // 
+            resources.ApplyResources(this.cmdStatoFinito, "cmdStatoFinito");
+            this.cmdStatoFinito.ForeColor = System.Drawing.Color.Green;
+            this.cmdStatoFinito.Name = "cmdStatoFinito";
+            this.cmdStatoFinito.UseVisualStyleBackColor = true;
+            this.cmdStatoFinito.Click += new System.EventHandler(this.cmdStatoFinito_Click);
+            // 
+            // lnkVideoDownload
+            // 
+            resources.ApplyResources(this.lnkVideoDownload, "lnkVideoDownload");
+            this.lnkVideoDownload.Image = global::IxviVan.Properties.Resources.download3;
+            this.lnkVideoDownload.LinkBehavior = System.Windows.Forms.LinkBehavior.HoverUnderline;
+            this.lnkVideoDownload.Name = "lnkVideoDownload";
+            this.lnkVideoDownload.TabStop = true;
+            this.lnkVideoDownload.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkVideoDownload_LinkClicked);
+            // 
+            // lnkVideoPlay
+            // 
+            resources.ApplyResources(this.lnkVideoPlay, "lnkVideoPlay");
+            this.lnkVideoPlay.Image = global::IxviVan.Properties.Resources.link_sito_youtube;
+            this.lnkVideoPlay.LinkBehavior = System.Windows.Forms.LinkBehavior.HoverUnderline;
+            this.lnkVideoPlay.Name = "lnkVideoPlay";
+            this.lnkVideoPlay.TabStop = true;
+            this.lnkVideoPlay.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkVideoPlay_LinkClicked);
+            // 
+            // lnkScheda
+            // 
+            resources.ApplyResources(this.lnkScheda, "lnkScheda");
+            this.lnkScheda.Image = global::IxviVan.Properties.Resources.link_external;
+            this.lnkScheda.LinkBehavior = System.Windows.Forms.LinkBehavior.HoverUnderline;
+            this.lnkScheda.Name = "lnkScheda";
+            this.lnkScheda.TabStop = true;
+            this.lnkScheda.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkScheda_LinkClicked);
+            // 
+            // tabCodaLavori
+            // 
+            this.tabCodaLavori.Controls.Add(this.lblLogConversione);
+            this.tabCodaLavori.Controls.Add(this.cmdAggiungiPartita);
+            this.tabCodaLavori.Controls.Add(this.label10);
+            this.tabCodaLavori.Controls.Add(this.cmdCaricaTuttoStop);
+            this.tabCodaLavori.Controls.Add(this.lblCaricaTutto);
+            this.tabCodaLavori.Controls.Add(this.chkInviaFreeplay);
+            this.tabCodaLavori.Controls.Add(this.cmdEliminaTutto);
+            this.tabCodaLavori.Controls.Add(this.label2);
+            this.tabCodaLavori.Controls.Add(this.cmdCaricaTutto);
+            this.tabCodaLavori.Controls.Add(this.lvwCoda);
+            this.tabCodaLavori.Controls.Add(this.cmdCaricaCoda);
+            this.tabCodaLavori.Controls.Add(this.cmdConvertiMP4);
+            this.tabCodaLavori.Controls.Add(this.cmdModificaTempi);
+            this.tabCodaLavori.Controls.Add(this.cmdConvertiAVI);
+            this.tabCodaLavori.Controls.Add(this.cmdElimina);
+            this.tabCodaLavori.Controls.Add(this.cmdCarica);
+            resources.ApplyResources(this.tabCodaLavori, "tabCodaLavori");
+            this.tabCodaLavori.Name = "tabCodaLavori";
+            this.tabCodaLavori.UseVisualStyleBackColor = true;
+            // 
+            // lblLogConversione
+            // 
+            resources.ApplyResources(this.lblLogConversione, "lblLogConversione");
+            this.lblLogConversione.Name = "lblLogConversione";
+            this.lblLogConversione.UseMnemonic = false;
+            // 
+            // cmdAggiungiPartita
+            // 
+            resources.ApplyResources(this.cmdAggiungiPartita, "cmdAggiungiPartita");
+            this.cmdAggiungiPartita.Image = global::IxviVan.Properties.Resources.button_new;
+            this.cmdAggiungiPartita.Name = "cmdAggiungiPartita";
+            this.cmdAggiungiPartita.UseVisualStyleBackColor = true;
+            this.cmdAggiungiPartita.Click += new System.EventHandler(this.cmdAggiungiPartita_Click);
+            // 
+            // label10
+            // 
+            resources.ApplyResources(this.label10, "label10");
+            this.label10.ForeColor = System.Drawing.Color.DarkRed;
+            this.label10.Name = "label10";
+            this.label10.UseMnemonic = false;
+            // 
+            // cmdCaricaTuttoStop
+            // 
+            this.cmdCaricaTuttoStop.Image = global::IxviVan.Properties.Resources.denied;
+            resources.ApplyResources(this.cmdCaricaTuttoStop, "cmdCaricaTuttoStop");
+            this.cmdCaricaTuttoStop.Name = "cmdCaricaTuttoStop";
+            this.cmdCaricaTuttoStop.UseVisualStyleBackColor = true;
+            this.cmdCaricaTuttoStop.Click += new System.EventHandler(this.cmdCaricaTuttoStop_Click);
+            // 
+            // lblCaricaTutto
+            // 
+            resources.ApplyResources(this.lblCaricaTutto, "lblCaricaTutto");
+            this.lblCaricaTutto.Name = "lblCaricaTutto";
+            // 
+            // chkInviaFreeplay
+            // 
+            resources.ApplyResources(this.chkInviaFreeplay, "chkInviaFreeplay");
+            this.chkInviaFreeplay.Name = "chkInviaFreeplay";
+            this.chkInviaFreeplay.UseVisualStyleBackColor = true;
+            // 
+            // cmdEliminaTutto
+            // 
+            this.cmdEliminaTutto.Image = global::IxviVan.Properties.Resources.button_delete;
+            resources.ApplyResources(this.cmdEliminaTutto, "cmdEliminaTutto");
+            this.cmdEliminaTutto.Name = "cmdEliminaTutto";
+            this.cmdEliminaTutto.UseVisualStyleBackColor = true;
+            this.cmdEliminaTutto.Click += new System.EventHandler(this.cmdEliminaTutto_Click);
+            // 
+            // label2
+            // 
+            resources.ApplyResources(this.label2, "label2");
+            this.label2.Name = "label2";
+            this.label2.UseMnemonic = false;
+            // 
+            // cmdCaricaTutto
+            // 
+            resources.ApplyResources(this.cmdCaricaTutto, "cmdCaricaTutto");
+            this.cmdCaricaTutto.Name = "cmdCaricaTutto";
+            this.cmdCaricaTutto.UseVisualStyleBackColor = true;
+            this.cmdCaricaTutto.Click += new System.EventHandler(this.cmdCaricaTutto_Click);
+            // 
+            // lvwCoda
+            // 
+            resources.ApplyResources(this.lvwCoda, "lvwCoda");
+            this.lvwCoda.MultiSelect = false;
+            this.lvwCoda.Name = "lvwCoda";
+            this.lvwCoda.UseCompatibleStateImageBehavior = false;
+            this.lvwCoda.View = System.Windows.Forms.View.Details;
+            this.lvwCoda.SelectedIndexChanged += new System.EventHandler(this.lvwCoda_SelectedIndexChanged);
+            // 
+            // cmdCaricaCoda
+            // 
+            this.cmdCaricaCoda.Image = global::IxviVan.Properties.Resources.button_refresh;
+            resources.ApplyResources(this.cmdCaricaCoda, "cmdCaricaCoda");
+            this.cmdCaricaCoda.Name = "cmdCaricaCoda";
+            this.cmdCaricaCoda.UseVisualStyleBackColor = false;
+            this.cmdCaricaCoda.Click += new System.EventHandler(this.cmdCaricaCoda_Click);
+            // 
+            // cmdConvertiMP4
+            // 
+            resources.ApplyResources(this.cmdConvertiMP4, "cmdConvertiMP4");
+            this.cmdConvertiMP4.Image = global::IxviVan.Properties.Resources.link_sito_youtube;
+            this.cmdConvertiMP4.Name = "cmdConvertiMP4";
+            this.cmdConvertiMP4.UseVisualStyleBackColor = true;
+            this.cmdConvertiMP4.Click += new System.EventHandler(this.cmdConvertiMP4_Click);
+            // 
+            // cmdModificaTempi
+            // 
+            resources.ApplyResources(this.cmdModificaTempi, "cmdModificaTempi");
+            this.cmdModificaTempi.Image = global::IxviVan.Properties.Resources.button_edit;
+            this.cmdModificaTempi.Name = "cmdModificaTempi";
+            this.cmdModificaTempi.UseVisualStyleBackColor = true;
+            this.cmdModificaTempi.Click += new System.EventHandler(this.cmdModificaTempi_Click);
+            // 
+            // cmdConvertiAVI
+            // 
+            resources.ApplyResources(this.cmdConvertiAVI, "cmdConvertiAVI");
+            this.cmdConvertiAVI.Image = global::IxviVan.Properties.Resources.file_avi;
+            this.cmdConvertiAVI.Name = "cmdConvertiAVI";
+            this.cmdConvertiAVI.UseVisualStyleBackColor = true;
+            this.cmdConvertiAVI.Click += new System.EventHandler(this.cmdConvertiAVI_Click);
+            // 
+            // cmdElimina
+            // 
+            this.cmdElimina.Image = global::IxviVan.Properties.Resources.button_delete;
+            resources.ApplyResources(this.cmdElimina, "cmdElimina");
+            this.cmdElimina.Name = "cmdElimina";
+            this.cmdElimina.UseVisualStyleBackColor = true;
+            this.cmdElimina.Click += new System.EventHandler(this.cmdElimina_Click);
+            // 
+            // cmdCarica
+            // 
+            this.cmdCarica.Image = global::IxviVan.Properties.Resources.button_sendmail;
+            resources.ApplyResources(this.cmdCarica, "cmdCarica");
+            this.cmdCarica.Name = "cmdCarica";
+            this.cmdCarica.UseVisualStyleBackColor = true;
+            this.cmdCarica.Click += new System.EventHandler(this.cmdCarica_Click);
+            // 
+            // cmdVideoQuit
+            // 
+            resources.ApplyResources(this.cmdVideoQuit, "cmdVideoQuit");
+            this.cmdVideoQuit.BackColor = System.Drawing.Color.White;
+            this.cmdVideoQuit.Image = global::IxviVan.Properties.Resources.button_quit;
+            this.cmdVideoQuit.Name = "cmdVideoQuit";
+            this.toolTip.SetToolTip(this.cmdVideoQuit, resources.GetString("cmdVideoQuit.ToolTip"));
+            this.cmdVideoQuit.UseVisualStyleBackColor = false;
+            this.cmdVideoQuit.Click += new System.EventHandler(this.cmdVideoQuit_Click);
+            // 
+            // webVideo
+            // 
+            resources.ApplyResources(this.webVideo, "webVideo");
+            this.webVideo.Name = "webVideo";
+            // 
+            // picAnteprimaLarge
+            // 
+            this.picAnteprimaLarge.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.picAnteprimaLarge.Cursor = System.Windows.Forms.Cursors.Hand;
+            resources.ApplyResources(this.picAnteprimaLarge, "picAnteprimaLarge");
+            this.picAnteprimaLarge.Name = "picAnteprimaLarge";
+            this.picAnteprimaLarge.TabStop = false;
+            this.picAnteprimaLarge.Click += new System.EventHandler(this.picAnteprimaLarge_Click);
+            // 
+            // pnlFinestra
+            // 
+            resources.ApplyResources(this.pnlFinestra, "pnlFinestra");
+            this.pnlFinestra.BackColor = System.Drawing.Color.Transparent;
+            this.pnlFinestra.Controls.Add(this.tabVideosnaps);
+            this.pnlFinestra.Name = "pnlFinestra";
+            // 
+            // tmrRefresh
+            // 
+            this.tmrRefresh.Interval = 500;
+            this.tmrRefresh.Tick += new System.EventHandler(this.tmrRefresh_Tick);
+            // 
+            // mnuVideoDownload
+            // 
+            this.mnuVideoDownload.Name = "mnuVideoDownload";
+            resources.ApplyResources(this.mnuVideoDownload, "mnuVideoDownload");
+            // 
+            // mnuGoogleDrive
+            // 
+            this.mnuGoogleDrive.Name = "mnuVideoDownload";
+            resources.ApplyResources(this.mnuGoogleDrive, "mnuGoogleDrive");
+            // 
+            // frmMessVideoSnaps
+            // 
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.BackColor = System.Drawing.Color.FromArgb(246, 235, 231);
+            this.BackgroundImage = global::IxviVan.Properties.Resources.gradient_brown;
+            this.Controls.Add(this.cmdVideoQuit);
+            this.Controls.Add(this.webVideo);
+            this.Controls.Add(this.picAnteprimaLarge);
+            this.Controls.Add(this.pnlFinestra);
+            this.Controls.Add(this.lblTitolo);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.Name = "frmMessVideoSnaps";
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+            this.Tag = "download";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmMessVideoSnaps_FormClosing);
+            this.Load += new System.EventHandler(this.frmMessVideoSnaps_Load);
+            this.tabVideosnaps.ResumeLayout(false);
+            this.tabOpzioni.ResumeLayout(false);
+            this.tabOpzioni.PerformLayout();
+            this.tabSelezioneGioco.ResumeLayout(false);
+            this.tabSelezioneGioco.PerformLayout();
+            this.pnlFiltri.ResumeLayout(false);
+            this.pnlFiltri.PerformLayout();
+            this.panel1.ResumeLayout(false);
+            this.panel4.ResumeLayout(false);
+            this.panel3.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.picLoadingStatic)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picTitle)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picIngame)).EndInit();
+            this.tabCodaLavori.ResumeLayout(false);
+            this.tabCodaLavori.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.picAnteprimaLarge)).EndInit();
+            this.pnlFinestra.ResumeLayout(false);
+            this.ResumeLayout(false);
+        }
+    }
+}
