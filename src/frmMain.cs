@@ -88,7 +88,7 @@ namespace IxviVan
                     if (data == null)
                         data = new ApplicationData(config, utility, null);
 
-                    bool allow_offline = data.config.general.online;
+                    bool allow_offline = data.config.general.online != ApplicationConfig.GENERAL.Online.online;
                     string msg_it = config.term("Non è stato possibile collegarsi al sito Arcade Database.\nSe il PC non è connesso ad internet e si vuole nascondere questo messaggio, modificare le opzioni di accesso in OFFLINE", "An error occured while connecting to the Arcade Database web site.\nIf the PC is not connected to the Internet, please change the connection mode in the home window to OFFLINE");
 
                     utility.ShowError(msg_it, ex, false);

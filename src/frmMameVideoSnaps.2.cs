@@ -454,19 +454,19 @@ namespace IxviVan
             // Either way, booking goes ahead.
             if (record != null)
             {
-                if (record.status == (int)lvwGamesData.lvwGamesStatus.STATO_PUBBLICATO)
+                if (record.status == Costanti.VideoSnaps_Stato.STATO_OK)
                 {
                     // Il gioco ha già un video con stato, e può essere ripreso! 
                     gioco_gia_realizzato = true;
                 }
-                else if (record.status == (int)lvwGamesData.lvwGamesStatus.STATO_NON_COMPATIBILE)
+                else if (record.status == Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE)
                 {
                     // Il gioco è segnato come non compatibile, e impedisco la prenotazione!
                     choose = true;
                 }
                 else if ((record.author != cboUserName.Text) &&
-                         ((record.status == (int)lvwGamesData.lvwGamesStatus.STATO_ELABORAZIONE) ||
-                          (record.status == (int)lvwGamesData.lvwGamesStatus.STATO_TEST)))
+                         ((record.status == Costanti.VideoSnaps_Stato.STATO_IN_CORSO) ||
+                          (record.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO)))
                 {
                     // Il gioco è stato prenotato da un altro utente, e impedisco la prenotazione!
                     choose = true;
@@ -643,7 +643,7 @@ namespace IxviVan
                     if (record != null && record.ok)
                     {
                         // Ricordo che l'OK serve per l'amministratore.... lo so può andare su tutto! lol!
-                        if (record.status == (int)lvwGamesData.lvwGamesStatus.STATO_TEST || data.user.is_administrator)
+                        if (record.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO || data.user.is_administrator)
                         {
                             /* Prima di liberare controllo che non ci sia qualcosa nella directory... */
                             List<string> files = (from x in Directory.GetDirectories(config.mame_videosnaps.input_path, record.game_name + "." + record.entity + ".*", System.IO.SearchOption.TopDirectoryOnly)

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using IxviVan.Extensions;
-using UtilityADB;
 
 namespace IxviVan
 {

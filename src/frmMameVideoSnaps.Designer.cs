@@ -1240,6 +1240,7 @@ namespace IxviVan
 
         }
 
+        private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label lblTitolo;
         private System.Windows.Forms.TabControl tabVideosnaps;
         private System.Windows.Forms.TabPage tabOpzioni;

@@ -7,6 +7,96 @@ namespace IxviVan
 {
     public partial class frmMameVideoSnaps : Form
     {
+        // variabili globali del form
+
+        public Utility utility { get { return main.utility; } }
+        public WebBrowser browser { get { return main.browser; } }
+        /// <summary>
+        /// Every property above reads through this, and it is null unless the form is an MDI child
+        /// of frmMain, so they throw otherwise.
+        /// </summary>
+        public frmMain main { get { return MdiParent as frmMain; } }
+        public ApplicationConfig config { get { return main.config; } }
+        public ApplicationData data { get { return main.data; } }
+
+        private bool application_loading = true;
+        private bool update_in_progress = false;
+        private string precGameFilter = "";
+        private int lvwGames_sortColumn = 0;
+        private bool lvwGames_sortAsc = true;
+        private bool upload_stop = false;
+
+        public void MouseWait()
+        {
+            this.Cursor = Cursors.WaitCursor;
+        }
+
+        public void MouseDefault()
+        {
+            this.Cursor = Cursors.Default;
+        }
+
+        public frmMameVideoSnaps()
+        {
+            InitializeComponent();
+        }
+
+        private void frmMameVideoSnaps_Load(object sender, EventArgs e)
+        {
+        }
+
+        private void frmMameVideoSnaps_FormClosing(object sender, FormClosingEventArgs e)
+        {
+        }
+
+        private void CaricaCoda()
+        {
+        }
+
+        private void lvwCoda_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void cmdRegistraPartita_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void cmdElimina_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void cmdEliminaTutto_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void cmdCaricaCoda_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void cmdCarica_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void cmdCaricaTutto_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void mnuVideoDownload_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void lnkGoogleDrive_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+        }
+
+        private void lnkMameGuide_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+        }
+
+        private void lnkCommandLine_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+        }
+
         /// <summary>
         /// Returns the row only when exactly one row is selected and its data is marked valid;
         /// otherwise null, so callers need only one null check.

@@ -322,12 +322,12 @@ namespace IxviVan
                     (optStep4.Checked ? "&videosnaps_step=4" : "") +
                     (optStep5.Checked ? "&videosnaps_step=5" : "") +
                     "&videosnaps_entity=" + Utility.EscapeUrlParameter(entity) +
-                    (optStatoLiberi.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.Libero.ToString() : "") +
-                    (optStatoPrenotati.Checked ? "&videosnaps_author=" + Utility.EscapeUrlParameter(cboUserName.Text) + "&videosnaps_status=" + Costanti.VideoSnaps_Stato.Prenotato.ToString() : "") +
-                    (optStatoErrore.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.Errore.ToString() : "") +
-                    (optStatoDaConvertire.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.DaConvertire.ToString() : "") +
+                    (optStatoLiberi.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_LIBERO.ToString() : "") +
+                    (optStatoPrenotati.Checked ? "&videosnaps_author=" + Utility.EscapeUrlParameter(cboUserName.Text) + "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_PRENOTATO.ToString() : "") +
+                    (optStatoErrore.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_ERRORE.ToString() : "") +
+                    (optStatoDaConvertire.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE.ToString() : "") +
                     (optStatoConNote.Checked ? "&videosnaps_notes_only_sn=1" : "") +
-                    (optStatoFatti.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.Eseguito.ToString() : "") +
+                    (optStatoFatti.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_OK.ToString() : "") +
                     ((lvwGames_sortColumn < sql_fields.Length && sql_fields[lvwGames_sortColumn] != null) ? "&sort_column=" + sql_fields[lvwGames_sortColumn] + "&sort_mode=" + (lvwGames_sortAsc ? "asc" : "desc") : "") +
                     (entity == "bacheca" ? "&tag_bacheca_sn=1" : "" )
                     );
@@ -410,7 +410,7 @@ namespace IxviVan
                         {
                             FontStyle new_font_style = FontStyle.Regular;
                             // Games booked by the user named in cboUserName are shown in bold.
-                            if (game_data.status == Costanti.VideoSnaps_Stato.Prenotato && game_data.author == cboUserName.Text)
+                            if (game_data.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO && game_data.author == cboUserName.Text)
                                 new_font_style = new_font_style | FontStyle.Bold;
                             // An exact match with the search wins over the grey used for finished
                             // or to-convert games.
@@ -419,7 +419,7 @@ namespace IxviVan
                                 lvwItem.ForeColor = System.Drawing.Color.Green;
                                 new_font_style = new_font_style | FontStyle.Bold;
                             }
-                            else if (game_data.status == Costanti.VideoSnaps_Stato.Eseguito || game_data.status == Costanti.VideoSnaps_Stato.DaConvertire)
+                            else if (game_data.status == Costanti.VideoSnaps_Stato.STATO_OK || game_data.status == Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE)
                                 lvwItem.ForeColor = System.Drawing.Color.Gray;
                             lvwItem.Font = new System.Drawing.Font(lvwItem.Font.FontFamily, lvwItem.Font.Size, new_font_style);
                             {
@@ -443,9 +443,9 @@ namespace IxviVan
                                     subItem.Text = config.term(Costanti.VideoSnaps_Stato.descrizione_ita(game_data.status), Costanti.VideoSnaps_Stato.descrizione_eng(game_data.status));
                                     subItem.ForeColor = lvwItem.ForeColor;
                                     if (subItem.Text == "") subItem.Text = "-";
-                                    if (game_data.status == Costanti.VideoSnaps_Stato.Errore)
+                                    if (game_data.status == Costanti.VideoSnaps_Stato.STATO_ERRORE)
                                         subItem.ForeColor = System.Drawing.Color.Red;
-                                    else if (game_data.status == Costanti.VideoSnaps_Stato.Prenotato)
+                                    else if (game_data.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO)
                                     {
                                         subItem.ForeColor = System.Drawing.Color.Black;
                                         subItem.Font = new System.Drawing.Font(lvwItem.Font.FontFamily, lvwItem.Font.Size, FontStyle.Bold);

@@ -8,7 +8,7 @@ using static IxviVan.Utility;
 
 namespace IxviVan
 {
-    using static UtilityBRAVATRA;
+    using static UtilityADB;
 
     public partial class frmMessVideoSnaps : Form
     {
@@ -114,7 +114,7 @@ namespace IxviVan
 
 
                 // opzioni avanzate
-                UtilityBRAVATRA.GameSetup g_setup = utility.bravatra.GetGameSetup(config, browser, UtilityBRAVATRA.GameSetup.GameSetupType.MESS_PLAY, system, g.entity, g.game_list, g.game_name);
+                UtilityADB.GameSetup g_setup = utility.adb.GetGameSetup(config, browser, UtilityADB.GameSetup.GameSetupType.MESS_PLAY, system, g.entity, g.game_list, g.game_name);
 
                 // lancio
                 MameEmulator mame = new MameEmulator(txtEseguibileMess.Text);
@@ -265,7 +265,7 @@ namespace IxviVan
 
                 // The avconv library must be present or downloaded before anything runs; without
                 // it the encode commands could not start.
-                if (!utility.bravatra.CheckAndDownloadLibrary(config, this.data.libreria_avconv, browser))
+                if (!utility.adb.CheckAndDownloadLibrary(config, this.data.libreria_avconv, browser))
                     throw new Exception(config.term("Impossibile trovare il programma aggiuntivo:", "Additional library not found:") + "\n" + this.data.libreria_avconv.title);
 
                 MouseWait();
@@ -292,7 +292,7 @@ namespace IxviVan
 
                 // The recorded version is read from the inp header and sent to the site so the
                 // returned metadata can depend on it.
-                string version = utility.bravatra.InpFile_Version(System.IO.Path.Combine(source_folder, data.game_data.system_name + "-" + data.game_data.game_name + ".inp"));
+                string version = utility.adb.InpFile_Version(System.IO.Path.Combine(source_folder, data.game_data.system_name + "-" + data.game_data.game_name + ".inp"));
 
                 string url = config.url("/service_mess.php?ajax=ixvivan_metadata"
                     + "&login_token=" + EscapeUrlParameter(config.website.login_token)
@@ -303,7 +303,7 @@ namespace IxviVan
                     + "&version=" + EscapeUrlParameter(version)
                     + "&entity=" + EscapeUrlParameter(data.game_data.entity)
                     + "&date=" + EscapeUrlParameter(data.game_data.date_gameplay.Replace("-", "")));
-                Request response = utility.bravatra.request(url, browser, true);
+                Request response = utility.adb.request(url, browser, true);
                 if (response.ok)
                 {
                     metadata_title = response.getString("metadata/title", "");
@@ -324,12 +324,12 @@ namespace IxviVan
                 metadata_comment += "NOTICE: This is a preview video created by " + config.GetApplicationName() + " version " + config.CurrentApplicationVersion;
 
                 // carico parametri .info
-                bool PatchJoy1 = utility.bravatra.InfoFile_PatchJoy1(System.IO.Path.Combine(source_folder, data.game_data.system_name + "-" + data.game_data.game_name + ".info"));
+                bool PatchJoy1 = utility.adb.InfoFile_PatchJoy1(System.IO.Path.Combine(source_folder, data.game_data.system_name + "-" + data.game_data.game_name + ".info"));
 
 
                 // carico opzioni avanzate
                 lblLogConversione.Text = config.term("Recupero opzioni di conversione...", "Loading conversions options...");
-                GameSetup g_setup = utility.bravatra.GetGameSetup(config, browser, UtilityBRAVATRA.GameSetup.GameSetupType.MAME_PLAY, data.game_data.system_name, data.game_data.entity, data.game_data.game_list, data.game_data.game_name);
+                GameSetup g_setup = utility.adb.GetGameSetup(config, browser, UtilityADB.GameSetup.GameSetupType.MAME_PLAY, data.game_data.system_name, data.game_data.entity, data.game_data.game_list, data.game_data.game_name);
 
 
                 lblLogConversione.Text = config.term("Generazione file video non compresso...", "Generating raw video file...");
@@ -728,7 +728,7 @@ namespace IxviVan
                 + "&author=" + EscapeUrlParameter(cboUserName.Text)
                 + (data.user.is_administrator ? "&date=" + EscapeUrlParameter(dtpToday.Value.ToString("yyyy-MM-dd").Replace("-", "")) : "&date=" + EscapeUrlParameter(System.DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "")))
                 + "&entity=" + EscapeUrlParameter(entity));
-            Request response = utility.bravatra.request(ajax, browser, true);
+            Request response = utility.adb.request(ajax, browser, true);
             if (response.ok)
             {
                 videosnaps_id = response.getInt32("videosnaps_id", 0);
@@ -749,7 +749,7 @@ namespace IxviVan
                 + "&software_list=" + EscapeUrlParameter(game_list)
                 + "&author=" + EscapeUrlParameter(cboUserName.Text)
                 + "&entity=" + EscapeUrlParameter(entity));
-            Request response = utility.bravatra.request(url, browser, true);
+            Request response = utility.adb.request(url, browser, true);
             if (response.ok)
             {
                 // Returns null when the request fails or the site reports no videosnaps node for
@@ -779,7 +779,7 @@ namespace IxviVan
                 + "&software_name=" + EscapeUrlParameter(game_name)
                 + "&author=" + EscapeUrlParameter(cboUserName.Text));
             // Success means only that the request succeeded; the response body is not checked.
-            if (utility.bravatra.request(ajax, browser, true).ok)
+            if (utility.adb.request(ajax, browser, true).ok)
             {
                 ok = true;
             }            
@@ -796,7 +796,7 @@ namespace IxviVan
                 + "&software_list=" + EscapeUrlParameter(game_list)
                 + "&note=" + EscapeUrlParameter(note)
                 + "&author=" + EscapeUrlParameter(cboUserName.Text));
-            if (utility.bravatra.request(ajax, browser, true).ok)
+            if (utility.adb.request(ajax, browser, true).ok)
             {
                 ok = true;
             }
@@ -813,7 +813,7 @@ namespace IxviVan
                 + "&software_list=" + EscapeUrlParameter(game_list)
                 + "&note=" + EscapeUrlParameter(note)
                 + "&author=" + EscapeUrlParameter(cboUserName.Text));
-            if (utility.bravatra.request(ajax, browser, true).ok)
+            if (utility.adb.request(ajax, browser, true).ok)
             {
                 ok = true;
             }

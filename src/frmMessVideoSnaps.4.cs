@@ -11,6 +11,10 @@ namespace IxviVan
 		// -----------------------
 		// games data for listview
 		// -----------------------
+		/// <summary>
+		/// Row data attached to each lvwGames item through Tag. Every handler skips rows whose Tag is
+		/// not this type or whose ok is false.
+		/// </summary>
 		public class lvwGamesData
 		{
 			public int videosnaps_id;
@@ -24,6 +28,8 @@ namespace IxviVan
 			public string date_gameplay = "";
 			public int status = 1;
 			public string author = "";
+			public string autori = "";
+			public string date_play = "";
 			public string note = "";
 			public string video_youtube = "";
 			public string video_mp4 = "";

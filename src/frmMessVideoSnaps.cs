@@ -10,6 +10,105 @@ namespace IxviVan
 {
     public partial class frmMessVideoSnaps : Form
     {
+        // variabili globali del form
+
+        public Utility utility { get { return main.utility; } }
+        public WebBrowser browser { get { return main.browser; } }
+        /// <summary>
+        /// Every property above reads through this, and it is null unless the form is an MDI child
+        /// of frmMain, so they throw otherwise.
+        /// </summary>
+        public frmMain main { get { return MdiParent as frmMain; } }
+        public ApplicationConfig config { get { return main.config; } }
+        public ApplicationData data { get { return main.data; } }
+
+        private bool application_loading = true;
+        private bool update_in_progress = false;
+        private string precGameFilter = "";
+        private int lvwGames_sortColumn = 0;
+        private bool lvwGames_sortAsc = true;
+        private bool upload_stop = false;
+
+        public void MouseWait()
+        {
+            this.Cursor = Cursors.WaitCursor;
+        }
+
+        public void MouseDefault()
+        {
+            this.Cursor = Cursors.Default;
+        }
+
+        public frmMessVideoSnaps()
+        {
+            InitializeComponent();
+        }
+
+        private ListViewItem selectedGame
+        {
+            get { return null; }
+        }
+
+        private void frmMessVideoSnaps_Load(object sender, EventArgs e)
+        {
+        }
+
+        private void frmMessVideoSnaps_FormClosing(object sender, FormClosingEventArgs e)
+        {
+        }
+
+        private void MostraGiochi(bool mantieni_posizione = false, bool reset_page = true)
+        {
+        }
+
+        private void txtGameFilter_TextChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void tmrRefresh_Tick(object sender, EventArgs e)
+        {
+        }
+
+        private void lvwGames_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void CaricaCoda()
+        {
+        }
+
+        private void lvwCoda_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void cmdRegistraPartita_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void cmdCaricaTutto_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void sendMailUpload(string autore, List<string> elenco_giochi)
+        {
+        }
+
+        private void mnuGoogleDrive_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void lnkGoogleDrive_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+        }
+
+        private void lnkMameGuide_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+        }
+
+        private void lnkCommandLine_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+        }
+
         //-----------------------------------------------------------------------
         // AVVIO MESS PER REGISTRAZIONE GIOCO (makeVideoSnapshot)
         //-----------------------------------------------------------------------
@@ -772,7 +871,7 @@ namespace IxviVan
                                                         "&software_name=" + Utility.EscapeUrlParameter(x.game_name) +
                                                         "&software_list=" + Utility.EscapeUrlParameter(x.game_list) +
                                                         "&nome_file=" + Utility.EscapeUrlParameter(x.folder_name));
-                                var response = utility.adb.request(url, browser, silent: true);
+                                var response = utility.adb.request(url, browser, show_errors: false);
                             }
 
                             // invia a videosnaps a scopo di controllo

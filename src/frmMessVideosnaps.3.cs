@@ -10,33 +10,6 @@ namespace IxviVan {
   using System.Xml;
 
   public partial class frmMessVideoSnaps : Form {
-    /// <summary>
-    /// Row data attached to each lvwGames item through Tag. Every handler skips rows whose Tag is
-    /// not this type or whose ok is false. Fields are laid out in declaration order.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
-    public class lvwGamesData {
-      public bool ok;
-      /// <summary>
-      /// Zero means the title has no reservation yet. The note, error and finish handlers reserve
-      /// it with PrenotaGioco before acting on it.
-      /// </summary>
-      public int videosnaps_id;
-      public string entity;
-      public string game_list;
-      public string game_name;
-      public string game_title;
-      /// <summary>
-      /// Without administrator rights, a title can be released only when status is 2.
-      /// </summary>
-      public int status;
-      public string author;
-      public string autori;
-      public string date_play;
-      public string note;
-      public string video_youtube;
-    }
-
     // ------------------------------------------------------------
     // FUNZIONI
     // ------------------------------------------------------------

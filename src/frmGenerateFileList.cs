@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace IxviVan
+{
+    public class frmGenerateFileList : Form
+    {
+    }
+}

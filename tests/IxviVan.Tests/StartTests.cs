@@ -1,0 +1,74 @@
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace IxviVan.Tests
+{
+    [Collection("app")]
+    public class StartTests
+    {
+        [Fact]
+        public void IniRoundTripThroughApplicationConfig()
+        {
+            App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\n");
+            var config = new ApplicationConfig();
+            config.general.real_name = "Mario Rossi";
+            config.general.online = ApplicationConfig.GENERAL.Online.offline;
+            config.form.size = new Size(900, 650);
+            config.mame_download.entity = new System.Collections.Generic.List<string> { "snap", "titles" };
+            config.website.autologin = false;
+            Assert.True(config.Save());
+
+            var again = new ApplicationConfig();
+            Assert.Equal("Mario Rossi", again.general.real_name);
+            Assert.Equal(ApplicationConfig.GENERAL.Online.offline, again.general.online);
+            Assert.Equal(new Size(900, 650), again.form.size);
+            Assert.Equal(new[] { "snap", "titles" }, again.mame_download.entity);
+            Assert.False(again.website.autologin);
+            Assert.Equal("http://127.0.0.1:1", again.system.home_page);
+        }
+
+        [Fact]
+        public void MissingKeysGiveTheDefaults()
+        {
+            App.WriteIni("[system]\n");
+            var config = new ApplicationConfig();
+            Assert.Equal(ApplicationConfig.GENERAL.Online.automatico, config.general.online);
+            Assert.Equal(int.MinValue, config.form.location.X);
+            Assert.Empty(config.mame_download.entity);
+        }
+
+        [Fact]
+        public void TermFollowsTheLanguage()
+        {
+            App.WriteIni("[system]\nlanguage=en\n");
+            var config = new ApplicationConfig();
+            Assert.Equal("Save", config.term("Salva", "Save"));
+            config.system.language = "it";
+            Assert.Equal("Salva", config.term("Salva", "Save"));
+        }
+
+        [Fact]
+        public void MainWindowStartsWithoutTheSiteAndKeepsItsPlace()
+        {
+            App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n");
+            using (var dialogs = new Dialogs())
+            {
+                var main = new frmMain();
+                main.Show();
+                Application.DoEvents();
+                Assert.Contains("Arcade Database", dialogs.All);
+                Assert.Equal("Video snaps", main.Controls.Find("lblMenuMameVideosnaps", true)[0].Text);
+                Assert.Equal("Conversione", main.Controls.Find("lblMenuMameConversion", true)[0].Text);
+                main.Size = new Size(820, 610);
+                main.Location = new Point(30, 40);
+                main.Close();
+            }
+            var config = new ApplicationConfig();
+            Assert.Equal(new Size(820, 610), config.form.size);
+            Assert.Equal(new Point(30, 40), config.form.location);
+            Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en");
+        }
+    }
+}
