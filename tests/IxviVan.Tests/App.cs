@@ -13,6 +13,17 @@ namespace IxviVan.Tests
 
         public static string Ini => Path.Combine(Folder, "IxviVan.ini");
 
+        /// <summary>The repository's stubs/ folder, with the stand-ins the tests run.</summary>
+        public static string Stubs
+        {
+            get
+            {
+                string dir = Folder;
+                while (!Directory.Exists(Path.Combine(dir, "stubs")) && Path.GetDirectoryName(dir) != null) dir = Path.GetDirectoryName(dir);
+                return Path.Combine(dir, "stubs");
+            }
+        }
+
         /// <summary>Writes IxviVan.ini beside the exe with the given lines.</summary>
         public static void WriteIni(string text)
         {
