@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
+using System.Xml;
 using IxviVan.Extensions;
 
 namespace IxviVan
@@ -44,69 +47,625 @@ namespace IxviVan
             InitializeComponent();
         }
 
+        /// <summary>
+        /// La riga scelta solo se è una sola e i suoi dati sono validi, altrimenti null.
+        /// </summary>
         private ListViewItem selectedGame
         {
-            get { return null; }
+            get
+            {
+                if (lvwGames.SelectedItems.Count != 1) return null;
+                ListViewItem item = lvwGames.SelectedItems[0];
+                var game_data = item.Tag as lvwGamesData;
+                if (game_data == null || !game_data.ok) return null;
+                return item;
+            }
+        }
+
+        private string selectedSoftwareList
+        {
+            get
+            {
+                var list = cboSoftwareList.SelectedItem as MessSoftwarelistData;
+                return list != null ? list.name : "";
+            }
         }
 
         private void frmMessVideoSnaps_Load(object sender, EventArgs e)
         {
+            if (main.pfc != null)
+                lblTitolo.Font = new Font(main.pfc.Families[0], lblTitolo.Font.Size, lblTitolo.Font.Style);
+
+            lblUserName.Text = config.term("Utente: ", "User: ") + data.user.videosnaps_nickname;
+            txtEseguibileMess.Text = config.mess_videosnaps.mess_exe;
+            txtPathRoms1.Text = config.mess_videosnaps.mess_user_roms;
+            txtPathRoms2.Text = config.mess_videosnaps.mess_user_roms2;
+            txtPathRoms3.Text = config.mess_videosnaps.mess_user_roms3;
+            txtPathList1.Text = config.mess_videosnaps.mess_user_list;
+            txtPathList2.Text = config.mess_videosnaps.mess_user_list2;
+            txtPathList3.Text = config.mess_videosnaps.mess_user_list3;
+            txtOpzioniMess.Text = config.mess_videosnaps.mess_user_options;
+            txtOpzioniMessConv.Text = config.mess_videosnaps.mess_user_conversion_options;
+            chkEliminaTemp.Checked = config.mess_videosnaps.cancella_temporanei;
+            chkInviaFreeplay.Checked = config.mess_videosnaps.send_freeplay;
+
+            // l'autore è il proprio nickname; solo l'amministratore può sceglierne un altro e la data
+            cboUserName.Items.Clear();
+            if (data.user.is_administrator && data.videosnaps.videosnaps_authors != null)
+                cboUserName.Items.AddRange(data.videosnaps.videosnaps_authors.ToArray());
+            cboUserName.Text = data.user.videosnaps_nickname;
+            cboUserName.Enabled = data.user.is_administrator;
+            dtpToday.Value = DateTime.Now;
+            dtpToday.Visible = data.user.is_administrator;
+
+            // filtri salvati
+            txtGameFilter.Text = config.mess_videosnaps.filter_software;
+            chkSearchRom.Checked = config.mess_videosnaps.filter_rom_only;
+            foreach (RadioButton opt in new[] { optTipoTutti, optTipoParent, optTipoClone })
+                opt.Checked = opt.Tag.ToString() == config.mess_videosnaps.filter_tipo;
+            foreach (RadioButton opt in new[] { optStatoTutti, optStatoLiberi, optStatoPrenotati, optStatoErrore, optStatoDaConvertire, optStatoConNote, optStatoFatti })
+                opt.Checked = opt.Tag.ToString() == config.mess_videosnaps.filter_stato;
+            foreach (RadioButton opt in new[] { optGiocoShortplay, optGiocoFreeplay })
+                opt.Checked = opt.Tag.ToString() == config.mess_videosnaps.filter_entity;
+            lvwGames_sortColumn = config.mess_videosnaps.sort_column;
+            lvwGames_sortAsc = config.mess_videosnaps.sort_asc;
+
+            try
+            {
+                data.CaricaComboBoxEmulatori(cboVersioneMess, data.emulatori_mess, config.mess_videosnaps.filter_versione);
+                data.CaricaComboBoxSistemi(cboSistema, data.sistemi_mess, config.mess_videosnaps.filter_machine, true);
+                var system_data = data.sistemi_mess.Where(x => x.rom_name == selectedSystem).FirstOrDefault();
+                if (selectedSystem != "")
+                {
+                    data.CaricaComboBoxSoftwarelist(cboSoftwareList, system_data, config.mess_videosnaps.filter_software_list);
+                    data.CaricaComboBoxCompatibilityList(cboCompatibilita, system_data, config.mess_videosnaps.filter_compatibilita);
+                }
+            }
+            catch (Exception ex)
+            {
+                utility.ShowError(config.term("Errore durante il caricamento dei sistemi MESS", "Error loading MESS systems"), ex);
+            }
+
+            cmdCaricaTuttoStop.Hide();
+            application_loading = false;
+            CaricaCoda();
+            MostraGiochi(false, false);
         }
 
         private void frmMessVideoSnaps_FormClosing(object sender, FormClosingEventArgs e)
         {
+            Application.DoEvents();
+            config.mess_videosnaps.mess_exe = txtEseguibileMess.Text;
+            config.mess_videosnaps.mess_user_roms = txtPathRoms1.Text;
+            config.mess_videosnaps.mess_user_roms2 = txtPathRoms2.Text;
+            config.mess_videosnaps.mess_user_roms3 = txtPathRoms3.Text;
+            config.mess_videosnaps.mess_user_list = txtPathList1.Text;
+            config.mess_videosnaps.mess_user_list2 = txtPathList2.Text;
+            config.mess_videosnaps.mess_user_list3 = txtPathList3.Text;
+            config.mess_videosnaps.mess_user_options = txtOpzioniMess.Text;
+            config.mess_videosnaps.mess_user_conversion_options = txtOpzioniMessConv.Text;
+            config.mess_videosnaps.cancella_temporanei = chkEliminaTemp.Checked;
+            config.mess_videosnaps.send_freeplay = chkInviaFreeplay.Checked;
+
+            config.mess_videosnaps.filter_machine = selectedSystem;
+            config.mess_videosnaps.filter_software_list = selectedSoftwareList;
+            config.mess_videosnaps.filter_compatibilita = cboCompatibilita.Text;
+            config.mess_videosnaps.filter_software = txtGameFilter.Text;
+            var versione = cboVersioneMess.SelectedItem as EmulatorData;
+            config.mess_videosnaps.filter_versione = versione != null ? versione.id_emulatore : 0;
+            config.mess_videosnaps.filter_rom_only = chkSearchRom.Checked;
+            config.mess_videosnaps.filter_tipo = optTipoParent.Checked ? "parent" : optTipoClone.Checked ? "clone" : "all";
+            config.mess_videosnaps.filter_stato = new[] { optStatoLiberi, optStatoPrenotati, optStatoErrore, optStatoDaConvertire, optStatoConNote, optStatoFatti }
+                .Where(x => x.Checked).Select(x => x.Tag.ToString()).FirstOrDefault() ?? "all";
+            config.mess_videosnaps.filter_entity = selectedEntity;
+            config.mess_videosnaps.sort_column = lvwGames_sortColumn;
+            config.mess_videosnaps.sort_asc = lvwGames_sortAsc;
         }
 
+        /// <summary>
+        /// Ricarica dal sito la pagina dei software del sistema, lista e compatibilità scelti,
+        /// con i filtri e l'ordinamento della pagina.
+        /// </summary>
         private void MostraGiochi(bool mantieni_posizione = false, bool reset_page = true)
         {
+            Application.DoEvents();
+            if (update_in_progress || application_loading) return;
+
+            tmrRefresh.Stop();
+            update_in_progress = true;
+            if (reset_page) txtPageNumber.Text = "1";
+            lblGameName.Text = "-";
+            lvwGames.BeginUpdate();
+            var current_focused_control = this.ActiveControl;
+            MouseWait();
+
+            try
+            {
+                pnlFiltri.Enabled = false;
+                precGameFilter = txtGameFilter.Text.Trim();
+                cmdFirstPage.Enabled = false;
+                cmdPrevPage.Enabled = false;
+                cmdNextPage.Enabled = false;
+                cmdLastPage.Enabled = false;
+                lblTotals.Text = "";
+                lblTotalPages.Text = "";
+
+                // selezione e prima riga visibile, ritrovate per chiave dopo il ricaricamento
+                List<string> elenco_giochi = new List<string>();
+                string first_game_key = "";
+                ListViewItem top_item = null;
+                if (mantieni_posizione && lvwGames.Items.Count > 0)
+                {
+                    foreach (ListViewItem item in lvwGames.SelectedItems)
+                        elenco_giochi.Add(((lvwGamesData)item.Tag).key);
+                    first_game_key = ((lvwGamesData)lvwGames.TopItem.Tag).key;
+                }
+                lvwGames.Clear();
+                lvwGames.FullRowSelect = true;
+                lvwGames.HideSelection = false;
+                lvwGames.MultiSelect = true;
+                lvwGames.View = View.Details;
+                string entity = selectedEntity;
+
+                lvwGames.Columns.Add("rom", "Software", 100);
+                lvwGames.Columns.Add("list", config.term("Lista", "List"), 80);
+                lvwGames.Columns.Add("title", config.term("Titolo", "Title"), 300);
+                lvwGames.Columns.Add("parent", "Parent", 90);
+                if (lvwGamesData.RichiedePrenotazione(entity))
+                {
+                    lvwGames.Columns.Add("stato", config.term("Stato", "Status"), 100, HorizontalAlignment.Center, "");
+                    lvwGames.Columns.Add("date", config.term("Data", "Date"), 100, HorizontalAlignment.Center, "");
+                    lvwGames.Columns.Add("autore", config.term("Autore", "Author"), 100);
+                    lvwGames.Columns.Add("note", config.term("Note", "Notes"), 500);
+                }
+                lvwGames.Columns.Add("release", config.term("Versione", "Release"), 90);
+
+                // campo di ordinamento per colonna (posizioni con le colonne della prenotazione)
+                string[] sql_fields = new string[] { "software_name", null, "software_description", "software_cloneof", null, null, null, null, "emulator_to" };
+
+                var versione = cboVersioneMess.SelectedItem as EmulatorData;
+                long id_emulatore = versione != null ? versione.id_emulatore : 0;
+
+                string ricerca = txtGameFilter.Text.Trim().ToLower();
+                if (chkSearchRom.Checked)
+                    ricerca = "=" + ricerca.Replace(" ", "").Replace("=", "").Replace("*", "");
+
+                long page_number = txtPageNumber.Text.ToInt32();
+                if (page_number <= 1) page_number = 1;
+                txtPageNumber.Text = page_number.ToString("0");
+
+                string url = config.url("/service_mess.php?ajax=ixvivan_gamelist" +
+                    "&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) +
+                    "&ricerca=" + Utility.EscapeUrlParameter(ricerca) +
+                    "&machine=" + Utility.EscapeUrlParameter(selectedSystem) +
+                    "&software_list=" + Utility.EscapeUrlParameter(selectedSoftwareList) +
+                    "&compatibilita=" + Utility.EscapeUrlParameter(cboCompatibilita.Text) +
+                    (optTipoParent.Checked ? "&tipo_gioco=parent" : optTipoClone.Checked ? "&tipo_gioco=clone" : "&tipo_gioco=all") +
+                    (id_emulatore == 0 ? "&current_version=1" : "") +
+                    (id_emulatore == -1 ? "&current_version=0" : "") +
+                    (id_emulatore > 0 ? "&emulator_to=" + id_emulatore.ToString() : "") +
+                    "&page_number=" + page_number.ToString() +
+                    "&videosnaps_entity=" + Utility.EscapeUrlParameter(entity) +
+                    (optStatoLiberi.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_LIBERO : "") +
+                    (optStatoPrenotati.Checked ? "&videosnaps_author=" + Utility.EscapeUrlParameter(cboUserName.Text) + "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_PRENOTATO : "") +
+                    (optStatoErrore.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_ERRORE : "") +
+                    (optStatoDaConvertire.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE : "") +
+                    (optStatoConNote.Checked ? "&videosnaps_notes_only_sn=1" : "") +
+                    (optStatoFatti.Checked ? "&videosnaps_status=" + Costanti.VideoSnaps_Stato.STATO_OK : "") +
+                    ((lvwGames_sortColumn < sql_fields.Length && sql_fields[lvwGames_sortColumn] != null) ? "&sort_column=" + sql_fields[lvwGames_sortColumn] + "&sort_mode=" + (lvwGames_sortAsc ? "asc" : "desc") : ""));
+                var risposta = utility.adb.request(url, browser);
+                if (!risposta.ok) throw new Exception(config.term("Problemi con la ricerca dal sito web", "Search on the web site failed"));
+
+                string ricerca_filtro = txtGameFilter.Text.Replace(" ", "").Replace("=", "").Replace("*", "").ToLower();
+                foreach (XmlNode nodo in risposta.getNodeList("software"))
+                {
+                    string game_name = risposta.attrString(nodo, "name", "");
+                    if (game_name == "") continue;
+
+                    var game_data = new lvwGamesData();
+                    game_data.entity = entity;
+                    game_data.game_name = game_name;
+                    game_data.game_list = risposta.attrString(nodo, "list", "");
+                    game_data.game_title = risposta.nodeString(nodo, "title", "");
+                    game_data.cloneof = risposta.attrString(nodo, "cloneof", "");
+                    game_data.video_youtube = risposta.attrString(nodo, "video_youtube", "");
+                    game_data.emulator_to = risposta.attrInt32(nodo, "emulator_to", 0);
+                    XmlNode nodo_vs = nodo.SelectSingleNode("videosnaps[@entity='" + entity + "']");
+                    if (nodo_vs != null)
+                    {
+                        game_data.videosnaps_id = risposta.attrInt32(nodo_vs, "id", 0);
+                        game_data.author = risposta.nodeString(nodo_vs, "author", "");
+                        game_data.status = risposta.nodeInt32(nodo_vs, "status", 0);
+                        game_data.note = risposta.nodeString(nodo_vs, "note", "");
+                        game_data.date_gameplay = risposta.nodeString(nodo_vs, "date_gameplay", "");
+                        game_data.video_mp4 = risposta.nodeString(nodo_vs, "video_mp4", "");
+                        game_data.multi_screen = risposta.nodeBoolean(nodo_vs, "multi_screen", false);
+                    }
+
+                    var lvwItem = new ListViewItem(game_name);
+                    lvwItem.Tag = game_data;
+                    lvwItem.UseItemStyleForSubItems = false;
+                    FontStyle font_style = FontStyle.Regular;
+                    // in grassetto le proprie prenotazioni, in verde il software cercato, in grigio quelli fatti
+                    if (game_data.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO && game_data.author == cboUserName.Text)
+                        font_style |= FontStyle.Bold;
+                    if (game_name == ricerca_filtro)
+                    {
+                        lvwItem.ForeColor = Color.Green;
+                        font_style |= FontStyle.Bold;
+                    }
+                    else if (game_data.status == Costanti.VideoSnaps_Stato.STATO_OK || game_data.status == Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE)
+                        lvwItem.ForeColor = Color.Gray;
+                    lvwItem.Font = new Font(lvwItem.Font.FontFamily, lvwItem.Font.Size, font_style);
+
+                    var testi = new List<string> { game_data.game_list, game_data.game_title, game_data.cloneof };
+                    if (game_data.richiede_prenotazione)
+                    {
+                        testi.Add(config.term(Costanti.VideoSnaps_Stato.descrizione_ita(game_data.status), Costanti.VideoSnaps_Stato.descrizione_eng(game_data.status)));
+                        testi.Add(Format.Date(game_data.date_gameplay));
+                        testi.Add(game_data.author);
+                        testi.Add(game_data.note);
+                    }
+                    // versione: con "qualsiasi" quella del software, con "ultima" l'ultima MESS
+                    var emulatore = id_emulatore == 0 ? data.emulatori_mess.LastOrDefault() : data.emulatori_mess.FirstOrDefault(x => x.id == game_data.emulator_to);
+                    testi.Add(emulatore.versione);
+                    foreach (string testo in testi)
+                    {
+                        var subItem = lvwItem.SubItems.Add(string.IsNullOrEmpty(testo) ? "-" : testo);
+                        subItem.ForeColor = lvwItem.ForeColor;
+                    }
+                    if (game_data.richiede_prenotazione)
+                    {
+                        var stato = lvwItem.SubItems[4];
+                        if (game_data.status == Costanti.VideoSnaps_Stato.STATO_ERRORE)
+                            stato.ForeColor = Color.Red;
+                        else if (game_data.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO)
+                        {
+                            stato.ForeColor = Color.Black;
+                            stato.Font = new Font(lvwItem.Font.FontFamily, lvwItem.Font.Size, FontStyle.Bold);
+                        }
+                        if (game_name == ricerca_filtro) stato.ForeColor = Color.Green;
+                    }
+
+                    if (mantieni_posizione)
+                    {
+                        lvwItem.Selected = elenco_giochi.Contains(game_data.key);
+                        if (game_data.key == first_game_key) top_item = lvwItem;
+                    }
+                    lvwGames.Items.Add(lvwItem);
+                }
+
+                var totals = risposta.getNode("totals");
+                if (totals != null)
+                {
+                    long pages = risposta.nodeInt64(totals, "pages", 0);
+                    long games = risposta.nodeInt64(totals, "games", 0);
+                    page_number = risposta.nodeInt64(totals, "current_page", 0);
+                    if (page_number <= 1) page_number = 1;
+                    txtPageNumber.Text = page_number.ToString();
+                    cmdFirstPage.Enabled = cmdPrevPage.Enabled = pages > 1 && page_number > 1;
+                    cmdNextPage.Enabled = cmdLastPage.Enabled = pages > 1 && page_number < pages;
+                    lblTotals.Text = games.ToFormattedString() + " " + config.term("software", "software");
+                    lblTotalPages.Text = "/ " + pages.ToFormattedString();
+                }
+
+                if (top_item != null)
+                {
+                    lvwGames.TopItem = top_item;
+                    lvwGames.Focus();
+                }
+            }
+            catch (Exception ex)
+            {
+                utility.ShowError(config.term("Errore durante il caricamento dei giochi", "Error loading games"), ex);
+            }
+            finally
+            {
+                lvwGames.EndUpdate();
+                pnlFiltri.Enabled = true;
+                MouseDefault();
+                if (current_focused_control != null && current_focused_control.CanFocus)
+                    current_focused_control.Focus();
+                else
+                    txtGameFilter.Focus();
+                update_in_progress = false;
+                lvwGames_SelectedIndexChanged(null, null);
+            }
         }
 
         private void txtGameFilter_TextChanged(object sender, EventArgs e)
         {
+            if (application_loading) return;
+            tmrRefresh.Stop();
+            tmrRefresh.Interval = 800;
+            tmrRefresh.Start();
         }
 
         private void tmrRefresh_Tick(object sender, EventArgs e)
         {
+            tmrRefresh.Stop();
+            MostraGiochi(false);
         }
 
+        /// <summary>
+        /// Mostra il dettaglio del software scelto e abilita i pulsanti secondo il suo stato.
+        /// </summary>
         private void lvwGames_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (application_loading || update_in_progress) return;
+
+            lblNotaGioco.Hide();
+            cmdProvaGioco.Enabled = false;
+            cmdRegistraPartita.Enabled = false;
+            cmdStatoPrenota.Enabled = false;
+            cmdStatoLibero.Enabled = false;
+            cmdStatoNota.Enabled = false;
+            cmdStatoErrore.Enabled = false;
+            cmdStatoFinito.Enabled = false;
+            cmdStatoFinito.Visible = data.user.is_administrator;
+            lnkScheda.Enabled = false;
+            lnkVideoPlay.Enabled = false;
+            lnkVideoDownload.Enabled = false;
+            lblGameName.Text = "-";
+
+            // con più righe scelte si possono solo prenotare, liberare o (amministratore) finire
+            if (lvwGames.SelectedItems.Count > 1)
+            {
+                cmdStatoPrenota.Enabled = true;
+                cmdStatoLibero.Enabled = true;
+                cmdStatoFinito.Enabled = data.user.is_administrator;
+                return;
+            }
+            lvwGamesData lvw_data = selectedGameData;
+            if (lvw_data == null) return;
+
+            cmdProvaGioco.Enabled = true;
+            cmdStatoFinito.Enabled = data.user.is_administrator;
+            bool is_my_game = lvw_data.author == "" || lvw_data.author == cboUserName.Text;
+            bool is_admin = data.user.is_administrator;
+            bool is_my_booking = lvw_data.richiede_prenotazione && is_my_game || is_admin;
+            switch (lvw_data.status)
+            {
+                case 0: //IN ARRIVO
+                case 1: //APERTO
+                    cmdRegistraPartita.Enabled = true;
+                    cmdStatoPrenota.Enabled = lvw_data.richiede_prenotazione || is_admin;
+                    cmdStatoErrore.Enabled = true;
+                    break;
+                case 2: //PRENOTATO
+                case 3: //INCOMPLETO
+                    cmdRegistraPartita.Enabled = is_my_game || is_admin;
+                    cmdStatoLibero.Enabled = is_my_booking;
+                    cmdStatoNota.Enabled = is_my_booking;
+                    cmdStatoErrore.Enabled = is_my_booking;
+                    break;
+                case 4: //CHIUSO
+                    cmdRegistraPartita.Enabled = is_admin;
+                    cmdStatoPrenota.Enabled = is_admin;
+                    cmdStatoLibero.Enabled = is_admin;
+                    cmdStatoNota.Enabled = is_my_booking;
+                    cmdStatoErrore.Enabled = is_admin;
+                    break;
+                case 9: //FINITO
+                    cmdRegistraPartita.Enabled = true;
+                    cmdStatoPrenota.Enabled = true;
+                    cmdStatoNota.Enabled = is_my_booking;
+                    cmdStatoErrore.Enabled = true;
+                    break;
+                case 8: //CORROTTO
+                    cmdRegistraPartita.Enabled = true;
+                    cmdStatoPrenota.Enabled = true;
+                    cmdStatoLibero.Enabled = is_admin;
+                    cmdStatoNota.Enabled = is_my_booking;
+                    break;
+            }
+
+            lblGameName.Text = lvw_data.game_list + " / " + lvw_data.game_name;
+            if (lvw_data.note != "")
+            {
+                lblNotaGioco.Text = config.term("NOTA GIOCO: ", "GAME NOTE: ") + lvw_data.note;
+                lblNotaGioco.Show();
+            }
+            lnkScheda.Enabled = true;
+            lnkVideoPlay.Enabled = lvw_data.video_youtube != "";
         }
 
+        /// <summary>
+        /// Riempie la coda con le partite registrate in config.mess_videosnaps.input_path, una
+        /// cartella "sistema-software.entity.data" per partita.
+        /// </summary>
         private void CaricaCoda()
         {
+            lvwCoda.BeginUpdate();
+            lvwCoda.Clear();
+            lvwCoda.FullRowSelect = true;
+            lvwCoda.HideSelection = false;
+            lvwCoda.View = View.Details;
+            lvwCoda.Columns.Add("system", config.term("Sistema", "System"), 90);
+            lvwCoda.Columns.Add("list", config.term("Lista", "List"), 90);
+            lvwCoda.Columns.Add("software", "Software", 150);
+            lvwCoda.Columns.Add("entity", config.term("Tipo", "Type"), 90);
+            lvwCoda.Columns.Add("date", config.term("Data", "Date"), 90);
+            lvwCoda.Columns.Add("id", "Videosnaps", 80);
+            try
+            {
+                foreach (string folder in Directory.GetDirectories(config.mess_videosnaps.input_path).OrderBy(x => x))
+                {
+                    string folder_name = Path.GetFileName(folder);
+                    string[] parti = folder_name.Split('.');
+                    if (parti.Length < 3) continue;
+                    string nome = string.Join(".", parti, 0, parti.Length - 2);
+                    int trattino = nome.IndexOf('-');
+                    if (trattino < 1) continue;
+
+                    var x = new UtilityADB.SavedGameData();
+                    x.is_mame = false;
+                    x.folder_name = folder_name;
+                    x.system_name = nome.Substring(0, trattino);
+                    x.game_name = nome.Substring(trattino + 1);
+                    x.entity = parti[parti.Length - 2];
+                    x.date_gameplay = parti[parti.Length - 1];
+                    x.game_list = utility.adb.InfoFile_SoftwareList(Path.Combine(folder, nome + ".info"));
+                    x.videosnaps_id = utility.adb.InfoFile_VideosnapsId(Path.Combine(folder, nome + ".info"));
+                    x.filename_inp = Path.Combine(folder, nome + ".inp");
+
+                    var item = new ListViewItem(new[] { x.system_name, x.game_list, x.game_name, x.entity, Format.Date(x.date_gameplay.Replace("-", "")), x.videosnaps_id.ToString() });
+                    item.Tag = x;
+                    lvwCoda.Items.Add(item);
+                }
+            }
+            catch (Exception ex)
+            {
+                utility.ShowError(config.term("Errore durante il caricamento della coda", "Error loading the queue"), ex);
+            }
+            lvwCoda.EndUpdate();
+            cmdCaricaTutto.Enabled = lvwCoda.Items.Count > 0;
+            cmdEliminaTutto.Enabled = lvwCoda.Items.Count > 0;
+            lvwCoda_SelectedIndexChanged(null, null);
         }
 
         private void lvwCoda_SelectedIndexChanged(object sender, EventArgs e)
         {
+            bool scelta = selectedCodaData != null;
+            cmdCarica.Enabled = scelta;
+            cmdElimina.Enabled = scelta;
+            cmdConvertiMP4.Enabled = scelta;
+            cmdConvertiAVI.Enabled = scelta;
+            cmdModificaTempi.Enabled = scelta;
         }
 
         private void cmdRegistraPartita_Click(object sender, EventArgs e)
         {
+            try
+            {
+                if (makeVideoSnapshot(selectedEntity))
+                {
+                    CaricaCoda();
+                    utility.ShowInfo(config.term("Partita registrata e messa in coda", "Gameplay recorded and queued"));
+                }
+            }
+            catch (Exception ex)
+            {
+                utility.ShowError(ex);
+            }
+            MostraGiochi(true, false);
         }
 
+        /// <summary>
+        /// Invia al server tutte le partite in coda (le freeplay solo se richiesto), fermandosi
+        /// dopo il file in corso quando si preme Stop.
+        /// </summary>
         private void cmdCaricaTutto_Click(object sender, EventArgs e)
         {
+            var str_inviate = new List<string>();
+            upload_stop = false;
+            cmdCaricaTutto.Enabled = false;
+            cmdCaricaTuttoStop.Enabled = true;
+            cmdCaricaTuttoStop.Show();
+            MouseWait();
+            try
+            {
+                foreach (ListViewItem item in lvwCoda.Items)
+                {
+                    Application.DoEvents();
+                    if (upload_stop) break;
+                    var x = item.Tag as UtilityADB.SavedGameData;
+                    if (x == null || x.folder_name == "") continue;
+                    if (x.entity == "freeplay" && !chkInviaFreeplay.Checked) continue;
+
+                    lblCaricaTutto.Text = config.term("Invio in corso: ", "Uploading: ");
+                    string input_path = Path.Combine(config.mess_videosnaps.input_path, x.folder_name);
+                    // il sito segna come da convertire le partite prenotate
+                    if (x.videosnaps_id > 0)
+                    {
+                        string version_played = utility.adb.InpFile_Version(Path.Combine(input_path, x.system_name + "-" + x.game_name + ".inp"));
+                        utility.adb.request(config.url("/service_mess.php?ajax=videosnaps_manage" +
+                            "&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) +
+                            "&status=da_convertire" +
+                            "&id=" + x.videosnaps_id.ToString() +
+                            "&version=" + Utility.EscapeUrlParameter(version_played) +
+                            "&author=" + Utility.EscapeUrlParameter(cboUserName.Text) +
+                            "&date=" + Utility.EscapeUrlParameter(x.date_gameplay.Replace("-", "")) +
+                            "&entity=" + Utility.EscapeUrlParameter(x.entity) +
+                            "&software_name=" + Utility.EscapeUrlParameter(x.game_name) +
+                            "&software_list=" + Utility.EscapeUrlParameter(x.game_list) +
+                            "&nome_file=" + Utility.EscapeUrlParameter(x.folder_name)), browser, show_errors: false);
+                    }
+                    if (UploadGameplay(x.game_list, x.game_name, x.folder_name) == false)
+                        throw new Exception(config.term("Invio fallito per " + x.game_name, "Upload failed for " + x.game_name));
+                    str_inviate.Add(x.game_list + "-" + x.game_name);
+                }
+            }
+            catch (Exception ex)
+            {
+                MouseDefault();
+                utility.ShowError(config.term(
+                    "Errore durante l'invio dei file.\n" + ex.Message,
+                    "Upload file failed.\n\n" + ex.Message));
+            }
+            finally
+            {
+                sendMailUpload(cboUserName.Text, str_inviate);
+                cmdCaricaTuttoStop.Hide();
+                lblCaricaTutto.Text = "";
+                CaricaCoda();
+                MostraGiochi(true, false);
+                MouseDefault();
+                utility.ShowInfo(str_inviate.Count.ToString() + config.term(" partite inviate", " gameplays sent"));
+            }
         }
 
+        /// <summary>
+        /// Comunica al sito i giochi inviati dall'autore (nomi ordinati, separati da ";"); un
+        /// errore non interrompe il chiamante.
+        /// </summary>
         private void sendMailUpload(string autore, List<string> elenco_giochi)
         {
+            try
+            {
+                if (elenco_giochi.Count == 0) return;
+                string game_names = string.Join(";", elenco_giochi.OrderBy(x => x));
+                utility.adb.request(config.url("/service_arcade.php?ajax=videosnaps_uploaded" +
+                    "&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) +
+                    "&autore=" + Utility.EscapeUrlParameter(autore) +
+                    "&elenco_giochi=" + Utility.EscapeUrlParameter(game_names)), browser);
+            }
+            catch { }
         }
 
         private void mnuGoogleDrive_Click(object sender, EventArgs e)
         {
+            try
+            {
+                var menu = sender as ToolStripMenuItem;
+                if (menu == null || menu.Tag.ToString() == "") return;
+                utility.OpenWebBrowser(menu.Tag.ToString(), true);
+            }
+            catch (Exception ex)
+            {
+                utility.ShowError(config.term("Errori durante l'apertura del browser", "Error starting web browser."), ex, false);
+            }
         }
 
+        /// <summary>
+        /// Il menu dei programmi MESS per il sistema operativo in uso.
+        /// </summary>
         private void lnkGoogleDrive_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            if (Environment.Is64BitOperatingSystem)
+                lnkGoogleDriveWin64_LinkClicked(sender, e);
+            else
+                lnkGoogleDriveWin32_LinkClicked(sender, e);
         }
 
         private void lnkMameGuide_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            utility.OpenWebBrowser("https://docs.mamedev.org/usingmame/index.html", true);
         }
 
         private void lnkCommandLine_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            utility.OpenWebBrowser("https://docs.mamedev.org/commandline/commandline-all.html", true);
         }
 
         //-----------------------------------------------------------------------
@@ -778,7 +1337,7 @@ namespace IxviVan
 
             try
             {
-                var request = (System.Net.FtpWebRequest)System.Net.WebRequest.Create("ftp://ftp.videosnaps-upload.example/" + remote_filename);
+                var request = (System.Net.FtpWebRequest)System.Net.WebRequest.Create(config.system.upload_ftp + remote_filename);
                 request.Method = "STOR";
                 request.Credentials = new System.Net.NetworkCredential("<FTP_USERNAME>", "<FTP_PASSWORD>");
                 // 900000 ms is a 15-minute limit for the connection and for each read or write on
