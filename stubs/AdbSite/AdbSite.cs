@@ -127,7 +127,7 @@ static class AdbSite
             case "mame/ixvivan_mame_changes":
                 int from = Int(q["version_from"]), to = Int(q["version_to"]);
                 return new XElement("changes", data.Elements("change").Where(c => Int(A(c, "release")) > to && Int(A(c, "release")) <= from)
-                    .Select(c => new XElement("change", new XAttribute("azione", A(c, "azione")), new XAttribute("game_name", E(A(c, "game_name"))), new XAttribute("old_name", E(A(c, "old_name"))))));
+                    .Select(c => new XElement("change", Attrs("azione", A(c, "azione"), "game_name", A(c, "game_name"), "old_name", A(c, "old_name")))));
             case "mame/ixvivan_download_list":
             case "mess/ixvivan_download_list":
                 int version = Int(q["version"]) == 0 ? Current() : Int(q["version"]);
