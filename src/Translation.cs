@@ -1,5 +1,7 @@
+using System.ComponentModel;
 using System.Globalization;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace IxviVan
 {
@@ -9,11 +11,33 @@ namespace IxviVan
     internal static class Translation
     {
         /// <summary>
-        /// imposta la lingua dell'interfaccia, così le risorse localizzate dei form la seguono
+        /// imposta la lingua dell'interfaccia, così le risorse localizzate dei form la seguono;
+        /// i testi dei form già aperti vengono riletti nella nuova lingua
         /// </summary>
         public static void ChangeLanguage(string language, bool developer_release)
         {
             Thread.CurrentThread.CurrentUICulture = new CultureInfo(language == "it" ? "it" : "en");
+            foreach (Form form in Application.OpenForms)
+            {
+                try
+                {
+                    ApplyTexts(new ComponentResourceManager(form.GetType()), form);
+                }
+                catch (System.Resources.MissingManifestResourceException)
+                {
+                    // form senza risorse: i suoi testi vengono da config.term
+                }
+            }
+        }
+
+        private static void ApplyTexts(ComponentResourceManager resources, Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                string text = resources.GetString(child.Name + ".Text");
+                if (text != null) { child.Text = text; }
+                ApplyTexts(resources, child);
+            }
         }
 
         /// <summary>

@@ -61,6 +61,8 @@ namespace IxviVan.Tests
                 Assert.Contains("Arcade Database", dialogs.All);
                 Assert.Equal("Video snaps", main.Controls.Find("lblMenuMameVideosnaps", true)[0].Text);
                 Assert.Equal("Conversione", main.Controls.Find("lblMenuMameConversion", true)[0].Text);
+                App.Call(main, "picLangEng_Click", main, System.EventArgs.Empty);
+                Assert.Equal("Conversion", main.Controls.Find("lblMenuMameConversion", true)[0].Text);
                 main.Size = new Size(820, 610);
                 main.Location = new Point(30, 40);
                 main.Close();
@@ -68,6 +70,7 @@ namespace IxviVan.Tests
             var config = new ApplicationConfig();
             Assert.Equal(new Size(820, 610), config.form.size);
             Assert.Equal(new Point(30, 40), config.form.location);
+            Assert.Equal("en", config.system.language);
             Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en");
         }
     }
