@@ -329,7 +329,7 @@ namespace IxviVan
 
                 // carico opzioni avanzate
                 lblLogConversione.Text = config.term("Recupero opzioni di conversione...", "Loading conversions options...");
-                GameSetup g_setup = utility.adb.GetGameSetup(config, browser, UtilityADB.GameSetup.GameSetupType.MAME_PLAY, data.game_data.system_name, data.game_data.entity, data.game_data.game_list, data.game_data.game_name);
+                GameSetup g_setup = utility.adb.GetGameSetup(config, browser, UtilityADB.GameSetup.GameSetupType.MESS_PLAY, data.game_data.system_name, data.game_data.entity, data.game_data.game_list, data.game_data.game_name);
 
 
                 lblLogConversione.Text = config.term("Generazione file video non compresso...", "Generating raw video file...");

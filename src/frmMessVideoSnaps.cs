@@ -477,16 +477,18 @@ namespace IxviVan
         private void CaricaCoda()
         {
             lvwCoda.BeginUpdate();
-            lvwCoda.Clear();
-            lvwCoda.FullRowSelect = true;
-            lvwCoda.HideSelection = false;
-            lvwCoda.View = View.Details;
-            lvwCoda.Columns.Add("system", config.term("Sistema", "System"), 90);
-            lvwCoda.Columns.Add("list", config.term("Lista", "List"), 90);
-            lvwCoda.Columns.Add("software", "Software", 150);
-            lvwCoda.Columns.Add("entity", config.term("Tipo", "Type"), 90);
-            lvwCoda.Columns.Add("date", config.term("Data", "Date"), 90);
-            lvwCoda.Columns.Add("id", "Videosnaps", 80);
+            lvwCoda.Items.Clear();
+            if (lvwCoda.Columns.Count == 0)
+            {
+                lvwCoda.FullRowSelect = true;
+                lvwCoda.HideSelection = false;
+                lvwCoda.Columns.Add("system", config.term("Sistema", "System"), 90);
+                lvwCoda.Columns.Add("list", config.term("Lista", "List"), 90);
+                lvwCoda.Columns.Add("software", "Software", 150);
+                lvwCoda.Columns.Add("entity", config.term("Tipo", "Type"), 90);
+                lvwCoda.Columns.Add("date", config.term("Data", "Date"), 90);
+                lvwCoda.Columns.Add("length", config.term("Durata", "Length"), 90);
+            }
             try
             {
                 foreach (string folder in Directory.GetDirectories(config.mess_videosnaps.input_path).OrderBy(x => x))
@@ -498,18 +500,17 @@ namespace IxviVan
                     int trattino = nome.IndexOf('-');
                     if (trattino < 1) continue;
 
-                    var x = new UtilityADB.SavedGameData();
-                    x.is_mame = false;
-                    x.folder_name = folder_name;
+                    var x = new UtilityADB.SavedGameData() { is_mame = false, folder_name = folder_name, entity = parti[parti.Length - 2], date_gameplay = parti[parti.Length - 1] };
                     x.system_name = nome.Substring(0, trattino);
                     x.game_name = nome.Substring(trattino + 1);
-                    x.entity = parti[parti.Length - 2];
-                    x.date_gameplay = parti[parti.Length - 1];
-                    x.game_list = utility.adb.InfoFile_SoftwareList(Path.Combine(folder, nome + ".info"));
-                    x.videosnaps_id = utility.adb.InfoFile_VideosnapsId(Path.Combine(folder, nome + ".info"));
+                    var conversione = new UtilityADB.VideoConversion(config, x);
+                    x.game_list = utility.adb.InfoFile_SoftwareList(conversione.file_gameinfo);
+                    x.videosnaps_id = utility.adb.InfoFile_VideosnapsId(conversione.file_gameinfo);
                     x.filename_inp = Path.Combine(folder, nome + ".inp");
+                    if (conversione.timecode_file.DataIsValid())
+                        x.durata_millisecondi = conversione.timecode_file.TagIntroStop().msec_elapsed + conversione.timecode_file.TagGameplayStop().msec_elapsed;
 
-                    var item = new ListViewItem(new[] { x.system_name, x.game_list, x.game_name, x.entity, Format.Date(x.date_gameplay.Replace("-", "")), x.videosnaps_id.ToString() });
+                    var item = new ListViewItem(new[] { x.system_name, x.game_list, x.game_name, x.entity, Format.Date(x.date_gameplay.Replace("-", "")), new UtilityADB.TimeCodeFile.TimeValues(x.durata_millisecondi).ToString() });
                     item.Tag = x;
                     lvwCoda.Items.Add(item);
                 }
@@ -611,7 +612,12 @@ namespace IxviVan
                 CaricaCoda();
                 MostraGiochi(true, false);
                 MouseDefault();
-                utility.ShowInfo(str_inviate.Count.ToString() + config.term(" partite inviate", " gameplays sent"));
+                if (str_inviate.Count == 0)
+                    utility.ShowError(config.term("Nessuna partita inviata!", "No gameplay sent!"));
+                else if (str_inviate.Count == 1)
+                    utility.ShowInfo(config.term("1 partita inviata", "1 gameplay sent"));
+                else
+                    utility.ShowInfo(str_inviate.Count.ToString() + config.term(" partite inviate", " gameplays sent"));
             }
         }
 
@@ -647,25 +653,19 @@ namespace IxviVan
             }
         }
 
-        /// <summary>
-        /// Il menu dei programmi MESS per il sistema operativo in uso.
-        /// </summary>
         private void lnkGoogleDrive_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            if (Environment.Is64BitOperatingSystem)
-                lnkGoogleDriveWin64_LinkClicked(sender, e);
-            else
-                lnkGoogleDriveWin32_LinkClicked(sender, e);
+            utility.OpenWebBrowser(config.url("/videosnaps_programmi.php"), true);
         }
 
         private void lnkMameGuide_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            utility.OpenWebBrowser("https://docs.mamedev.org/usingmame/index.html", true);
+            utility.OpenWebBrowser(config.url("/videosnaps_guida.php"), true);
         }
 
         private void lnkCommandLine_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            utility.OpenWebBrowser("https://docs.mamedev.org/commandline/commandline-all.html", true);
+            utility.OpenWebBrowser(config.url("/videosnaps_guida.php?sezione=command_line"), true);
         }
 
         //-----------------------------------------------------------------------
