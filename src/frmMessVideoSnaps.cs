@@ -209,14 +209,14 @@ namespace IxviVan
 
                 lvwGames.Columns.Add("rom", "Software", 100);
                 lvwGames.Columns.Add("list", config.term("Lista", "List"), 80);
-                lvwGames.Columns.Add("title", config.term("Titolo", "Title"), 300);
-                lvwGames.Columns.Add("parent", "Parent", 90);
+                lvwGames.Columns.Add("title", config.term("Titolo", "Title"), 180);
+                lvwGames.Columns.Add("parent", "Parent", 70);
                 if (lvwGamesData.RichiedePrenotazione(entity))
                 {
                     lvwGames.Columns.Add("stato", config.term("Stato", "Status"), 100, HorizontalAlignment.Center, "");
                     lvwGames.Columns.Add("date", config.term("Data", "Date"), 100, HorizontalAlignment.Center, "");
                     lvwGames.Columns.Add("autore", config.term("Autore", "Author"), 100);
-                    lvwGames.Columns.Add("note", config.term("Note", "Notes"), 500);
+                    lvwGames.Columns.Add("note", config.term("Note", "Notes"), 300);
                 }
                 lvwGames.Columns.Add("release", config.term("Versione", "Release"), 90);
 
