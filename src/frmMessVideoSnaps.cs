@@ -129,7 +129,7 @@ namespace IxviVan
             cmdCaricaTuttoStop.Hide();
             application_loading = false;
             CaricaCoda();
-            MostraGiochi(false, false);
+            MostraGiochi();
         }
 
         private void frmMessVideoSnaps_FormClosing(object sender, FormClosingEventArgs e)
