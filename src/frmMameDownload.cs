@@ -282,7 +282,7 @@ namespace IxviVan
                     (s, e) =>
                     {
                         pbr.Value = Math.Min(pbr.Value + 1, pbr.Maximum);
-                        if (e.Cancelled || !File.Exists(e.FileName)) return;
+                        if (e.Cancelled) return;
                         // registra il file scaricato in __filelist_crc.txt
                         var dati = file_coda[e.FileName];
                         FileChecksumData riga = dati.elenco.Get(dati.sito.basename);
