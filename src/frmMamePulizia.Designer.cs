@@ -317,6 +317,7 @@ namespace IxviVan
             resources.ApplyResources(this.txtRomFilter, "txtRomFilter");
             this.txtRomFilter.Name = "txtRomFilter";
             this.toolTip.SetToolTip(this.txtRomFilter, resources.GetString("txtRomFilter.ToolTip"));
+            this.txtRomFilter.TextChanged += new System.EventHandler(this.txtRomFilter_TextChanged);
             // 
             // label1
             // 
@@ -329,6 +330,7 @@ namespace IxviVan
             resources.ApplyResources(this.cmdCaricaCoda, "cmdCaricaCoda");
             this.cmdCaricaCoda.Name = "cmdCaricaCoda";
             this.cmdCaricaCoda.UseVisualStyleBackColor = false;
+            this.cmdCaricaCoda.Click += new System.EventHandler(this.cmdCaricaCoda_Click);
             // 
             // picLoadingStatic
             // 

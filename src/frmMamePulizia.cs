@@ -6,7 +6,11 @@ using System.Windows.Forms;
 using System.Data;
 using System.IO;
 using System.Drawing;
+using System.Diagnostics;
+using System.Xml;
+using Microsoft.VisualBasic.FileIO;
 using IxviVan.Extensions;
+using TipoRimozione = IxviVan.ApplicationConfig.MAME_PULIZIA.TipoRimozione;
 
 namespace IxviVan
 {
@@ -206,11 +210,11 @@ namespace IxviVan
             cboVersione.Text = config.mame_conversion.mame_user_roms2;
 
             this.cboRimuovi.Items.Clear();
-            this.cboRimuovi.Items.Add(this.config.term("Sposta i file in una sottocartella, separati per tipologia", "TODO"));
-            this.cboRimuovi.Items.Add(this.config.term("Sposta i file in una cartella, separati per tipologia", "TODO"));
-            this.cboRimuovi.Items.Add(this.config.term("Sposta i file in una sottocartella di quella originale, separati per tipologia", "TODO"));
-            this.cboRimuovi.Items.Add(this.config.term("Sposta i file nel cestino", "TODO"));
-            this.cboRimuovi.Items.Add(this.config.term("Cancella i file (azione non reversibile)", "TODO"));
+            this.cboRimuovi.Items.Add(this.config.term("Sposta i file in una sottocartella, separati per tipologia", "Move the files to a subfolder, separated by type"));
+            this.cboRimuovi.Items.Add(this.config.term("Sposta i file in una cartella, separati per tipologia", "Move the files to a folder, separated by type"));
+            this.cboRimuovi.Items.Add(this.config.term("Sposta i file in una sottocartella di quella originale, separati per tipologia", "Move the files to a subfolder of the original one, separated by type"));
+            this.cboRimuovi.Items.Add(this.config.term("Sposta i file nel cestino", "Move the files to the recycle bin"));
+            this.cboRimuovi.Items.Add(this.config.term("Cancella i file (azione non reversibile)", "Delete the files (cannot be undone)"));
             // Setting the index raises SelectedIndexChanged, which shows the subfolder box for the
             // first option. The order of these entries must match the cases in
             // cboRimuovi_SelectedIndexChanged.
@@ -221,6 +225,11 @@ namespace IxviVan
             txtEseguibile.Text = config.mame_pulizia.mame_exe;
 
             CaricaMedia();
+
+            lvwGames.FullRowSelect = true;
+            lvwGames.Columns.Add("game", config.term("Gioco", "Game"), 120);
+            lvwGames.Columns.Add("media", config.term("Categoria", "Category"), 120);
+            lvwGames.Columns.Add("file", "File", 520);
 
             this.AbilitaControlli(true);
             pnlStep1.Show();
@@ -506,9 +515,221 @@ namespace IxviVan
         private void cmdStep2_Click(object sender, EventArgs e)
         {
             this.main.MostraAttesa();
-            pnlStep1.Hide();
-            pnlStep2.Show();
-            this.main.NascondiAttesa();
+            try
+            {
+                CercaFile(ElencoGiochi());
+                MostraFile();
+                pnlStep1.Hide();
+                pnlStep2.Show();
+            }
+            catch (Exception ex)
+            {
+                this.utility.ShowError(config.term("Errore durante la lettura dell'elenco dei giochi", "Error reading the game list"), ex, false);
+            }
+            finally
+            {
+                this.main.NascondiAttesa();
+            }
+        }
+
+        /// <summary>
+        /// un file da rimuovere, con la cartella della categoria in cui si trova e il gioco a cui appartiene
+        /// </summary>
+        private class FileGioco
+        {
+            public string file;
+            public string cartella;
+            public string gioco;
+            public MediaItem media;
+        }
+
+        private List<FileGioco> FileDaRimuovere = new List<FileGioco>();
+
+        /// <summary>
+        /// nomi dei giochi presenti nella fonte scelta al passo 1: eseguibile (-listxml), file XML o versione sul sito
+        /// </summary>
+        private HashSet<string> ElencoGiochi()
+        {
+            HashSet<string> giochi = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            if (optUsaEseguibile.Checked)
+            {
+                Process process = new Process
+                {
+                    StartInfo =
+                    {
+                        WorkingDirectory = Path.GetDirectoryName(txtEseguibile.Text),
+                        UseShellExecute = false,
+                        FileName = txtEseguibile.Text,
+                        Arguments = "-listxml",
+                        RedirectStandardOutput = true,
+                        CreateNoWindow = true
+                    }
+                };
+                process.Start();
+                LeggiXml(process.StandardOutput, giochi);
+                process.WaitForExit();
+            }
+            else if (optUsaXml.Checked)
+            {
+                using (StreamReader sr = new StreamReader(txtXml.Text))
+                {
+                    LeggiXml(sr, giochi);
+                }
+            }
+            else
+            {
+                EmulatorData versione = cboVersione.SelectedItem as EmulatorData;
+                if (versione == null || versione.id_emulatore <= 0) { throw new Exception(config.term("Seleziona una versione", "Select a release")); }
+                long pagine = 1;
+                for (long pagina = 1; pagina <= pagine; pagina++)
+                {
+                    var risposta = utility.adb.request(config.url("/service_mame.php?ajax=ixvivan_gamelist" +
+                        "&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) +
+                        "&tipo_gioco=all&arcade_only=0&emulator_to=" + versione.id_emulatore.ToString() +
+                        "&page_number=" + pagina.ToString()), browser);
+                    if (!risposta.ok) throw new Exception("Problemi con la ricerca dal sito web");
+                    foreach (XmlNode nodo in risposta.getNodeList("game"))
+                    {
+                        giochi.Add(risposta.attrString(nodo, "name", ""));
+                    }
+                    XmlNode totals = risposta.getNode("totals");
+                    if (totals != null) { pagine = risposta.nodeInt64(totals, "pages", 0); }
+                }
+            }
+            giochi.Remove("");
+            // un elenco vuoto farebbe rimuovere tutti i file
+            if (giochi.Count == 0) { throw new Exception(config.term("L'elenco dei giochi è vuoto", "The game list is empty")); }
+            return giochi;
+        }
+
+        /// <summary>
+        /// legge i nomi degli elementi machine (o game) figli della radice, come in mame -listxml
+        /// </summary>
+        private static void LeggiXml(TextReader testo, HashSet<string> giochi)
+        {
+            using (XmlReader xml = XmlReader.Create(testo, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
+            {
+                while (xml.Read())
+                {
+                    if (xml.NodeType == XmlNodeType.Element && xml.Depth == 1 && (xml.Name == "machine" || xml.Name == "game"))
+                    {
+                        giochi.Add(xml.GetAttribute("name") ?? "");
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// cerca nelle cartelle delle categorie spuntate i file dei giochi assenti dall'elenco: il gioco è il nome
+        /// del file senza estensione o, per i file in una sottocartella, il nome della sottocartella
+        /// </summary>
+        private void CercaFile(HashSet<string> giochi)
+        {
+            FileDaRimuovere.Clear();
+            foreach (ListViewItem lvi in lvwMedia.CheckedItems)
+            {
+                MediaItem mi = MediaItems.First(x => x.EntityKey == lvi.Tag.ToString());
+                foreach (string folder in mi.folders)
+                {
+                    string cartella = Path.Combine(txtBasePath.Text, folder).TrimEnd('\\', '/');
+                    if (!Directory.Exists(cartella)) continue;
+                    foreach (string file in Directory.GetFiles(cartella, "*", System.IO.SearchOption.AllDirectories))
+                    {
+                        if (!mi.extensions.Contains("*") && !mi.extensions.Contains(Path.GetExtension(file).TrimStart('.').ToLower())) continue;
+                        string[] parti = file.Substring(cartella.Length + 1).Split('\\', '/');
+                        // i file già spostati nella sottocartella di quella originale restano fuori
+                        if (parti.Length > 1 && parti[0].Equals(txtRimuoviSottocartelleSeparate.Text.Trim(), StringComparison.OrdinalIgnoreCase)) continue;
+                        string gioco = parti.Length > 1 ? parti[0] : Path.GetFileNameWithoutExtension(file);
+                        if (giochi.Contains(gioco)) continue;
+                        FileDaRimuovere.Add(new FileGioco { file = file, cartella = cartella, gioco = gioco, media = mi });
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// mostra i file da rimuovere i cui giochi contengono il testo di txtRomFilter
+        /// </summary>
+        private void MostraFile()
+        {
+            string filtro = txtRomFilter.Text.Trim();
+            lvwGames.BeginUpdate();
+            lvwGames.Items.Clear();
+            foreach (FileGioco fg in FileDaRimuovere.Where(x => x.gioco.IndexOf(filtro, StringComparison.OrdinalIgnoreCase) >= 0))
+            {
+                ListViewItem lvi = new ListViewItem(fg.gioco);
+                lvi.SubItems.Add(config.term(fg.media.title, fg.media.title_eng));
+                lvi.SubItems.Add(fg.file);
+                lvi.Tag = fg;
+                lvwGames.Items.Add(lvi);
+            }
+            lvwGames.EndUpdate();
+            lblGameName.Text = config.term("File da rimuovere: ", "Files to remove: ") + lvwGames.Items.Count.ToString();
+        }
+
+        private void txtRomFilter_TextChanged(object sender, EventArgs e)
+        {
+            MostraFile();
+        }
+
+        /// <summary>
+        /// rimuove i file elencati nel modo scelto in cboRimuovi; restano in elenco quelli non rimossi
+        /// </summary>
+        private void cmdCaricaCoda_Click(object sender, EventArgs e)
+        {
+            TipoRimozione tipo = (TipoRimozione)(cboRimuovi.SelectedIndex + 1);
+            string destinazione = "";
+            if (tipo == TipoRimozione.sposta_sottocartella_unica) { destinazione = txtRimuoviSottocartellaUnica.Text.Trim(); }
+            if (tipo == TipoRimozione.sposta_cartella) { destinazione = txtRimuoviCartella.Text.Trim(); }
+            if (tipo == TipoRimozione.sposta_sottocartelle_originali) { destinazione = txtRimuoviSottocartelleSeparate.Text.Trim(); }
+            if (tipo <= TipoRimozione.sposta_sottocartelle_originali && destinazione == "")
+            {
+                this.utility.ShowWarning(config.term("Indica dove spostare i file", "Choose where to move the files"));
+                return;
+            }
+            if (lvwGames.Items.Count == 0) { return; }
+            if (this.utility.QuestionBox(config.term("Rimuovere " + lvwGames.Items.Count + " file?", "Remove " + lvwGames.Items.Count + " files?")) != DialogResult.Yes) { return; }
+
+            this.AbilitaControlli(false);
+            int errori = 0;
+            foreach (ListViewItem lvi in lvwGames.Items)
+            {
+                FileGioco fg = (FileGioco)lvi.Tag;
+                string relativo = fg.file.Substring(fg.cartella.Length + 1);
+                try
+                {
+                    switch (tipo)
+                    {
+                        case TipoRimozione.sposta_sottocartella_unica:
+                            Utility.MoveFile(fg.file, Path.Combine(txtBasePath.Text, destinazione, Path.GetFileName(fg.cartella), relativo), false);
+                            break;
+                        case TipoRimozione.sposta_cartella:
+                            Utility.MoveFile(fg.file, Path.Combine(destinazione, Path.GetFileName(fg.cartella), relativo), false);
+                            break;
+                        case TipoRimozione.sposta_sottocartelle_originali:
+                            Utility.MoveFile(fg.file, Path.Combine(fg.cartella, destinazione, relativo), false);
+                            break;
+                        case TipoRimozione.sposta_cestino:
+                            FileSystem.DeleteFile(fg.file, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);
+                            break;
+                        case TipoRimozione.elimina:
+                            Utility.DeleteFile(fg.file, true);
+                            break;
+                    }
+                    FileDaRimuovere.Remove(fg);
+                }
+                catch (Exception ex)
+                {
+                    errori++;
+                    this.utility.log.Add(fg.file, ex);
+                }
+            }
+            MostraFile();
+            this.AbilitaControlli(true);
+            if (errori > 0)
+            {
+                this.utility.ShowWarning(config.term(errori + " file non sono stati rimossi", errori + " files were not removed"));
+            }
         }
 
         private void lnkMedia_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
