@@ -12,9 +12,9 @@ namespace IxviVan.Tests
         static readonly string[] Files = { "roms/pacman.zip", "roms/galaga.zip", "roms/zzz.zip", "snap/pacman.png", "snap/zzz.png", "snap/zzz/0000.png", "cfg/qix.cfg" };
         static readonly string[] Removed = { "roms/zzz.zip", "snap/zzz.png", "snap/zzz/0000.png" };
 
-        static frmMain Start()
+        static frmMain Start(bool site = false)
         {
-            App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n");
+            if (!site) App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n");
             var main = new frmMain();
             main.Show();
             Application.DoEvents();
@@ -141,6 +141,45 @@ namespace IxviVan.Tests
                 Assert.Equal(new[] { Path.Combine(dir, "roms/zzz.zip") }, Listed(p));
                 Assert.Equal("older", File.ReadAllText(Path.Combine(dir, "_old/roms/zzz.zip")));
 
+                Directory.Delete(dir, true);
+                main.Close();
+            }
+        }
+    
+        [Fact]
+        public void RomsetItemAndGameListsFromTheEmulatorAndTheSite()
+        {
+            using (var site = new Site())
+            using (new Dialogs())
+            {
+                var main = Start(true);
+                main.config.system.developer_release = false;
+                main.AbilitaToolbar(true);
+                Assert.False(main.Controls.Find("lblMenuMameRomset", true)[0].Enabled);
+                main.config.system.developer_release = true;
+                main.AbilitaToolbar(true);
+                Assert.True(main.Controls.Find("lblMenuMameRomset", true)[0].Enabled);
+                var p = OpenWizard(main);
+                string dir = MakeFolder("roms/pacman.zip", "roms/1942.zip", "roms/zzz.zip", "snap/galaga.png");
+                Ctl<ctlFolderSelection>(p, "txtBasePath").Text = dir;
+
+                Click(p, "optUsaEseguibile_Click");
+                Ctl<ctlFileSelection>(p, "txtEseguibile").Text = Path.Combine(App.Stubs, "emulator", "mame.exe");
+                Click(p, "cmdStep2_Click");
+                Assert.Equal(new[] { Path.Combine(dir, "roms/zzz.zip") }, Listed(p));
+                Click(p, "cmdGoBack_Click");
+
+                // 1942 is in release 251 only; 251's five games come in two pages
+                Click(p, "optUsaVersione_Click");
+                var versione = Ctl<ComboBox>(p, "cboVersione");
+                foreach (var (id, listed) in new[] { (250, new[] { "roms/1942.zip", "roms/zzz.zip" }), (251, new[] { "roms/zzz.zip" }) })
+                {
+                    versione.SelectedItem = versione.Items.Cast<EmulatorData>().First(x => x.id_emulatore == id);
+                    Click(p, "cmdStep2_Click");
+                    Assert.Equal(listed.Select(x => Path.Combine(dir, x)), Listed(p));
+                    Click(p, "cmdGoBack_Click");
+                }
+                Assert.Contains(site.Requests, x => x.Contains("emulator_to=251") && x.Contains("page_number=2"));
                 Directory.Delete(dir, true);
                 main.Close();
             }
