@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
@@ -518,9 +518,9 @@ namespace IxviVan
             try
             {
                 CercaFile(ElencoGiochi());
-                MostraFile();
                 pnlStep1.Hide();
                 pnlStep2.Show();
+                MostraFile();
             }
             catch (Exception ex)
             {
