@@ -240,9 +240,12 @@ namespace IxviVan
             return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timestamp).ToLocalTime();
         }
 
+        /// <summary>
+        /// data dal formato yyyymmddhhmmss usato dal sito
+        /// </summary>
         public static DateTime FromTimestamp(string timestamp)
         {
-            return ConvertFromUnixTimestamp(ulong.Parse(timestamp));
+            return DateTime.ParseExact(timestamp, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -265,7 +265,7 @@ namespace IxviVan
                     if (!DaScaricare(file, elenchi[cartella].Get(sito.basename), sovrascrivi, sito) || file_coda.ContainsKey(file)) continue;
 
                     Utility.CreateDirectory(cartella);
-                    coda.Enqueue(new WebBrowser.TransferFile { direction = WebBrowser.TransferFile.DIRECTION.FILE_DOWNLOAD, remote_url = config.url(request.attrString(nodo, "url")), local_filename = file, current = sito.basename, creation_date = "", in_progress = true });
+                    coda.Enqueue(new WebBrowser.TransferFile { direction = WebBrowser.TransferFile.DIRECTION.FILE_DOWNLOAD, remote_url = config.url(request.attrString(nodo, "url")), local_filename = file, current = sito.basename, creation_date = request.attrString(nodo, "date"), in_progress = true });
                     file_coda[file] = (elenchi[cartella], sito);
                 }
             }

@@ -32,9 +32,9 @@ namespace IxviVan.Tests
                 Assert.Equal(site.Url + "/download.php?file=libav-11.3-win32.zip", main.data.libreria_avconv.url_download);
                 Assert.Equal("libav-11.3-win32/bin/avconv.exe", main.data.libreria_avconv.check_file);
 
-                // menu_mame_download=1, menu_mess_download=0, menu_mame_conversion=1; video snaps need a user
+                // menu_mame_download=1, menu_mess_download=1, menu_mame_conversion=1; video snaps need a user
                 Assert.True(Enabled(main, "lblMenuMameDownload"));
-                Assert.False(Enabled(main, "lblMenuMessDownload"));
+                Assert.True(Enabled(main, "lblMenuMessDownload"));
                 Assert.True(Enabled(main, "lblMenuMameConversion"));
                 Assert.False(Enabled(main, "lblMenuMameVideosnaps"));
                 main.data.user = new ApplicationData.USER { username = "snapper", videosnaps_nickname = "snapper" };
