@@ -714,7 +714,7 @@ namespace IxviVan
                 lblMenuMessVideosnaps.Enabled = true;
             }
 
-            lnkNuovaVersione.Enabled = enabled;
+            lnkNuovaVersione.Enabled = enabled || data.setup.versione_obsoleta;
 
             picLangIta.Enabled = enabled;
             picLangEng.Enabled = enabled;
