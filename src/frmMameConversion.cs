@@ -161,8 +161,7 @@ namespace IxviVan
             catch (Exception ex)
             {
                 AbilitaControlli(true);
-                utility.log.Add("CONVERSION ERROR", ex);
-                utility.ShowError(ex);
+                utility.ShowError(config.term("Errore durante la conversione", "Error during the conversion"), ex, false);
             }
             lblLogConversione.Text = "";
         }
@@ -278,12 +277,12 @@ namespace IxviVan
             txtEseguibileMame.Filter = "MAME|*.exe";
             txtRomFilter.Width = 150;
             chkInpOnly = new CheckBox();
-            chkInpOnly.Location = new Point(320, 272);
+            chkInpOnly.Location = new Point(320, 258);
             chkInpOnly.Size = new Size(140, 22);
             chkInpOnly.Name = "chkInpOnly";
             cmdCaricaCoda = new Button();
             cmdCaricaCoda.Image = IxviVan.Properties.Resources.button_refresh;
-            cmdCaricaCoda.Location = new Point(470, 270);
+            cmdCaricaCoda.Location = new Point(470, 255);
             cmdCaricaCoda.Size = new Size(150, 26);
             cmdCaricaCoda.Name = "cmdCaricaCoda";
             cmdCaricaCoda.TextImageRelation = TextImageRelation.ImageBeforeText;
