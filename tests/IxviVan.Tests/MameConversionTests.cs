@@ -10,12 +10,18 @@ namespace IxviVan.Tests
     [Collection("app")]
     public class MameConversionTests
     {
-        /// <summary>Folder made for the run, with pacman.inp, galaga.inp (MAME .inp headers) and notes.txt.</summary>
-        private static string Recordings()
+        private static string TempFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "ixvivan-conv-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            foreach (string rom in new[] { "pacman", "galaga" })
+            return dir;
+        }
+
+        /// <summary>Folder made for the run, with ROM.inp (MAME .inp header) for each rom and notes.txt.</summary>
+        private static string Recordings(params string[] roms)
+        {
+            string dir = TempFolder();
+            foreach (string rom in roms)
             {
                 byte[] header = new byte[64];
                 Encoding.ASCII.GetBytes("MAMEINP\0").CopyTo(header, 0);
@@ -42,7 +48,7 @@ namespace IxviVan.Tests
         [Fact]
         public void ListsFiltersAndSortsTheRecordingsAndKeepsTheSettings()
         {
-            string dir = Recordings();
+            string dir = Recordings("pacman", "galaga");
             App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n[mame_conversion]\nmame_user_input=" + dir +
                          "\nfilter_rom=gal\nfilter_inp_only=1\nsort_column=0\nsort_asc=1\nauthor=snapper\n");
             using (var dialogs = new Dialogs())
@@ -90,9 +96,7 @@ namespace IxviVan.Tests
         [Fact]
         public void AnEmptyOrMissingInputFolderGivesAMessage()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ixvivan-conv-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "notes.txt"), "x");
+            string dir = Recordings();
             App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n");
             using (var dialogs = new Dialogs())
             {
@@ -110,6 +114,47 @@ namespace IxviVan.Tests
                 main.Close();
             }
             Directory.Delete(dir, true);
+        }
+    
+        [Fact]
+        public void ConvertsTheSelectedRecordingToAVideoInTheOutputFolder()
+        {
+            string dir = Recordings("pacman", "mystery"), emulator = TempFolder(), output = TempFolder();
+            File.Copy(Path.Combine(App.Stubs, "emulator", "mame.exe"), Path.Combine(emulator, "mame.exe"));
+            string avconv = Path.Combine(App.Folder, "lib", "libav-11.3-win32", "bin", "avconv.exe");
+            bool had_avconv = File.Exists(avconv);
+            Directory.CreateDirectory(Path.GetDirectoryName(avconv));
+            File.Copy(Path.Combine(App.Stubs, "lib", "libav-11.3-win32", "bin", "avconv.exe"), avconv, true);
+            using (var site = new Site("language=it\n[mame_conversion]\nmame_exe=" + Path.Combine(emulator, "mame.exe") +
+                                       "\nmame_user_input=" + dir + "\nmame_user_output=" + output + "\nauthor=snapper\n"))
+            using (var dialogs = new Dialogs())
+            {
+                var main = new frmMain();
+                main.Show();
+                var page = Open(main);
+                var list = App.Field<ListView>(page, "lvwGames");
+                App.Call(page, "cmdCaricaCoda_Click", page, EventArgs.Empty);
+                Assert.Equal(new[] { "mystery.inp|mystery", "pacman.inp|pacman" }, Listed(page));
+
+                list.Items[1].Selected = true;
+                App.Call(page, "cmdConverti_Click", page, EventArgs.Empty);
+                Assert.Contains("Conversione terminata correttamente", dialogs.All);
+                Assert.True(new FileInfo(Path.Combine(output, "pacman.mp4")).Length > 0);
+                Assert.True(File.Exists(Path.Combine(emulator, "inp", "pacman.inp")));
+                Assert.Empty(Directory.GetFiles(main.config.mame_conversion.output_path, "pacman.*"));
+                Assert.Contains(site.Requests, x => x.Contains("ajax=ixvivan_conversion_setup") && x.Contains("game_name=pacman"));
+
+                dialogs.Texts.Clear();
+                list.Items[1].Selected = false;
+                list.Items[0].Selected = true;
+                App.Call(page, "cmdConverti_Click", page, EventArgs.Empty);
+                Assert.Contains("Errore durante la conversione", dialogs.All);
+                Assert.Contains("Unknown system 'mystery'", dialogs.All);
+                Assert.False(File.Exists(Path.Combine(output, "mystery.mp4")));
+                main.Close();
+            }
+            if (!had_avconv) File.Delete(avconv);
+            foreach (string folder in new[] { dir, emulator, output }) Directory.Delete(folder, true);
         }
     }
 }
