@@ -559,7 +559,7 @@ namespace IxviVan
             mame_conversion.mame_user_roms2 = ini.readString(section, "mame_user_roms2");
             mame_conversion.mame_user_roms3 = ini.readString(section, "mame_user_roms3");
             mame_conversion.mame_user_options = ini.readString(section, "mame_user_options", "-nowindow -joy -mouse");
-            mame_videosnaps.mame_user_conversion_options = ini.readString(section, "mame_user_conversion_options", "");
+            mame_conversion.mame_user_conversion_options = ini.readString(section, "mame_user_conversion_options", "");
             mame_conversion.filter_rom = ini.readString(section, "filter_rom");
             mame_conversion.filter_inp_only = ini.readBool(section, "filter_inp_only", true);
             mame_conversion.sort_column = ini.readInt(section, "sort_column", 0);
@@ -856,7 +856,7 @@ namespace IxviVan
                 ini.writeString(section, "mame_user_roms2", mame_conversion.mame_user_roms2);
                 ini.writeString(section, "mame_user_roms3", mame_conversion.mame_user_roms3);
                 ini.writeString(section, "mame_user_options", mame_conversion.mame_user_options);
-                ini.writeString(section, "mame_user_conversion_options", mame_videosnaps.mame_user_conversion_options);
+                ini.writeString(section, "mame_user_conversion_options", mame_conversion.mame_user_conversion_options);
                 ini.writeString(section, "filter_rom", mame_conversion.filter_rom);
                 ini.writeBool(section, "filter_inp_only", mame_conversion.filter_inp_only);
                 ini.writeInt(section, "sort_column", mame_conversion.sort_column);

@@ -41,7 +41,8 @@ namespace IxviVan
 
         public void ShowError(Exception ex)
         {
-            ShowError(ex.Message, ex);
+            if (log != null) { log.Add("", ex); }
+            ShowError(ex.Message);
         }
 
         public void ShowError(string message, Exception ex)
