@@ -139,7 +139,7 @@ namespace IxviVan
             public static string CSVExcel(double value, string default_if_zero = "0", string separator = ";")
             {
                 if (value == 0) { return default_if_zero; }
-                return value.ToString(CultureInfo.InvariantCulture);
+                return value.ToString(CultureInfo.InvariantCulture).Replace(".", ",");
             }
             public static string CSVExcel(int value, string default_if_zero = "0", string separator = ";")
             {
