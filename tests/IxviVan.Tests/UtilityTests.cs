@@ -109,7 +109,6 @@ namespace IxviVan.Tests
             Assert.Equal(Path.Combine(dir, "list.xml"), config.mame_utility_export.xml_input_xml);
         }
 
-#if SITE
         [Fact]
         public void DowngradeLeavesOutTheNewGamesRenamesAndCopiesTheOthers()
         {
@@ -119,7 +118,7 @@ namespace IxviVan.Tests
                 File.WriteAllText(Path.Combine(dir, rom), rom);
             Directory.CreateDirectory(Path.Combine(dir, "b"));
             File.WriteAllText(Path.Combine(dir, "b", "DKONG.ZIP"), "dkong");
-            using (var site = new Site("[mame_utility_downgrade]\nversione_input=251\nversione_output=250\ncartella_input_2=" + Path.Combine(dir, "b") + "\n"))
+            using (var site = new Site("language=it\n[mame_utility_downgrade]\nversione_input=251\nversione_output=250\ncartella_input_2=" + Path.Combine(dir, "b") + "\n"))
             using (var d = new Dialogs())
             {
                 var main = Start();
@@ -128,6 +127,7 @@ namespace IxviVan.Tests
                 Set(form, "txtCartellaOutput", Path.Combine(dir, "0.250"));
                 Click(form, "cmdDowngrade_Click");
                 Assert.Contains("3 copiati, 1 rinominati, 1 esclusi", d.All);
+                Assert.Contains(site.Requests, r => r.StartsWith("/service_mame.php?ajax=ixvivan_mame_changes&version_from=251&version_to=250"));
                 Assert.Equal(new[] { "DKONG.zip", "galagao.zip", "pacman.zip", "puckman.7z" }, Directory.GetFiles(Path.Combine(dir, "0.250")).Select(Path.GetFileName).OrderBy(x => x, StringComparer.Ordinal));
                 Assert.Equal("galaga.zip", File.ReadAllText(Path.Combine(dir, "0.250", "galagao.zip")));
                 main.Close();
@@ -138,7 +138,6 @@ namespace IxviVan.Tests
             Assert.Equal(Path.Combine(dir, "0.250"), config.mame_utility_downgrade.cartella_output);
         }
 
-#endif
         [Fact]
         public void FileListWritesEachFormat()
         {
