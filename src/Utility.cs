@@ -41,7 +41,8 @@ namespace IxviVan
 
         public void ShowError(Exception ex)
         {
-            ShowError(ex.Message, ex);
+            if (log != null) { log.Add("", ex); }
+            ShowError(ex.Message);
         }
 
         public void ShowError(string message, Exception ex)
@@ -240,9 +241,12 @@ namespace IxviVan
             return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timestamp).ToLocalTime();
         }
 
+        /// <summary>
+        /// data dal formato yyyymmddhhmmss usato dal sito
+        /// </summary>
         public static DateTime FromTimestamp(string timestamp)
         {
-            return ConvertFromUnixTimestamp(ulong.Parse(timestamp));
+            return DateTime.ParseExact(timestamp, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
