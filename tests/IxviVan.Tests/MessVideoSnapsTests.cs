@@ -280,7 +280,7 @@ namespace IxviVan.Tests
         }
 
         [Fact]
-        public void QueueListsTheRecordingsAndDeletesThem()
+        public void QueueListsTheRecordingsEditsTheirTimesAndDeletesThem()
         {
             using (new Site(Ini()))
             using (new Dialogs())
@@ -294,6 +294,19 @@ namespace IxviVan.Tests
                 Assert.Equal(new[] { "nes", "metroid", "freeplay", "2024-01-03" }, new[] { queue[0].system_name, queue[0].game_name, queue[0].entity, queue[0].date_gameplay });
                 Assert.Equal(11000, queue[1].durata_millisecondi);
                 Assert.False(Enabled(page, "cmdElimina"));
+
+                Select(page, "lvwCoda", "smb", 2);
+                When<frmTimecodeEdit>(f =>
+                {
+                    var rows = App.Field<ListView>(f, "lvwTempi");
+                    rows.Items[0].Selected = false;
+                    rows.Items[3].Selected = true;  // GAMEPLAY_STOP
+                    App.Field<NumericUpDown>(f, "numSecondi").Value = 14;
+                    App.Call(f, "cmdSalva_Click", f, EventArgs.Empty);
+                });
+                Click(page, "cmdModificaTempi_Click");
+                var times = new UtilityADB.TimeCodeFile(Path.Combine(input, "nes-smb.shortplay." + today, "nes-smb.inp.timecode"));
+                Assert.Equal(14000, times.TagGameplayStop().msec_start);
 
                 Select(page, "lvwCoda", "metroid", 2);
                 Assert.True(Enabled(page, "cmdElimina") && Enabled(page, "cmdConvertiMP4") && Enabled(page, "cmdModificaTempi"));
