@@ -306,7 +306,7 @@ namespace IxviVan
                         testi.Add(game_data.author);
                         testi.Add(game_data.note);
                     }
-                    // versione: con "qualsiasi" quella del software, con "ultima" l'ultima MESS
+                    // versione: con "ultima versione" l'ultima MESS, altrimenti quella del software
                     var emulatore = id_emulatore == 0 ? data.emulatori_mess.LastOrDefault() : data.emulatori_mess.FirstOrDefault(x => x.id == game_data.emulator_to);
                     testi.Add(emulatore.versione);
                     foreach (string testo in testi)
