@@ -53,6 +53,9 @@ namespace IxviVan
             // sotto Mono LoadAsync solleva un'eccezione se l'immagine precedente è ancora in caricamento
             picTitle.WaitOnLoad = true;
             picIngame.WaitOnLoad = true;
+            // nascosti qui e non nel designer: Mono non sposta con l'Anchor i controlli nascosti quando la pagina si allarga
+            cmdCaricaTuttoStop.Hide();
+            lblLogConversione.Hide();
 
             // OPZIONI
             txtEseguibileMame.Text = config.mame_videosnaps.mame_exe;
