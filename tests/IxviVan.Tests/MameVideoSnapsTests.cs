@@ -25,8 +25,6 @@ namespace IxviVan.Tests
         {
             Directory.CreateDirectory(mame);
             File.Copy(Path.Combine(App.Stubs, "emulator", "mame.exe"), Path.Combine(mame, "mame.exe"));
-            Directory.CreateDirectory(Path.Combine(App.Folder, "lib"));
-            File.Copy(Path.Combine(App.Stubs, "lib", "7za.exe"), Path.Combine(App.Folder, "lib", "7za.exe"), true);
             if (Directory.Exists(input))
                 foreach (string dir in Directory.GetDirectories(input)) Directory.Delete(dir, true);
         }
