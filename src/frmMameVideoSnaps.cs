@@ -150,6 +150,7 @@ namespace IxviVan
             lvwCoda.Items.Clear();
             if (lvwCoda.Columns.Count == 0)
             {
+                lvwCoda.FullRowSelect = true;
                 lvwCoda.Columns.Add("game", config.term("Gioco", "Game"), 150);
                 lvwCoda.Columns.Add("entity", config.term("Tipo", "Type"), 110);
                 lvwCoda.Columns.Add("date", config.term("Data", "Date"), 110);
