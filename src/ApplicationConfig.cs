@@ -304,6 +304,7 @@ namespace IxviVan
             public string zip_compression_program;
             public string language;
             public int web_timeout;
+            public string upload_ftp;
 
         }
 
@@ -437,6 +438,7 @@ namespace IxviVan
             // A timeout of 0 is the default when the key is absent. The shown code does not say
             // how callers read 0.
             system.web_timeout = ini.readInt(section, "web_timeout", 0);
+            system.upload_ftp = ini.readString(section, "upload_ftp", "ftp://ftp.videosnaps-upload.example/");
 
             section = "form";
             // A missing window_state reads as 0, which is FormWindowState.Normal.
@@ -762,6 +764,7 @@ namespace IxviVan
                 ini.writeBool(section, "write_log", system.write_log);
                 ini.writeString(section, "language", system.language);
                 ini.writeInt(section, "web_timeout", system.web_timeout);
+                ini.writeString(section, "upload_ftp", system.upload_ftp);
 
                 section = "general";
                 ini.writeString(section, "real_name", general.real_name);

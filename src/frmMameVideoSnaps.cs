@@ -553,7 +553,7 @@ namespace IxviVan
 
         private void UploadFtp(string local_full_filename, string remote_filename)
         {
-            var request = (System.Net.FtpWebRequest)System.Net.WebRequest.Create("ftp://127.0.0.1:2121/" /*TODO-MERGE config.system.upload_ftp*/ + remote_filename);
+            var request = (System.Net.FtpWebRequest)System.Net.WebRequest.Create(config.system.upload_ftp + remote_filename);
             request.Method = System.Net.WebRequestMethods.Ftp.UploadFile;
             request.Credentials = new System.Net.NetworkCredential("<FTP_USERNAME>", "<FTP_PASSWORD>");
             request.Timeout = 900000;
