@@ -383,7 +383,7 @@ namespace IxviVan.Tests
                     Select(page, "lvwCoda", "galaga");
                     Click(page, "cmdCarica_Click");
                     Assert.Equal(0, Get<ListView>(page, "lvwCoda").Items.Count);
-                    var sent = Directory.GetFiles(ftp).Select(Path.GetFileName).OrderBy(x => x).ToArray();
+                    var sent = Directory.GetFiles(ftp).Select(Path.GetFileName).OrderBy(x => x.Substring(x.IndexOf("] "))).ToArray();
                     Assert.Equal(2, sent.Length);
                     Assert.Matches(@"^\[snapper \d{4}-\d\d-\d\d \d\d\.\d\d\.\d\d\] galaga\.freeplay\." + today + @"\.zip$", sent[0]);
                     Assert.EndsWith("] pacman.shortplay." + today + ".zip", sent[1]);
