@@ -165,7 +165,7 @@ static class AdbSite
         string entity = q["videosnaps_entity"] ?? "shortplay";
         string search = (q["ricerca"] ?? "").ToLower().TrimStart('=');
         bool exact = (q["ricerca"] ?? "").StartsWith("=") && search != "";
-        var lists = data.Elements("machine").Where(m => A(m, "name") == q["machine"]).Elements("software_list")
+        var lists = data.Elements("machine").Where(m => A(m, "name") == q["machine"]).Elements("software_lists").Elements("software_list")
             .Select(sl => A(data.Elements("list").First(l => A(l, "id") == A(sl, "id")), "name")).ToList();
         int release = q["emulator_to"] != null ? Int(q["emulator_to"]) : q["current_version"] == "1" ? Current() : 0;
         var items = Items(mess).Where(g =>
