@@ -10,17 +10,10 @@ namespace IxviVan.Tests
     [Collection("app")]
     public class MameConversionTests
     {
-        private static string TempFolder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "ixvivan-conv-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         /// <summary>Folder made for the run, with ROM.inp (MAME .inp header) for each rom and notes.txt.</summary>
         private static string Recordings(params string[] roms)
         {
-            string dir = TempFolder();
+            string dir = App.TempFolder("ixvivan-conv-");
             foreach (string rom in roms)
             {
                 byte[] header = new byte[64];
@@ -119,7 +112,7 @@ namespace IxviVan.Tests
         [Fact]
         public void ConvertsTheSelectedRecordingToAVideoInTheOutputFolder()
         {
-            string dir = Recordings("pacman", "mystery"), emulator = TempFolder(), output = TempFolder();
+            string dir = Recordings("pacman", "mystery"), emulator = App.TempFolder("ixvivan-conv-"), output = App.TempFolder("ixvivan-conv-");
             File.Copy(Path.Combine(App.Stubs, "emulator", "mame.exe"), Path.Combine(emulator, "mame.exe"));
             string avconv = Path.Combine(App.Folder, "lib", "libav-11.3-win32", "bin", "avconv.exe");
             bool had_avconv = File.Exists(avconv);

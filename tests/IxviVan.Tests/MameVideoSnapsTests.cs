@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static IxviVan.Tests.App;
 
 namespace IxviVan.Tests
 {
@@ -60,34 +61,8 @@ namespace IxviVan.Tests
 
         private static string[] Games(Form page) => Get<ListView>(page, "lvwGames").Items.Cast<ListViewItem>().Select(x => x.Text).ToArray();
 
-        private static string Column(Form page, string game, int column) =>
-            Get<ListView>(page, "lvwGames").Items.Cast<ListViewItem>().Single(x => x.Text == game).SubItems[column].Text;
 
-        /// <summary>Selects the row on its own tab (Mono keeps no selection in a list not shown).</summary>
-        private static void Select(Form page, string list, string name)
-        {
-            Get<TabControl>(page, "tabVideosnaps").SelectedTab = (TabPage)Get<ListView>(page, list).Parent;
-            foreach (ListViewItem item in Get<ListView>(page, list).Items)
-                if (item.Text == name) item.Selected = true; else if (item.Selected) item.Selected = false;
-            Application.DoEvents();
-        }
-
-        private static void Click(Form page, string handler) => App.Call(page, handler, page, EventArgs.Empty);
-
-        /// <summary>Runs act on the dialog of type T once the page shows it.</summary>
-        private void When<T>(Action<T> act) where T : Form
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timers.Add(timer);
-            timer.Tick += (s, e) =>
-            {
-                var form = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible);
-                if (form == null) return;
-                timer.Stop();
-                act(form);
-            };
-            timer.Start();
-        }
+        private void When<T>(Action<T> act) where T : Form => timers.Add(App.When(act));
 
         private void Note(string text) => When<frmNoteGioco>(f => { App.Field<TextBox>(f, "txtInput").Text = text; App.Call(f, "cmdOk_Click", f, EventArgs.Empty); });
 

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static IxviVan.Tests.App;
 
 namespace IxviVan.Tests
 {
@@ -65,36 +66,10 @@ namespace IxviVan.Tests
         private static string[] Rows(Form page, string list = "lvwGames", int column = 0) =>
             Get<ListView>(page, list).Items.Cast<ListViewItem>().Select(x => x.SubItems[column].Text).ToArray();
 
-        private static string Column(Form page, string software, int column) =>
-            Get<ListView>(page, "lvwGames").Items.Cast<ListViewItem>().Single(x => x.Text == software).SubItems[column].Text;
-
-        /// <summary>Selects the row on its tab, as the user does (Mono selects only in a shown list).</summary>
-        private static void Select(Form page, string list, string text, int column = 0)
-        {
-            Get<TabControl>(page, "tabVideosnaps").SelectedTab = (TabPage)Get<ListView>(page, list).Parent;
-            foreach (ListViewItem item in Get<ListView>(page, list).Items)
-                if (item.SubItems[column].Text == text) item.Selected = true; else if (item.Selected) item.Selected = false;
-            Application.DoEvents();
-        }
-
-        private static void Click(Form page, string handler) => App.Call(page, handler, page, EventArgs.Empty);
 
         private static bool Enabled(Form page, string button) => Get<Button>(page, button).Enabled;
 
-        /// <summary>Runs act on the dialog of type T once the page shows it.</summary>
-        private void When<T>(Action<T> act) where T : Form
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timers.Add(timer);
-            timer.Tick += (s, e) =>
-            {
-                var form = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible);
-                if (form == null) return;
-                timer.Stop();
-                act(form);
-            };
-            timer.Start();
-        }
+        private void When<T>(Action<T> act) where T : Form => timers.Add(App.When(act));
 
         private void Note(string text) => When<frmNoteGioco>(f => { App.Field<TextBox>(f, "txtInput").Text = text; App.Call(f, "cmdOk_Click", f, EventArgs.Empty); });
 

@@ -15,13 +15,6 @@ namespace IxviVan.Tests
             "<display type=\"raster\" rotate=\"90\" width=\"288\" height=\"224\" refresh=\"60.606061\"/><input><control type=\"joy\" ways=\"4\"/></input><driver status=\"good\" savestate=\"supported\"/></machine>" +
             "<machine name=\"puckman\" cloneof=\"pacman\" romof=\"pacman\"><description>Puck Man; \"Japan\"</description><year>1980</year><manufacturer>Namco</manufacturer></machine></mame>";
 
-        private static string Folder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "utility-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         private static frmMain Start()
         {
             var main = new frmMain();
@@ -56,7 +49,7 @@ namespace IxviVan.Tests
         public void ExportWritesEachFormatFromAnXmlFileAndFromTheEmulator()
         {
             App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n[mame_utility]\nxml_use_exe=0\nxml_output_version=161\n");
-            string dir = Folder();
+            string dir = App.TempFolder("utility-");
             File.WriteAllText(Path.Combine(dir, "list.xml"), Xml);
             using (var d = new Dialogs())
             {
@@ -112,7 +105,7 @@ namespace IxviVan.Tests
         [Fact]
         public void DowngradeLeavesOutTheNewGamesRenamesAndCopiesTheOthers()
         {
-            string dir = Folder();
+            string dir = App.TempFolder("utility-");
             string[] roms = { "pacman.zip", "puckman.7z", "galaga.zip", "1942.zip", "readme.txt" };
             foreach (string rom in roms)
                 File.WriteAllText(Path.Combine(dir, rom), rom);
@@ -141,7 +134,7 @@ namespace IxviVan.Tests
         [Fact]
         public void FileListWritesEachFormat()
         {
-            string dir = Folder();
+            string dir = App.TempFolder("utility-");
             foreach (string file in new[] { "Pacman.zip", "galaga.7z", "dkong.zip", "notes.txt" })
                 File.WriteAllText(Path.Combine(dir, file), "");
             App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n[generate_file_list]\next_zip=1\next_7z=1\n");
@@ -174,7 +167,7 @@ namespace IxviVan.Tests
         [Fact]
         public void FileListSeparatorsAndOptions()
         {
-            string dir = Folder();
+            string dir = App.TempFolder("utility-");
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
             foreach (string file in new[] { "b.zip", "B.7z", "a.ZIP", "c.roms", "d.png", Path.Combine("sub", "e.zip") })
                 File.WriteAllText(Path.Combine(dir, file), "");
@@ -222,7 +215,7 @@ namespace IxviVan.Tests
         [Fact]
         public void EachToolRefusesAnEmptyOrMissingInput()
         {
-            string dir = Folder();
+            string dir = App.TempFolder("utility-");
             App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=en\n");
             using (var d = new Dialogs())
             {
