@@ -1851,6 +1851,128 @@ namespace IxviVan
         }
 
 
+
+        /// <summary>
+        /// riempie il menu per scaricare il video pubblicato di un gioco; ogni voce chiama
+        /// mnuVideoDownload_Click con il tipo nel Tag
+        /// </summary>
+        public void CaricaMenuVideoDownload(ApplicationConfig config, ContextMenuStrip mnuVideoDownload, ImageList imlIcons, string entity, EventHandler mnuVideoDownload_Click)
+        {
+        mnuVideoDownload.Items.Clear();
+        mnuVideoDownload.ImageList = imlIcons;
+        ToolStripMenuItem mnuItem = new ToolStripMenuItem();
+        ToolStripLabel mnuTitle = null;
+        // For "shortplay" the download menu has two titled sections. The multi-screen
+        // items repeat the single-screen formats with "_ms" added to the tag, e.g. "mp4"
+        // becomes "mp4_ms". Every item shares mnuVideoDownload_Click, which tells them
+        // apart by Tag.
+        if (entity == "shortplay")
+        {
+            mnuTitle = new ToolStripLabel();
+            mnuTitle.Text = config.term("SCHERMO SINGOLO", "SINGLE SCREEN");
+            mnuTitle.ForeColor = System.Drawing.Color.DarkGray;
+            mnuTitle.Font = new System.Drawing.Font(mnuTitle.Font.FontFamily, mnuTitle.Font.Size, System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic);
+            mnuVideoDownload.Items.Add(mnuTitle);
+        }
+        mnuItem = new ToolStripMenuItem();
+        mnuItem.Text = config.term("MP4 a risoluzione nativa", "MP4 at native resolution");
+        mnuItem.Tag = "mp4";
+        mnuItem.ImageKey = "youtube";
+        mnuItem.Font = new System.Drawing.Font(mnuItem.Font.FontFamily, mnuItem.Font.Size, System.Drawing.FontStyle.Bold);
+        mnuItem.Click += mnuVideoDownload_Click;
+        mnuVideoDownload.Items.Add(mnuItem);
+        mnuVideoDownload.Items.Add(new ToolStripSeparator());
+        mnuItem = new ToolStripMenuItem();
+        mnuItem.Text = config.term("MP4 a 1080p verticali", "MP4 at 1080p");
+        mnuItem.Tag = "mp4_hd";
+        mnuItem.ImageKey = "file_mp4";
+        mnuItem.Click += mnuVideoDownload_Click;
+        mnuVideoDownload.Items.Add(mnuItem);
+        mnuItem = new ToolStripMenuItem();
+        mnuItem.Text = config.term("AVI a risoluzione nativa", "AVI native resolution");
+        mnuItem.Tag = "avi";
+        mnuItem.ImageKey = "file_avi";
+        mnuItem.Click += mnuVideoDownload_Click;
+        mnuVideoDownload.Items.Add(mnuItem);
+        mnuItem = new ToolStripMenuItem();
+        mnuItem.Text = config.term("MP3 (solo audio)", "MP3 (audio only)");
+        mnuItem.Tag = "mp3";
+        mnuItem.ImageKey = "file_mp3";
+        mnuItem.Click += mnuVideoDownload_Click;
+        mnuVideoDownload.Items.Add(mnuItem);
+
+        if (entity == "shortplay")
+        {
+            mnuVideoDownload.Items.Add(new ToolStripSeparator());
+
+            mnuTitle = new ToolStripLabel();
+            mnuTitle.Text = config.term("MULTI SCHERMO", "MULTIPLE SCREENS");
+            mnuTitle.ForeColor = System.Drawing.Color.DarkGray;
+            mnuTitle.Font = new System.Drawing.Font(mnuTitle.Font.FontFamily, mnuTitle.Font.Size, System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic);
+            mnuVideoDownload.Items.Add(mnuTitle);
+
+            mnuItem = new ToolStripMenuItem();
+            mnuItem.Text = config.term("MP4 a risoluzione nativa", "MP4 at native resolution");
+            mnuItem.Tag = "mp4_ms";
+            mnuItem.ImageKey = "youtube";
+            mnuItem.Font = new System.Drawing.Font(mnuItem.Font.FontFamily, mnuItem.Font.Size, System.Drawing.FontStyle.Bold);
+            mnuItem.Click += mnuVideoDownload_Click;
+            mnuVideoDownload.Items.Add(mnuItem);
+            mnuItem = new ToolStripMenuItem();
+            mnuItem.Text = config.term("MP4 a 1080p verticali", "MP4 at 1080p");
+            mnuItem.Tag = "mp4_ms_hd";
+            mnuItem.ImageKey = "file_mp4";
+            mnuItem.Click += mnuVideoDownload_Click;
+            mnuVideoDownload.Items.Add(mnuItem);
+            mnuItem = new ToolStripMenuItem();
+            mnuItem.Text = config.term("AVI a risoluzione nativa", "AVI native resolution");
+            mnuItem.Tag = "avi_ms";
+            mnuItem.ImageKey = "file_avi";
+            mnuItem.Click += mnuVideoDownload_Click;
+            mnuVideoDownload.Items.Add(mnuItem);
+            mnuItem = new ToolStripMenuItem();
+            mnuItem.Text = config.term("MP3 (solo audio)", "MP3 (audio only)");
+            mnuItem.Tag = "mp3_ms";
+            mnuItem.ImageKey = "file_mp3";
+            mnuItem.Click += mnuVideoDownload_Click;
+            mnuVideoDownload.Items.Add(mnuItem);
+        }
+        }
+
+        /// <summary>
+        /// scarica nel file scelto dall'utente il video pubblicato di un gioco nel formato tipo
+        /// (mp4, mp4_hd, avi, mp3 e le versioni multi schermo "_ms")
+        /// </summary>
+        public void DownloadVideo(ApplicationConfig config, WebBrowser browser, Form form, string video_mp4, string game_name, string tipo)
+        {
+            if (video_mp4 == "")
+                return;
+
+            SaveFileDialog dlg = new SaveFileDialog();
+            dlg.FileName = game_name + (tipo.StartsWith("mp3") ? ".mp3" : tipo.StartsWith("avi") ? ".avi" : ".mp4");
+            dlg.OverwritePrompt = true;
+            if (dlg.ShowDialog() != DialogResult.OK)
+                return;
+
+            string url = (video_mp4.StartsWith("/") ? config.url(video_mp4) : video_mp4);
+            url += (url.Contains("?") ? "&" : "?") + "type=" + Utility.EscapeUrlParameter(tipo);
+            form.Cursor = Cursors.WaitCursor;
+            try
+            {
+                Exception errore = null;
+                browser.download_file_async(url, dlg.FileName, null, (s, a) => errore = a.Error);
+                browser.WaitForDownload();
+                if (errore != null)
+                    throw errore;
+                utility.ShowInfo(config.term("Video scaricato correttamente", "Video downloaded successfully"));
+            }
+            catch (Exception ex)
+            {
+                utility.ShowError(config.term("Errore durante il download del video", "Error downloading the video"), ex);
+            }
+            form.Cursor = Cursors.Default;
+        }
+
         /// <summary>
         /// restituisce l'insieme dei dati relativi al setup di un gioco
         /// </summary>

@@ -583,34 +583,8 @@ namespace IxviVan
         private void mnuVideoDownload_Click(object sender, EventArgs e)
         {
             lvwGamesData d = selectedGameData;
-            ToolStripMenuItem voce = sender as ToolStripMenuItem;
-            if (d == null || voce == null || d.video_mp4 == "")
-                return;
-            string tipo = voce.Tag.ToString();
-
-            SaveFileDialog dlg = new SaveFileDialog();
-            dlg.FileName = d.game_name + (tipo.StartsWith("mp3") ? ".mp3" : tipo.StartsWith("avi") ? ".avi" : ".mp4");
-            dlg.OverwritePrompt = true;
-            if (dlg.ShowDialog() != DialogResult.OK)
-                return;
-
-            string url = (d.video_mp4.StartsWith("/") ? config.url(d.video_mp4) : d.video_mp4);
-            url += (url.Contains("?") ? "&" : "?") + "type=" + Utility.EscapeUrlParameter(tipo);
-            MouseWait();
-            try
-            {
-                Exception errore = null;
-                browser.download_file_async(url, dlg.FileName, null, (s, a) => errore = a.Error);
-                browser.WaitForDownload();
-                if (errore != null)
-                    throw errore;
-                utility.ShowInfo(config.term("Video scaricato correttamente", "Video downloaded successfully"));
-            }
-            catch (Exception ex)
-            {
-                utility.ShowError(config.term("Errore durante il download del video", "Error downloading the video"), ex);
-            }
-            MouseDefault();
+            if (d != null)
+                utility.adb.DownloadVideo(config, browser, this, d.video_mp4, d.game_name, ((ToolStripMenuItem)sender).Tag.ToString());
         }
 
         private void lnkGoogleDrive_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -206,6 +206,7 @@ namespace IxviVan
                 lvwGames.MultiSelect = true;
                 lvwGames.View = View.Details;
                 string entity = selectedEntity;
+                utility.adb.CaricaMenuVideoDownload(config, mnuVideoDownload, main.imlIcons, entity, mnuVideoDownload_Click);
 
                 lvwGames.Columns.Add("rom", "Software", 100);
                 lvwGames.Columns.Add("list", config.term("Lista", "List"), 80);
@@ -468,6 +469,20 @@ namespace IxviVan
             }
             lnkScheda.Enabled = true;
             lnkVideoPlay.Enabled = lvw_data.video_youtube != "";
+            lnkVideoDownload.Enabled = lvw_data.video_mp4 != "";
+            // le voci multi schermo ("_ms") solo per i software multi schermo
+            foreach (ToolStripMenuItem m in mnuVideoDownload.Items.OfType<ToolStripMenuItem>())
+                if (m.Tag.ToString().Contains("_ms")) m.Enabled = lvw_data.multi_screen;
+        }
+
+        /// <summary>
+        /// Scarica il video pubblicato del software nel formato della voce di menu scelta.
+        /// </summary>
+        private void mnuVideoDownload_Click(object sender, EventArgs e)
+        {
+            lvwGamesData d = selectedGameData;
+            if (d != null)
+                utility.adb.DownloadVideo(config, browser, this, d.video_mp4, d.game_name, ((ToolStripMenuItem)sender).Tag.ToString());
         }
 
         /// <summary>

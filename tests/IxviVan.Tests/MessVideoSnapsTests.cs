@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -310,6 +311,69 @@ namespace IxviVan.Tests
                 Assert.True(new FileInfo(mp4).Length > 1000);
                 Assert.Contains(site.Requests, x => x.Contains("service_mess.php?ajax=ixvivan_metadata") && x.Contains("software_name=smb"));
                 Assert.Equal("", dialogs.All);
+            }
+        }
+
+        /// <summary>Answers Mono's save dialog with the file, as the user types its name and clicks Save.</summary>
+        private void SaveAs(string file)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                var dialog = App.Field<FileDialog>(form, "owner");
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Text = file;
+                typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+            };
+            timer.Start();
+            timers.Add(timer);
+        }
+
+        [Fact]
+        public void VideoDownloadSavesThePublishedVideo()
+        {
+            using (new Site(Ini()))
+            using (var dialogs = new Dialogs())
+            {
+                var page = Open();
+                Select(page, "lvwGames", "smb");
+                Assert.False(Get<LinkLabel>(page, "lnkVideoDownload").Enabled);
+                Select(page, "lvwGames", "metroid");  // published by site_admin
+                Assert.True(Get<LinkLabel>(page, "lnkVideoDownload").Enabled);
+                var items = Get<ContextMenuStrip>(page, "mnuVideoDownload").Items.OfType<ToolStripMenuItem>().ToList();
+                Assert.False(items.Single(x => (string)x.Tag == "mp4_ms").Enabled);
+
+                string file = Path.Combine(mess, "video.mp4");
+                SaveAs(file);
+                App.Call(page, "mnuVideoDownload_Click", items.Single(x => (string)x.Tag == "mp4"), EventArgs.Empty);
+                Assert.Equal("video snap stand-in nes/videosnaps/metroid.mp4", File.ReadAllText(file));
+                Assert.Equal("Video scaricato correttamente", dialogs.All.Trim());
+            }
+        }
+
+        [Fact]
+        public void ReleaseAndErrorAskAboutTheUnsentRecording()
+        {
+            using (new Site(Ini()))
+            using (var dialogs = new Dialogs())
+            {
+                var page = Record();
+                dialogs.Texts.Clear();
+                dialogs.Answer = DialogResult.No;
+                Select(page, "lvwGames", "smb");
+                Click(page, "cmdStatoLibero_Click");
+                Assert.Contains("ha una o più partite non ancora spedite al server", dialogs.All);
+                Assert.Equal(new[] { "smb" }, Rows(page, "lvwCoda", 2));
+                Assert.Equal("Prenotato", Column(page, "smb", 4));
+
+                dialogs.Answer = DialogResult.Yes;
+                Note("partita da rifare");
+                Select(page, "lvwGames", "smb");
+                Click(page, "cmdStatoErrore_Click");
+                Assert.Empty(Rows(page, "lvwCoda"));
+                Assert.Equal("ERRORE", Column(page, "smb", 4));
             }
         }
 
