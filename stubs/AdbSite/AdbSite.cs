@@ -103,7 +103,6 @@ static class AdbSite
             case "mame/ixvivan_play_setup":
             case "mame/ixvivan_conversion_setup":
             case "mess/ixvivan_play_setup":
-            case "mess/ixvivan_conversion_setup":
                 string kind = ajax == "ixvivan_play_setup" ? "play" : "conversion";
                 var setup = FindItem(mess).Element(kind);
                 return new XElement(kind, setup?.Attributes().Select(a => X(a.Name.LocalName, a.Value)));
@@ -117,13 +116,6 @@ static class AdbSite
             case "mess/ixvivan_gamelist": return GameList(mess);
             case "mame/videosnaps_manage":
             case "mess/videosnaps_manage": return Manage(mess);
-            case "mame/ixvivan_liste_utente":
-            case "mess/ixvivan_liste_utente":
-            case "mame/ixvivan_ricerche_utente":
-            case "mess/ixvivan_ricerche_utente":
-                string element = ajax == "ixvivan_liste_utente" ? "lista" : "ricerca";
-                return User().Elements(element).Where(l => A(l, "type") == service)
-                    .Select(l => new XElement(element + "_utente", l.Attributes().Where(a => a.Name != "type").Select(a => new XAttribute(a.Name, E(a.Value)))));
             case "mame/ixvivan_mame_changes":
                 int from = Int(q["version_from"]), to = Int(q["version_to"]);
                 return new XElement("changes", data.Elements("change").Where(c => Int(A(c, "release")) > to && Int(A(c, "release")) <= from)
@@ -136,7 +128,7 @@ static class AdbSite
                 return new XElement("files", Media(mess).Where(m => names.Contains(A(m.item, "name")) && kinds.Contains(m.kind) && Present(m.item, version)
                         && (!mess || A(m.item, "list") == q["software_list"]))
                     .Select(m => new XElement("file", Attrs("entity", m.kind, "game_name", A(m.item, "name"), "filename", Path.GetFileName(m.path),
-                        "size", FileBytes(m.path).Length, "date", A(m.item, "media_date", "20230101120000"), "sha1", Sha1(FileBytes(m.path)), "url", "/download.php?file=" + m.path))));
+                        "size", FileBytes(m.path).Length, "date", A(m.item, "media_date"), "sha1", Sha1(FileBytes(m.path)), "url", "/download.php?file=" + m.path))));
             case "mess/ixvivan_mess_parameters":
                 return new object[] { new XElement("lists", data.Elements("list").Select(Copy)), new XElement("machines", data.Elements("machine").Select(Copy)),
                     new XElement("compatibilities", data.Elements("compatibility").Select(Copy)) };

@@ -149,7 +149,7 @@ namespace IxviVan.Tests
         [Fact]
         public void UpdateLinkStaysUsableWhenObsoleteAndDownloadsTheZip()
         {
-            using (new SitoModificato("<versione>1.0<", "<versione>1.1<", "<versione_richiesta>1.0<", "<versione_richiesta>1.1<"))
+            using (new SitoModificato("<versione_richiesta>1.0<", "<versione_richiesta>1.1<"))
             using (var dialogs = new Dialogs())
             {
                 var main = Start();
@@ -168,7 +168,7 @@ namespace IxviVan.Tests
                 Assert.True(new FileInfo(zip).Length >= 204800);
                 Assert.StartsWith("I file sono stati scaricati correttamente", Find(update, "lblMessaggio").Text);
 
-                main.data.setup.url_download = main.data.setup.url_download.Replace("IxviVan-1.0.zip", "libav-11.3-win32.zip");
+                main.data.setup.url_download = main.data.setup.url_download.Replace("IxviVan-1.1.zip", "libav-11.3-win32.zip");
                 App.Call(update, "cmdUpdate_Click", null, EventArgs.Empty);
                 Application.DoEvents();
                 Assert.Contains("Download interrotto", dialogs.All);
