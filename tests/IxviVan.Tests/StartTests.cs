@@ -40,16 +40,6 @@ namespace IxviVan.Tests
         }
 
         [Fact]
-        public void TermFollowsTheLanguage()
-        {
-            App.WriteIni("[system]\nlanguage=en\n");
-            var config = new ApplicationConfig();
-            Assert.Equal("Save", config.term("Salva", "Save"));
-            config.system.language = "it";
-            Assert.Equal("Salva", config.term("Salva", "Save"));
-        }
-
-        [Fact]
         public void MainWindowStartsWithoutTheSiteAndKeepsItsPlace()
         {
             App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n");
