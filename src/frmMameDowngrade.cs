@@ -151,7 +151,7 @@ namespace IxviVan
 
         private void InitializeComponent() {
             components = new System.ComponentModel.Container();
-            lblTitolo = new Label { BackColor = Color.Transparent, Dock = DockStyle.Top, Font = new Font("Microsoft Sans Serif", 18F, FontStyle.Bold), ForeColor = Color.FromArgb(96, 0, 0), Padding = new Padding(10, 0, 0, 0), Size = new Size(800, 50), TextAlign = ContentAlignment.MiddleLeft, UseMnemonic = false };
+            lblTitolo = new Label { BackColor = Color.Transparent, Dock = DockStyle.Top, Font = new Font("Arial Rounded MT Bold", 18F), ForeColor = Color.FromArgb(96, 0, 0), Padding = new Padding(10, 0, 0, 0), Size = new Size(800, 40), TextAlign = ContentAlignment.MiddleLeft, UseMnemonic = false };
             pnlFinestra = new Panel { AutoScroll = true, BackColor = Color.Transparent, Dock = DockStyle.Fill };
             lblVersioneInput = new Label { Location = new Point(20, 20), Size = new Size(500, 20) };
             cboVersioneInput = new ComboBox { Location = new Point(40, 42), Size = new Size(300, 24), DropDownStyle = ComboBoxStyle.DropDownList };

@@ -111,16 +111,7 @@ namespace IxviVan
 
             try {
                 AbilitaControlli(false);
-                List<UtilityADB.MameGame> giochi;
-                if (optUsaEseguibile.Checked) {
-                    Process process = new Process { StartInfo = { WorkingDirectory = Path.GetDirectoryName(sorgente.Text), UseShellExecute = false, FileName = sorgente.Text, Arguments = "-listxml", RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8, CreateNoWindow = true } };
-                    process.Start();
-                    giochi = LeggiGiochi(process.StandardOutput);
-                    process.WaitForExit();
-                } else {
-                    using (StreamReader sr = new StreamReader(sorgente.Text))
-                        giochi = LeggiGiochi(sr);
-                }
+                List<UtilityADB.MameGame> giochi = LeggiGiochi(sorgente.Text, optUsaEseguibile.Checked);
                 if (giochi.Count == 0)
                     throw new Exception(config.term("L'elenco non contiene giochi", "The list holds no games"));
 
@@ -137,6 +128,21 @@ namespace IxviVan
                 AbilitaControlli(true);
                 utility.ShowError(config.term("Errore durante l'esportazione", "Error exporting the list"), ex);
             }
+        }
+
+        /// <summary>
+        /// Legge i giochi dall'eseguibile di MAME (-listxml) o dal file XML che ne ha l'output.
+        /// </summary>
+        internal static List<UtilityADB.MameGame> LeggiGiochi(string sorgente, bool eseguibile) {
+            if (!eseguibile) {
+                using (StreamReader sr = new StreamReader(sorgente))
+                    return LeggiGiochi(sr);
+            }
+            Process process = new Process { StartInfo = { WorkingDirectory = Path.GetDirectoryName(sorgente), UseShellExecute = false, FileName = sorgente, Arguments = "-listxml", RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8, CreateNoWindow = true } };
+            process.Start();
+            List<UtilityADB.MameGame> giochi = LeggiGiochi(process.StandardOutput);
+            process.WaitForExit();
+            return giochi;
         }
 
         /// <summary>
@@ -290,7 +296,7 @@ namespace IxviVan
 
         private void InitializeComponent() {
             components = new System.ComponentModel.Container();
-            lblTitolo = new Label { BackColor = Color.Transparent, Dock = DockStyle.Top, Font = new Font("Microsoft Sans Serif", 18F, FontStyle.Bold), ForeColor = Color.FromArgb(96, 0, 0), Padding = new Padding(10, 0, 0, 0), Size = new Size(800, 50), TextAlign = ContentAlignment.MiddleLeft, UseMnemonic = false };
+            lblTitolo = new Label { BackColor = Color.Transparent, Dock = DockStyle.Top, Font = new Font("Arial Rounded MT Bold", 18F), ForeColor = Color.FromArgb(96, 0, 0), Padding = new Padding(10, 0, 0, 0), Size = new Size(800, 40), TextAlign = ContentAlignment.MiddleLeft, UseMnemonic = false };
             pnlFinestra = new Panel { AutoScroll = true, BackColor = Color.Transparent, Dock = DockStyle.Fill };
             optUsaEseguibile = new RadioButton { Location = new Point(20, 20), Size = new Size(500, 22) };
             txtEseguibile = new ctlFileSelection { Location = new Point(40, 46), Size = new Size(560, 26), Filter = "MAME|*.exe" };

@@ -1,4 +1,4 @@
-﻿using System;
+using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
@@ -551,29 +551,11 @@ namespace IxviVan
         private HashSet<string> ElencoGiochi()
         {
             HashSet<string> giochi = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            if (optUsaEseguibile.Checked)
+            if (optUsaEseguibile.Checked || optUsaXml.Checked)
             {
-                Process process = new Process
+                foreach (UtilityADB.MameGame gioco in frmMameExport.LeggiGiochi(optUsaEseguibile.Checked ? txtEseguibile.Text : txtXml.Text, optUsaEseguibile.Checked))
                 {
-                    StartInfo =
-                    {
-                        WorkingDirectory = Path.GetDirectoryName(txtEseguibile.Text),
-                        UseShellExecute = false,
-                        FileName = txtEseguibile.Text,
-                        Arguments = "-listxml",
-                        RedirectStandardOutput = true,
-                        CreateNoWindow = true
-                    }
-                };
-                process.Start();
-                LeggiXml(process.StandardOutput, giochi);
-                process.WaitForExit();
-            }
-            else if (optUsaXml.Checked)
-            {
-                using (StreamReader sr = new StreamReader(txtXml.Text))
-                {
-                    LeggiXml(sr, giochi);
+                    giochi.Add(gioco.name);
                 }
             }
             else
@@ -600,23 +582,6 @@ namespace IxviVan
             // un elenco vuoto farebbe rimuovere tutti i file
             if (giochi.Count == 0) { throw new Exception(config.term("L'elenco dei giochi è vuoto", "The game list is empty")); }
             return giochi;
-        }
-
-        /// <summary>
-        /// legge i nomi degli elementi machine (o game) figli della radice, come in mame -listxml
-        /// </summary>
-        private static void LeggiXml(TextReader testo, HashSet<string> giochi)
-        {
-            using (XmlReader xml = XmlReader.Create(testo, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
-            {
-                while (xml.Read())
-                {
-                    if (xml.NodeType == XmlNodeType.Element && xml.Depth == 1 && (xml.Name == "machine" || xml.Name == "game"))
-                    {
-                        giochi.Add(xml.GetAttribute("name") ?? "");
-                    }
-                }
-            }
         }
 
         /// <summary>

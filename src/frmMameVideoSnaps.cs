@@ -1,11 +1,11 @@
 using System;
+using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Windows.Forms;
 using IxviVan.Extensions;
 
 namespace IxviVan

@@ -17,6 +17,10 @@ namespace IxviVan
 		/// </summary>
 		public class lvwGamesData
 		{
+			/// <summary>
+			/// Zero means the title has no reservation yet. The note, error and finish handlers reserve
+			/// it with PrenotaGioco before acting on it.
+			/// </summary>
 			public int videosnaps_id;
 			public string entity = "";
 			public string game_list = "";
@@ -26,6 +30,9 @@ namespace IxviVan
 			public bool multi_screen = false;
 			public int emulator_to = 0;
 			public string date_gameplay = "";
+			/// <summary>
+			/// Without administrator rights, a title can be released only when status is 2.
+			/// </summary>
 			public int status = 1;
 			public string author = "";
 			public string autori = "";
