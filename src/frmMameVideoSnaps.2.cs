@@ -647,7 +647,7 @@ namespace IxviVan
                         {
                             /* Prima di liberare controllo che non ci sia qualcosa nella directory... */
                             List<string> files = (from x in Directory.GetDirectories(config.mame_videosnaps.input_path, record.game_name + "." + record.entity + ".*", System.IO.SearchOption.TopDirectoryOnly)
-                                                 select x.ToLower().Substring(x.LastIndexOf("\\") + 1) into folder_name
+                                                 select Path.GetFileName(x).ToLower() into folder_name
                                                  orderby folder_name
                                                  select folder_name).ToList<string>();
                             if (files.Count > 0)

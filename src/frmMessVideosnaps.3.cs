@@ -62,10 +62,10 @@ namespace IxviVan {
           lvwGamesData game_data = item.Tag as lvwGamesData;
           if (game_data != null && game_data.ok) {
             if (game_data.status == 2 || data.user.is_administrator) {
-              // Top-level folders named "<system>-<game_name>.<entity>.*" in the input path hold recordings
+              // Top-level folders named "<any system>-<game_name>.<entity>.*" in the input path hold recordings
               // not yet uploaded. Names are reduced to the last path segment, lowercased and
               // sorted before they are shown or deleted.
-              List<string> directory_list = Directory.GetDirectories(config.mess_videosnaps.input_path, selectedSystem + "-" + game_data.game_name + "." + game_data.entity + ".*", SearchOption.TopDirectoryOnly).Select(x => Path.GetFileName(x).ToLower()).OrderBy(x => x).ToList();
+              List<string> directory_list = Directory.GetDirectories(config.mess_videosnaps.input_path, "*-" + game_data.game_name + "." + game_data.entity + ".*", SearchOption.TopDirectoryOnly).Select(x => Path.GetFileName(x).ToLower()).OrderBy(x => x).ToList();
               if (directory_list.Count > 0) {
                 // If the user declines, continue skips this title entirely. Its folders stay and
                 // it is not released.
@@ -135,7 +135,7 @@ namespace IxviVan {
               }
               // The same unsent-recordings prompt as for release. Declining skips flagging this
               // title.
-              List<string> directory_list = Directory.GetDirectories(config.mess_videosnaps.input_path, selectedSystem + "-" + game_data.game_name + "." + game_data.entity + ".*", SearchOption.TopDirectoryOnly).Select(x => Path.GetFileName(x).ToLower()).OrderBy(x => x).ToList();
+              List<string> directory_list = Directory.GetDirectories(config.mess_videosnaps.input_path, "*-" + game_data.game_name + "." + game_data.entity + ".*", SearchOption.TopDirectoryOnly).Select(x => Path.GetFileName(x).ToLower()).OrderBy(x => x).ToList();
               if (directory_list.Count > 0) {
                 if (utility.QuestionBox(config.term("Il gioco " + game_data.game_title + " [" + game_data.game_name + "]\nha una o più partite non ancora spedite al server.\nConfermi la cancellazione di queste partite?", "The game " + game_data.game_title + " [" + game_data.game_name + "]\nhas one or more gameplay not yet sent to server.\nConfirm deletion of these files?")) == DialogResult.Yes) {
                   foreach (string dir_name in directory_list) {

@@ -151,7 +151,7 @@ static class AdbSite
             new XElement("librerie", library) };
     }
 
-    // The game (MAME) or software (MESS) list: filtered, sorted and paged as the parameters say.
+    // The game (MAME) or software (MESS) list: filtered, sorted and paged as the parameters say; a released record (status 1) is left out.
     static object[] GameList(bool mess)
     {
         string entity = q["videosnaps_entity"] ?? "shortplay";
@@ -188,7 +188,7 @@ static class AdbSite
         return sorted.Skip((page - 1) * size).Take(size).Select(g => new XElement(mess ? "software" : "game",
                 Attrs("name", A(g, "name"), "list", mess ? A(g, "list") : null, "cloneof", A(g, "cloneof"), "video_youtube", A(g, "video_youtube"), "emulator_to", To(g)),
                 X("title", A(g, "title")),
-                data.Elements("videosnaps").Where(v => A(v, "list") == A(g, "list") && A(v, "game_name") == A(g, "name")).Select(Videosnaps)))
+                data.Elements("videosnaps").Where(v => A(v, "list") == A(g, "list") && A(v, "game_name") == A(g, "name") && A(v, "status") != "1").Select(Videosnaps)))
             .Cast<object>().Concat(new[] { new XElement("totals", X("pages", pages), X("games", sorted.Count), X("current_page", page)) }).ToArray();
     }
 

@@ -214,6 +214,27 @@ namespace IxviVan.Tests
         }
 
         [Fact]
+        public void ReleaseWithYesDeletesTheUnsentRecording()
+        {
+            using (new Site(Ini()))
+            using (var dialogs = new Dialogs())
+            {
+                var page = Record();
+                Select(page, "lvwGames", "pacman");
+                Click(page, "cmdStatoLibero_Click");
+                Assert.Contains("ha una o più partite non ancora spedite al server", dialogs.All);
+                Assert.Empty(Directory.GetDirectories(input));
+                Assert.Empty(Get<ListView>(page, "lvwCoda").Items);
+                Assert.Equal("-", Column(page, "pacman", 3));
+
+                Note("rom sbagliata");
+                Select(page, "lvwGames", "pacman");
+                Click(page, "cmdStatoErrore_Click");
+                Assert.Equal("ERRORE", Column(page, "pacman", 3));
+            }
+        }
+
+        [Fact]
         public void TimecodeChecksRejectShortPartsAndWarnOfLongOnes()
         {
             using (new Site(Ini()))

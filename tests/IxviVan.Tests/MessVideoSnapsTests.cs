@@ -362,6 +362,7 @@ namespace IxviVan.Tests
                 var page = Record();
                 dialogs.Texts.Clear();
                 dialogs.Answer = DialogResult.No;
+                Get<ComboBox>(page, "cboSistema").SelectedIndex = 0;  // (tutti)
                 Select(page, "lvwGames", "smb");
                 Click(page, "cmdStatoLibero_Click");
                 Assert.Contains("ha una o più partite non ancora spedite al server", dialogs.All);
