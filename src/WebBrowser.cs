@@ -493,11 +493,13 @@ namespace IxviVan
         /// <summary>
         /// Runs on completion of each queued download, whether it succeeded, failed or was
         /// cancelled. It always clears the busy flag and current_file at the end, then starts the
-        /// next queued item, unless the catch block rethrows.
+        /// next queued item.
         /// </summary>
         private void Download_Completed(object sender, AsyncCompletedEventArgs e)
         {
             Application.DoEvents();
+            // The completion handler is called once only, even when it throws.
+            bool notificato = false;
 
             try
             {
@@ -556,6 +558,7 @@ namespace IxviVan
                 {
                     // LastInQueue is true when nothing is left waiting. That is checked before the
                     // next item is dequeued, so it refers to items still pending after this one.
+                    notificato = true;
                     download_function_completed(sender, new DownloadCompletedEventArgs(e.Cancelled, e.UserState, e.Error, current_file.local_filename, transfer_queue.Count == 0, current_file.current));
                 }
             }
@@ -565,24 +568,18 @@ namespace IxviVan
                 {
                     if (current_file.current != null)
                     {
-                        utility.log.Add("Errore durante il download del file " + current_file.current, ex);
+                        utility?.log.Add("Errore durante il download del file " + current_file.current, ex);
                     }
                     else
                     {
-                        utility.log.Add("Errore durante il download del file", ex);
+                        utility?.log.Add("Errore durante il download del file", ex);
                     }
 
-                    if (download_function_completed != null)
+                    if ((download_function_completed != null) && !notificato)
                     {
                         // A failed download is reported with Cancelled set to true. Callers cannot
                         // tell it apart from a real cancel by this flag alone, only by Error.
-                        download_function_completed(sender, new DownloadCompletedEventArgs(true, e.UserState, e.Error, current_file.local_filename, transfer_queue.Count == 0, current_file.current));
-                    }
-                    else
-                    {
-                        // With no completion handler the exception propagates, and the reset of
-                        // IsBusy and current_file below is skipped, so the queue stays stalled.
-                        throw ex;
+                        download_function_completed(sender, new DownloadCompletedEventArgs(true, e.UserState, ex, current_file.local_filename, transfer_queue.Count == 0, current_file.current));
                     }
                 }
             }
@@ -623,15 +620,12 @@ namespace IxviVan
                 {
                     if (current_file.local_filename != null)
                     {
-                        utility.log.Add("Errore durante la scrittura del file " + current_file.local_filename, ex);
+                        utility?.log.Add("Errore durante la scrittura del file " + current_file.local_filename, ex);
                     }
                     else
                     {
-                        utility.log.Add("Errore durante la scrittura del file", ex);
+                        utility?.log.Add("Errore durante la scrittura del file", ex);
                     }
-                    // A handler exception is logged and rethrown, which skips the IsBusy reset and
-                    // stalls the queue.
-                    throw ex;
                 }
             }
 
@@ -677,7 +671,9 @@ namespace IxviVan
                     // Downloads are written to the local name plus ".tmp". Download_Completed
                     // moves that file onto the real name only on success, so a failed or cancelled
                     // download never replaces an existing file.
-                    webClient_file.DownloadFileAsync(new Uri(current_file.remote_url), current_file.local_filename + ".tmp");
+                    // A call that throws, e.g. on a malformed URL, must not leave the queue busy.
+                    try { webClient_file.DownloadFileAsync(new Uri(current_file.remote_url), current_file.local_filename + ".tmp"); }
+                    catch { IsBusy = false; current_file = new TransferFile(); throw; }
                 }
                 else
                 {
@@ -687,7 +683,8 @@ namespace IxviVan
                     }
 
                     IsBusy = true;
-                    webClient_file.UploadFileAsync(new Uri(current_file.remote_url), current_file.local_filename);
+                    try { webClient_file.UploadFileAsync(new Uri(current_file.remote_url), current_file.local_filename); }
+                    catch { IsBusy = false; current_file = new TransferFile(); throw; }
                 }
             }
         }
@@ -739,7 +736,7 @@ namespace IxviVan
                 data = System.Text.Encoding.UTF8.GetBytes("upload_videosnaps" + Environment.NewLine);
                 requestStream.Write(data, 0, data.Length);
 
-                var fileStream = File.Open(filename, FileMode.Open);
+                using var fileStream = File.Open(filename, FileMode.Open);
 
                 data = System.Text.Encoding.ASCII.GetBytes(boundary + Environment.NewLine);
                 requestStream.Write(data, 0, data.Length);
