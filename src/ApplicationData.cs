@@ -380,7 +380,7 @@ namespace IxviVan
 		{
 			combo.Items.Clear();
 			EmulatorData data = null;
-			// This placeholder has an empty versione, so when nothing matches selected_value, the
+			// This placeholder is not in the list, so when nothing matches selected_value, the
 			// first item is selected.
 			EmulatorData selected = new EmulatorData();
 
@@ -436,7 +436,7 @@ namespace IxviVan
 
 			if (combo.Items.Count > 0)
 			{
-				if (selected.versione == "") { combo.SelectedIndex = 0; }
+				if (!combo.Items.Contains(selected)) { combo.SelectedIndex = 0; }
 				else { combo.SelectedItem = selected; }
 
 				// Assigning an item that is not in the list leaves no selection, so the first
@@ -456,7 +456,7 @@ namespace IxviVan
 		{
 			combo.Items.Clear();
 			MessSystemData data = null;
-			MessSystemData selected = new MessSystemData();
+			MessSystemData selected = new MessSystemData() { name = "" };
 
 			data = new MessSystemData()
 			{
@@ -514,7 +514,7 @@ namespace IxviVan
 		{
 			combo.Items.Clear();
 			MessSoftwarelistData data = null;
-			MessSoftwarelistData selected = new MessSoftwarelistData();
+			MessSoftwarelistData selected = new MessSoftwarelistData() { name = "" };
 
 			data = new MessSoftwarelistData()
 			{
@@ -560,7 +560,7 @@ namespace IxviVan
 		{
 			combo.Items.Clear();
 			MessSoftwarelistData data = null;
-			MessSoftwarelistData selected = new MessSoftwarelistData();
+			MessSoftwarelistData selected = new MessSoftwarelistData() { name = "" };
 
 			data = new MessSoftwarelistData()
 			{
@@ -1027,13 +1027,13 @@ namespace IxviVan
 
 				// calcola
 				this.versione_numero = "";
-				// The version number is the text before the first "(". For "0.150 (2013)" the
-				// bracket is at index 6, the first 5 characters are kept, and this gives "0.150".
+				// The version number is the text before the first "(", trimmed: "0.150 (2013)" and
+				// "0.150(2013)" both give "0.150".
 				// A bracket at index 0, or no bracket at all, keeps the whole string.
 				int i = this.versione.IndexOf("(");
 				if (i > 0)
 				{
-					this.versione_numero = _versione.SafeSubstring(0, i - 1).Trim();
+					this.versione_numero = _versione.SafeSubstring(0, i).Trim();
 				}
 				else
 				{

@@ -108,6 +108,21 @@ namespace IxviVan.Tests
         }
 
         [Fact]
+        public void AnyReleaseFilterIsKept()
+        {
+            using (var site = new Site(Ini() + "filter_versione_mame=-1\n"))
+            using (new Dialogs())
+            {
+                var page = Open();
+                Assert.Equal(-1, ((EmulatorData)Get<ComboBox>(page, "cboVersioneMame").SelectedItem).id_emulatore);
+                Assert.Contains(site.Requests, x => x.Contains("current_version=0"));
+                main.Close();
+                main = null;
+                Assert.Equal(-1, new ApplicationConfig().mame_videosnaps.filter_versione);
+            }
+        }
+
+        [Fact]
         public void DetailShowsTheImagesAndTestRunsTheEmulator()
         {
             using (var site = new Site(Ini()))

@@ -137,6 +137,19 @@ namespace IxviVan.Tests
         }
 
         [Fact]
+        public void SavedListOrSystemNotOfferedSelectsAll()
+        {
+            using (new Site(Ini() + "filter_software_list=gba\n"))
+            using (new Dialogs())
+            {
+                Assert.Equal(0, Get<ComboBox>(Open(), "cboSoftwareList").SelectedIndex);
+                main.AttivaVoce(ADB.VoceMenu.HOME);
+                main.config.mess_videosnaps.filter_machine = "snes";
+                Assert.Equal(0, Get<ComboBox>(Open(), "cboSistema").SelectedIndex);
+            }
+        }
+
+        [Fact]
         public void DetailEnablesTheButtonsByStatusAndTestRunsTheEmulator()
         {
             using (var site = new Site(Ini()))
