@@ -90,7 +90,7 @@ namespace IxviVan
             this.pnlWorkingArea.Name = "pnlWorkingArea";
             this.pnlWorkingArea.Size = new Size(440, 189);
             this.pnlWorkingArea.TabIndex = 7;
-            this.pnlWorkingArea.Visible = false;
+            this.pnlWorkingArea.Visible = true;
             // 
             // FMPanel
             // 

@@ -28,7 +28,7 @@ namespace IxviVan
 			string arguments = "-help";
 			try
 			{
-				Process process = new Process
+				using Process process = new Process
 				{
 					StartInfo = 
 					{

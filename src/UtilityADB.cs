@@ -180,7 +180,7 @@ namespace IxviVan
             /// <returns>esempio 1</returns>
             public Int64 getInt64(string name, Int64 default_value = 0)
             {
-                return getString(name).ToInt64();
+                return getString(name, default_value.ToString()).ToInt64();
             }
 
             /// <summary>
@@ -190,7 +190,7 @@ namespace IxviVan
             /// <returns>esempio 1</returns>
             public Int32 getInt32(string name, Int32 default_value = 0)
             {
-                return getString(name).ToInt32();
+                return getString(name, default_value.ToString()).ToInt32();
             }
 
             /// <summary>
@@ -1175,9 +1175,9 @@ namespace IxviVan
                     string sfile = this.sourcefile;
                     int pos;
                     pos = sfile.LastIndexOf('/');
-                    if (pos > 0) { sfile = sfile.Substring(pos); }
+                    if (pos >= 0) { sfile = sfile.Substring(pos + 1); }
                     pos = sfile.LastIndexOf('\\');
-                    if (pos > 0) { sfile = sfile.Substring(pos); }
+                    if (pos >= 0) { sfile = sfile.Substring(pos + 1); }
                     return sfile;
                 }
             }
@@ -1222,6 +1222,7 @@ namespace IxviVan
                     this.sha1 = sha1;
                     this.filedate = datetime;
                     this.filesize = size;
+                    this.comment = comment;
                 }
 
                 /// <summary>
@@ -1726,7 +1727,7 @@ namespace IxviVan
 
             try
             {
-                Process spawn = new Process();
+                using Process spawn = new Process();
                 spawn.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(filename_exe);
                 spawn.StartInfo.UseShellExecute = false;
                 spawn.StartInfo.FileName = filename_exe;

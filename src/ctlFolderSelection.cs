@@ -31,7 +31,7 @@ namespace IxviVan
                 // Both dialog types show a folder browser that allows creating a new folder.
                 if (Dialog == DialogType.OpenFolderDialog)
                     {
-                    FolderBrowserDialog fl = new FolderBrowserDialog();
+                    using FolderBrowserDialog fl = new FolderBrowserDialog();
                     // The dialog starts at the path already in the box.
                     fl.SelectedPath = txtFolder.Text;
                     fl.ShowNewFolderButton = true;
@@ -44,7 +44,7 @@ namespace IxviVan
                     }
                 else if (Dialog == DialogType.SaveFolderDialog)
                     {
-                    FolderBrowserDialog fl = new FolderBrowserDialog();
+                    using FolderBrowserDialog fl = new FolderBrowserDialog();
                     fl.SelectedPath = txtFolder.Text;
                     fl.ShowNewFolderButton = true;
                     if (fl.ShowDialog() != DialogResult.OK)
@@ -82,7 +82,7 @@ namespace IxviVan
                     {
                     return;
                     }
-                Process pr = new Process();
+                using Process pr = new Process();
                 // With shell execute, a folder path as FileName opens that folder in the file
                 // manager. A missing folder makes Start throw, and the catch reports it.
                 pr.StartInfo.WorkingDirectory = txtFolder.Text;

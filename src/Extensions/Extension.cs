@@ -297,7 +297,7 @@ namespace IxviVan.Extensions
             if (p == -1)
                 return s;
             else
-                return s.SafeSubstring(p + 1);
+                return s.SafeSubstring(p + substring.Length);
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace IxviVan.Extensions
             if (p == -1)
                 return s;
             else
-                return s.SafeSubstring(p + 1);
+                return s.SafeSubstring(p + substring.Length);
         }
 
         /// <summary>

@@ -213,6 +213,14 @@ namespace IxviVan.Tests
         }
 
         [Fact]
+        public void CutsDropTheWholeSeparator()
+        {
+            Assert.Equal("b::c", Extensions.Extension.TrimToFirst("a::b::c", "::"));
+            Assert.Equal("c", Extensions.Extension.TrimToLast("a::b::c", "::"));
+            Assert.Equal("pacman.cpp", new UtilityADB.MameGame { sourcefile = "src/mame/pacman.cpp" }.driver);
+        }
+
+        [Fact]
         public void EachToolRefusesAnEmptyOrMissingInput()
         {
             string dir = App.TempFolder("utility-");
