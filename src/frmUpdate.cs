@@ -67,25 +67,27 @@ namespace IxviVan
 					throw new Exception(config.term("Download interrotto", "Download stopped"));
 				}
 				string arguments = "t \"" + localPath + "\" ";
-				Process process = new Process();
-				process.StartInfo.WorkingDirectory = config.system.temp_path;
-				process.StartInfo.UseShellExecute = false;
-				process.StartInfo.FileName = config.system.zip_compression_program;
-				process.StartInfo.Arguments = arguments;
-				process.StartInfo.RedirectStandardOutput = true;
-				process.StartInfo.RedirectStandardError = true;
-				process.StartInfo.CreateNoWindow = true;
-				process.Start();
-				process.WaitForExit();
-				process.StandardOutput.ReadToEnd().Trim();
-				string text = process.StandardError.ReadToEnd().Trim();
-				if (process.ExitCode != 0 || text != "")
+				using (Process process = new Process())
 				{
-					if (process.ExitCode != 0 && text != "")
+					process.StartInfo.WorkingDirectory = config.system.temp_path;
+					process.StartInfo.UseShellExecute = false;
+					process.StartInfo.FileName = config.system.zip_compression_program;
+					process.StartInfo.Arguments = arguments;
+					process.StartInfo.RedirectStandardOutput = true;
+					process.StartInfo.RedirectStandardError = true;
+					process.StartInfo.CreateNoWindow = true;
+					process.Start();
+					process.BeginOutputReadLine();
+					string text = process.StandardError.ReadToEnd().Trim();
+					process.WaitForExit();
+					if (process.ExitCode != 0 || text != "")
 					{
-						text = text + "\n\nEXIT CODE " + process.ExitCode;
+						if (process.ExitCode != 0 && text != "")
+						{
+							text = text + "\n\nEXIT CODE " + process.ExitCode;
+						}
+						throw new Exception(text);
 					}
-					throw new Exception(text);
 				}
 				lblMessaggio.Text = config.term("I file sono stati scaricati correttamente.\nChiudere e riavviare il programma per rendere effettive le modifiche", "The files has been downloaded successfully.\nPlease close and restart the program to use the new release");
 				lblMessaggio.Font = new System.Drawing.Font(lblMessaggio.Font.FontFamily, lblMessaggio.Font.Size, System.Drawing.FontStyle.Bold);
@@ -106,7 +108,6 @@ namespace IxviVan
 
 		private void frmUpdate_Load(object sender, EventArgs e)
 		{
-			data.setup.versione_vecchia = true;
 			if (config.system.developer_release)
 			{
 				lblMessaggio.Text = config.term("E' possibile aggiornare il programma all'ultima versione", "Click to update the program at the latest release");
@@ -121,7 +122,7 @@ namespace IxviVan
 			}
 			else
 			{
-				lblMessaggio.Text = config.term("Il programma è aggiornato all'ultima versione disponibile", "The files has been downloaded successfully");
+				lblMessaggio.Text = config.term("Il programma è aggiornato all'ultima versione disponibile", "The program is up to date with the latest release");
 				cmdUpdate.Hide();
 				cmdChiudi.Show();
 			}

@@ -1,9 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -173,6 +175,41 @@ namespace IxviVan.Tests
                 Application.DoEvents();
                 Assert.Contains("Download interrotto", dialogs.All);
                 Assert.False(File.Exists(zip));
+
+                // a damaged download of many files (random contents stay as written in the zip, so a text in
+                // them can be changed): the unpacker's errors fill its output pipe
+                string damaged = Path.Combine(Path.GetTempPath(), "ixvivan-damaged.zip");
+                using (var archive = new ZipArchive(File.Create(damaged), ZipArchiveMode.Create))
+                    for (int i = 0; i < 2000; i++)
+                    {
+                        var content = new byte[200];
+                        new Random(i).NextBytes(content);
+                        Encoding.ASCII.GetBytes("contenuto").CopyTo(content, 0);
+                        using (var entry = archive.CreateEntry("IxviVan/lib/file" + i + ".dat").Open()) entry.Write(content, 0, content.Length);
+                    }
+                var latin1 = Encoding.GetEncoding(28591);
+                File.WriteAllBytes(damaged, latin1.GetBytes(latin1.GetString(File.ReadAllBytes(damaged)).Replace("contenuto", "Contenuto")));
+                main.data.setup.url_download = new Uri(damaged).AbsoluteUri;
+                using (new System.Threading.Timer(_ => Environment.FailFast("frmUpdate hangs on the unpacker"), null, 120000, Timeout.Infinite))
+                    App.Call(update, "cmdUpdate_Click", null, EventArgs.Empty);
+                Assert.Contains("CRC Failed", dialogs.All);
+                File.Delete(damaged);
+                update.Close();
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void UpdateFormSaysUpToDateOnTheCurrentRelease()
+        {
+            using (new SitoModificato("<versione>1.1<", "<versione>" + typeof(frmMain).Assembly.GetName().Version.ToString(2) + "<"))
+            using (new Dialogs())
+            {
+                var main = Start();
+                var update = new frmUpdate { utility = main.utility, config = main.config, data = main.data, browser = main.browser };
+                update.Show();
+                Assert.Equal("Il programma è aggiornato all'ultima versione disponibile", Find(update, "lblMessaggio").Text);
+                Assert.False(Find(update, "cmdUpdate").Visible);
                 update.Close();
                 main.Close();
             }
