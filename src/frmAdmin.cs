@@ -1,3 +1,4 @@
+using IxviVan.Extensions;
 using System;
 using System.IO;
 using System.Text;
@@ -206,7 +207,8 @@ public class frmAdmin : Form {
 							err++; sw.WriteLine(buf); continue; 
 						}
 
-						// Normalizza la data da dd/mm/yyyy a yyyy-mm-dd
+						// Normalizza la data da dd/mm/yyyy a yyyy-mm-dd; una data in altro formato scarta la riga
+						if (date != "" && date.GetDate() == DateTime.MinValue) { err++; sw.WriteLine(buf); continue; }
 						if (date != "") date = date.Substring(6, 4) + "-" + date.Substring(3, 2) + "-" + date.Substring(0, 2);
 
 						// Aggiorna videosnaps
@@ -335,7 +337,8 @@ public class frmAdmin : Form {
 							err++; sw.WriteLine(buf); continue; 
 						}
 
-						// Normalizza la data da dd/mm/yyyy a yyyy-mm-dd
+						// Normalizza la data da dd/mm/yyyy a yyyy-mm-dd; una data in altro formato scarta la riga
+						if (date != "" && date.GetDate() == DateTime.MinValue) { err++; sw.WriteLine(buf); continue; }
 						if (date != "") date = date.Substring(6, 4) + "-" + date.Substring(3, 2) + "-" + date.Substring(0, 2);
 
 						// Aggiorna videosnaps
@@ -388,7 +391,7 @@ public class frmAdmin : Form {
 
 						// Se non esiste aggiorna videosnaps
 						if (videosnaps_id == 0) {
-							url2 = config.url("/service_mess.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_status + "&id=0&machine_name=" + Utility.EscapeUrlParameter(system_name) + "&software_list=" + Utility.EscapeUrlParameter(software_list) + "&software_name=" + Utility.EscapeUrlParameter(software_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=shortplay&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(system_name + "-" + software_name + ".shortplay." + date));
+							url2 = config.url("/service_mess.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_status + "&id=0&machine_name=" + Utility.EscapeUrlParameter(system_name) + "&software_list=" + Utility.EscapeUrlParameter(software_list) + "&software_name=" + Utility.EscapeUrlParameter(software_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=" + Utility.EscapeUrlParameter(file_type) + "&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(system_name + "-" + software_name + "." + file_type + "." + date));
 							request2 = utility.adb.request(url2, browser, true);
 							if (request2.ok) {
 								videosnaps_id = request2.getInt32("videosnaps_id");

@@ -142,6 +142,15 @@ namespace IxviVan.Tests
                     Assert.Contains(site.Requests, r => r.Contains("videosnaps_manage") && r.Contains("status=ok") && r.Contains("game_name=pacman") && r.Contains("date=2022-06-09"));
                     Assert.Contains(site.Requests, r => r.Contains("videosnaps_manage") && r.Contains("status=prenotato") && r.Contains("game_name=galaga"));
                 }
+
+                // a venue clip by file name, imported twice: one record, with its own entity and file name
+                File.WriteAllText(tsv, "nes\\nes-smb.venue.2022-05-09.mp4\n");
+                ((CheckBox)Find(main.fAdmin, "chkFormatoNomeFile")).Checked = true;
+                App.Call(main.fAdmin, "cmdImportaMessTSV_Click", null, EventArgs.Empty);
+                App.Call(main.fAdmin, "cmdImportaMessTSV_Click", null, EventArgs.Empty);
+                Thread.Sleep(300);
+                lock (site.Requests)
+                    Assert.Single(site.Requests, r => r.Contains("status=ok") && r.Contains("software_name=smb") && r.Contains("entity=venue") && r.Contains("nome_file=nes-smb.venue.2022-05-09"));
                 main.Close();
             }
             File.Delete(tsv);
