@@ -51,14 +51,16 @@ namespace IxviVan
 
             try
             {
-                // Config comes first because the log path, the log switch, the browser timeout and
+                // Built before the config, so the catch below can show a config error.
+                utility = new Utility();
+
+                // Config comes next because the log path, the log switch, the browser timeout and
                 // the language all read from it.
                 config = new ApplicationConfig();
 
                 log = new Log(System.IO.Path.Combine(config.GetApplicationPath(), "IxviVan.log"), "", "");
                 log.Enabled = config.system.write_log;
 
-                utility = new Utility();
                 utility.log = log;
 
                 browser = new WebBrowser(utility, config.system.web_timeout);
@@ -813,6 +815,7 @@ namespace IxviVan
                 fUpdate.browser = browser;
 
                 fUpdate.ShowDialog(this);
+                fUpdate.Dispose();
             }
             catch (Exception ex)
             {

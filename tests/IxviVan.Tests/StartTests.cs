@@ -40,6 +40,30 @@ namespace IxviVan.Tests
         }
 
         [Fact]
+        public void ConfigErrorAtStartIsShown()
+        {
+            // a file named tmp where the config makes its working folder
+            App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\n");
+            string tmp = System.IO.Path.Combine(App.Folder, "tmp");
+            System.IO.Directory.Move(tmp, tmp + ".test");
+            System.IO.File.WriteAllText(tmp, "");
+            try
+            {
+                using (var dialogs = new Dialogs())
+                {
+                    new frmMain().Show();
+                    Application.DoEvents();
+                    Assert.Contains(tmp, dialogs.All);
+                }
+            }
+            finally
+            {
+                System.IO.File.Delete(tmp);
+                System.IO.Directory.Move(tmp + ".test", tmp);
+            }
+        }
+
+        [Fact]
         public void MainWindowStartsWithoutTheSiteAndKeepsItsPlace()
         {
             App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\nlanguage=it\n");
