@@ -71,7 +71,7 @@ namespace IxviVan {
 
             // main is null once the form has no frmMain MDI parent.
             if (main != null)
-                main.fMameUtility = null;
+                main.fMameRomset = null;
 
         }
 

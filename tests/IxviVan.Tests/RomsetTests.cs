@@ -147,6 +147,19 @@ namespace IxviVan.Tests
         }
     
         [Fact]
+        public void ClosingTheRomsetPageClearsItsReference()
+        {
+            using (new Dialogs())
+            {
+                var main = Start();
+                App.Call(main, "lblMenuMamePulizia_Click", null, EventArgs.Empty);
+                main.fMameRomset.Close();
+                Assert.Null(main.fMameRomset);
+                main.Close();
+            }
+        }
+
+        [Fact]
         public void RomsetItemAndGameListsFromTheEmulatorAndTheSite()
         {
             using (var site = new Site())
