@@ -1,9 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -140,6 +142,15 @@ namespace IxviVan.Tests
                     Assert.Contains(site.Requests, r => r.Contains("videosnaps_manage") && r.Contains("status=ok") && r.Contains("game_name=pacman") && r.Contains("date=2022-06-09"));
                     Assert.Contains(site.Requests, r => r.Contains("videosnaps_manage") && r.Contains("status=prenotato") && r.Contains("game_name=galaga"));
                 }
+
+                // a venue clip by file name, imported twice: one record, with its own entity and file name
+                File.WriteAllText(tsv, "nes\\nes-smb.venue.2022-05-09.mp4\n");
+                ((CheckBox)Find(main.fAdmin, "chkFormatoNomeFile")).Checked = true;
+                App.Call(main.fAdmin, "cmdImportaMessTSV_Click", null, EventArgs.Empty);
+                App.Call(main.fAdmin, "cmdImportaMessTSV_Click", null, EventArgs.Empty);
+                Thread.Sleep(300);
+                lock (site.Requests)
+                    Assert.Single(site.Requests, r => r.Contains("status=ok") && r.Contains("software_name=smb") && r.Contains("entity=venue") && r.Contains("nome_file=nes-smb.venue.2022-05-09"));
                 main.Close();
             }
             File.Delete(tsv);
@@ -173,6 +184,41 @@ namespace IxviVan.Tests
                 Application.DoEvents();
                 Assert.Contains("Download interrotto", dialogs.All);
                 Assert.False(File.Exists(zip));
+
+                // a damaged download of many files (random contents stay as written in the zip, so a text in
+                // them can be changed): the unpacker's errors fill its output pipe
+                string damaged = Path.Combine(Path.GetTempPath(), "ixvivan-damaged.zip");
+                using (var archive = new ZipArchive(File.Create(damaged), ZipArchiveMode.Create))
+                    for (int i = 0; i < 2000; i++)
+                    {
+                        var content = new byte[200];
+                        new Random(i).NextBytes(content);
+                        Encoding.ASCII.GetBytes("contenuto").CopyTo(content, 0);
+                        using (var entry = archive.CreateEntry("IxviVan/lib/file" + i + ".dat").Open()) entry.Write(content, 0, content.Length);
+                    }
+                var latin1 = Encoding.GetEncoding(28591);
+                File.WriteAllBytes(damaged, latin1.GetBytes(latin1.GetString(File.ReadAllBytes(damaged)).Replace("contenuto", "Contenuto")));
+                main.data.setup.url_download = new Uri(damaged).AbsoluteUri;
+                using (new System.Threading.Timer(_ => Environment.FailFast("frmUpdate hangs on the unpacker"), null, 120000, Timeout.Infinite))
+                    App.Call(update, "cmdUpdate_Click", null, EventArgs.Empty);
+                Assert.Contains("CRC Failed", dialogs.All);
+                File.Delete(damaged);
+                update.Close();
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void UpdateFormSaysUpToDateOnTheCurrentRelease()
+        {
+            using (new SitoModificato("<versione>1.1<", "<versione>" + typeof(frmMain).Assembly.GetName().Version.ToString(2) + "<"))
+            using (new Dialogs())
+            {
+                var main = Start();
+                var update = new frmUpdate { utility = main.utility, config = main.config, data = main.data, browser = main.browser };
+                update.Show();
+                Assert.Equal("Il programma è aggiornato all'ultima versione disponibile", Find(update, "lblMessaggio").Text);
+                Assert.False(Find(update, "cmdUpdate").Visible);
                 update.Close();
                 main.Close();
             }
