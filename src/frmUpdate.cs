@@ -67,27 +67,25 @@ namespace IxviVan
 					throw new Exception(config.term("Download interrotto", "Download stopped"));
 				}
 				string arguments = "t \"" + localPath + "\" ";
-				using (Process process = new Process())
+				using Process process = new Process();
+				process.StartInfo.WorkingDirectory = config.system.temp_path;
+				process.StartInfo.UseShellExecute = false;
+				process.StartInfo.FileName = config.system.zip_compression_program;
+				process.StartInfo.Arguments = arguments;
+				process.StartInfo.RedirectStandardOutput = true;
+				process.StartInfo.RedirectStandardError = true;
+				process.StartInfo.CreateNoWindow = true;
+				process.Start();
+				process.BeginOutputReadLine();
+				string text = process.StandardError.ReadToEnd().Trim();
+				process.WaitForExit();
+				if (process.ExitCode != 0 || text != "")
 				{
-					process.StartInfo.WorkingDirectory = config.system.temp_path;
-					process.StartInfo.UseShellExecute = false;
-					process.StartInfo.FileName = config.system.zip_compression_program;
-					process.StartInfo.Arguments = arguments;
-					process.StartInfo.RedirectStandardOutput = true;
-					process.StartInfo.RedirectStandardError = true;
-					process.StartInfo.CreateNoWindow = true;
-					process.Start();
-					process.BeginOutputReadLine();
-					string text = process.StandardError.ReadToEnd().Trim();
-					process.WaitForExit();
-					if (process.ExitCode != 0 || text != "")
+					if (process.ExitCode != 0 && text != "")
 					{
-						if (process.ExitCode != 0 && text != "")
-						{
-							text = text + "\n\nEXIT CODE " + process.ExitCode;
-						}
-						throw new Exception(text);
+						text = text + "\n\nEXIT CODE " + process.ExitCode;
 					}
+					throw new Exception(text);
 				}
 				lblMessaggio.Text = config.term("I file sono stati scaricati correttamente.\nChiudere e riavviare il programma per rendere effettive le modifiche", "The files has been downloaded successfully.\nPlease close and restart the program to use the new release");
 				lblMessaggio.Font = new System.Drawing.Font(lblMessaggio.Font.FontFamily, lblMessaggio.Font.Size, System.Drawing.FontStyle.Bold);

@@ -45,6 +45,7 @@ namespace IxviVan.Tests
             // a file named tmp where the config makes its working folder
             App.WriteIni("[system]\nhome_page=http://127.0.0.1:1\n");
             string tmp = System.IO.Path.Combine(App.Folder, "tmp");
+            System.IO.Directory.CreateDirectory(tmp);
             System.IO.Directory.Move(tmp, tmp + ".test");
             System.IO.File.WriteAllText(tmp, "");
             try
