@@ -250,7 +250,7 @@ namespace IxviVan
                         videofile = videomp4 + ".hd.mp4";
                         args = "-y -i concat:" + Utility.EscapeShellParameter(videomp4 + ".raw.part1.avi|" + videomp4 + ".raw.part2.avi", true) +
                                 " -c:v libx264 -preset veryslow -q 1 -global_quality 1 -pix_fmt yuv444p " +
-                                (setup.video_filter != "" ? "-vf " + setup.video_filter + ",scale=trunc(oh*a/4)*4:1080 " : "-vf scale=trunc(oh*a/4)*4:1080") +
+                                (setup.video_filter != "" ? "-vf " + setup.video_filter + ",scale=trunc(oh*a/4)*4:1080 " : "-vf scale=trunc(oh*a/4)*4:1080 ") +
                                 "-strict experimental -c:a libmp3lame -b:a 192k " +
                                 (setup.audio_filter != "" ? "-af " + setup.audio_filter + " " : "") +
                                 (setup.aspect_ratio != "" ? "-aspect " + setup.aspect_ratio + " " : "") +
@@ -312,7 +312,7 @@ namespace IxviVan
                         videofile = videomp4 + ".hd.mp4";
                         args = "-y -i " + Utility.EscapeShellParameter(videomp4 + ".raw.avi", true) +
                                 " -c:v libx264 -preset veryslow -q 1 -global_quality 1 -pix_fmt yuv444p " +
-                                (setup.video_filter != "" ? "-vf " + setup.video_filter + ",scale=trunc(oh*a/4)*4:1080 " : "-vf scale=trunc(oh*a/4)*4:1080") +
+                                (setup.video_filter != "" ? "-vf " + setup.video_filter + ",scale=trunc(oh*a/4)*4:1080 " : "-vf scale=trunc(oh*a/4)*4:1080 ") +
                                 "-strict experimental -c:a libmp3lame -b:a 192k " +
                                 (setup.audio_filter != "" ? "-af " + setup.audio_filter + " " : "") +
                                 (setup.aspect_ratio != "" ? "-aspect " + setup.aspect_ratio + " " : "") +

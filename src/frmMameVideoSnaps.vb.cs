@@ -126,12 +126,12 @@ namespace IxviVan
 
                 utility.adb.CaricaMenuVideoDownload(config, mnuVideoDownload, main.imlIcons, entity, mnuVideoDownload_Click);
 
-                // The "roms" folder next to the emulator executable is always searched first. The
-                // extra paths are added only if they exist, and Distinct drops a path listed
-                // twice.
+                // The "roms" folder next to the emulator executable is searched first. Each
+                // folder is added only if it exists, and Distinct drops a path listed twice.
                 string directory_roms_mame = Path.GetDirectoryName(txtEseguibileMame.Text);
                 List<string> directories = new List<string>();
-                directories.Add(Path.Combine(directory_roms_mame, "roms"));
+                if (Directory.Exists(Path.Combine(directory_roms_mame, "roms")))
+                    directories.Add(Path.Combine(directory_roms_mame, "roms"));
                 if (txtPathRoms1.Exists())
                     directories.Add(txtPathRoms1.Text);
                 if (txtPathRoms2.Exists())
@@ -200,13 +200,13 @@ namespace IxviVan
                     List<string> files_nomi = new List<string>();
                     foreach (string directory in directories)
                     {
-                        // Keeps only the lower-cased file name after the last backslash, e.g.
-                        // "C:\roms\PacMan.zip" becomes "pacman.zip".
+                        // Keeps only the lower-cased file name, e.g. "C:\roms\PacMan.zip" becomes
+                        // "pacman.zip".
                         files_nomi.AddRange(Directory.GetFiles(directory, "*.zip", SearchOption.TopDirectoryOnly)
-                            .Select(x => x.ToLower().Substring(x.LastIndexOf(@"\") + 1))
+                            .Select(x => Path.GetFileName(x).ToLower())
                             .ToList());
                         files_nomi.AddRange(Directory.GetFiles(directory, "*.7z", SearchOption.TopDirectoryOnly)
-                                .Select(x => x.ToLower().Substring(x.LastIndexOf(@"\") + 1))
+                                .Select(x => Path.GetFileName(x).ToLower())
                                 .ToList());
                     }
                     foreach (string precGame_name in files_nomi)

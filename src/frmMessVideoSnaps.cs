@@ -1381,7 +1381,9 @@ namespace IxviVan
                 } while (read_len != 0);
 
                 try { instream.Close(); } catch { }
-                try { outstream.Close(); } catch { }
+                outstream.Close();
+                // The server's reply to the transfer: one that rejects or aborts it throws here.
+                request.GetResponse().Close();
                 return true;
             }
             catch (Exception ex)
@@ -1389,17 +1391,11 @@ namespace IxviVan
                 if (instream != null) instream.Close();
                 if (outstream != null) outstream.Close();
 
-                // An error after every byte was sent, such as on close, is treated as success. It
-                // fails only when the upload was short or empty. For an empty local file,
-                // total_uploaded is 0, so it always fails here.
-                if (total_original != total_uploaded || total_uploaded == 0)
-                {
-                    throw new Exception(config.term(
-                        "Caricamento file non riuscito.\n\n" + ex.Message,
-                        "Upload file failed.\n\n" + ex.Message));
-                }
-
-                return true;
+                // Any error fails the upload, also one on close or in the server's reply after
+                // every byte was sent.
+                throw new Exception(config.term(
+                    "Caricamento file non riuscito.\n\n" + ex.Message,
+                    "Upload file failed.\n\n" + ex.Message));
             }
         }
 

@@ -314,6 +314,23 @@ namespace IxviVan.Tests
                 Assert.True(File.Exists(Path.Combine(library, "bin", "avconv.exe")));
                 Assert.True(new FileInfo(mp4).Length > 1000);
                 Assert.Equal("", dialogs.All);
+
+                conversion.output_type = UtilityADB.VideoConversion.OutputType.mp4_hd;  // pacman's setup has no video filter
+                Assert.True((bool)App.Call(page, "ConvertToVideo", conversion, "mp4"));
+            }
+        }
+
+        [Fact]
+        public void LocalGamesOnlyListsTheGamesOfTheRomFolders()
+        {
+            string roms = Path.Combine(mame, "roms1");  // and no roms folder beside the emulator
+            Directory.CreateDirectory(roms);
+            File.WriteAllText(Path.Combine(roms, "pacman.zip"), "");
+            using (new Site(Ini() + "filter_local_games_only=1\nmame_user_roms=" + roms + "\n"))
+            using (var dialogs = new Dialogs())
+            {
+                Assert.Equal(new[] { "pacman" }, Games(Open()));
+                Assert.Equal("", dialogs.All);
             }
         }
 

@@ -387,7 +387,8 @@ namespace IxviVan.Tests
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            var server = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + " -w -d " + ftp + " -u \"<FTP_USERNAME>\" -P \"<FTP_PASSWORD>\"") { UseShellExecute = false, RedirectStandardError = true });
+            // the server keeps files up to 8 KB (ulimit -f 16) and aborts the transfer of a larger one
+            var server = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"ulimit -f 16; exec /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p " + port + " -w -d " + ftp + " -u '<FTP_USERNAME>' -P '<FTP_PASSWORD>'\"") { UseShellExecute = false, RedirectStandardError = true });
             try
             {
                 for (int i = 0; ; i++)
@@ -423,6 +424,19 @@ namespace IxviVan.Tests
                     var listing = Process.Start(new ProcessStartInfo("7z", "l \"" + Path.Combine(ftp, smb) + "\"") { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd();
                     Assert.Contains("nes-smb.inp.timecode", listing);
                     Assert.Empty(Directory.GetDirectories(input));
+
+                    Click(page, "optGiocoFreeplay_Click");
+                    Select(page, "lvwGames", "metroid");
+                    Click(page, "cmdRegistraPartita_Click");
+                    string folder = Path.Combine(input, "nes-metroid.freeplay." + today);
+                    var bytes = new byte[30000];
+                    new Random(1).NextBytes(bytes);
+                    File.WriteAllBytes(Path.Combine(folder, "nvram.bin"), bytes);
+                    dialogs.Texts.Clear();
+                    Select(page, "lvwCoda", "metroid", 2);
+                    Click(page, "cmdCarica_Click");
+                    Assert.Contains("Caricamento file non riuscito", dialogs.All);
+                    Assert.True(Directory.Exists(folder));
                 }
             }
             finally
