@@ -374,17 +374,19 @@ namespace IxviVan
             string dest = "";
             try
             {
-                SaveFileDialog dlg = new SaveFileDialog();
-                dlg.FileName = coda_data.folder_name + ".avi";
-                dlg.Filter = config.term("Video AVI|*.avi|Tutti i file|*.*", "AVI videos|*.avi|All files|*.*");
-                dlg.FilterIndex = 0;
-                dlg.OverwritePrompt = true;
-                dlg.CheckFileExists = false;
+                using (SaveFileDialog dlg = new SaveFileDialog())
+                {
+                    dlg.FileName = coda_data.folder_name + ".avi";
+                    dlg.Filter = config.term("Video AVI|*.avi|Tutti i file|*.*", "AVI videos|*.avi|All files|*.*");
+                    dlg.FilterIndex = 0;
+                    dlg.OverwritePrompt = true;
+                    dlg.CheckFileExists = false;
 
-                // show dialog
-                if (dlg.ShowDialog() != DialogResult.OK) return;
-                // dialog ok => get filename
-                dest = dlg.FileName;
+                    // show dialog
+                    if (dlg.ShowDialog() != DialogResult.OK) return;
+                    // dialog ok => get filename
+                    dest = dlg.FileName;
+                }
             }
             catch
             {
@@ -604,6 +606,7 @@ namespace IxviVan
                 frm.browser = this.browser;
                 frm.gameData = coda_data;
                 frm.ShowDialog(this);
+                frm.Dispose();
                 return;
             }
             catch (Exception err)

@@ -131,23 +131,25 @@ namespace IxviVan
                 utility.log.Add("MESS PLAY: " + txtEseguibileMess.Text + " " + command);
                 try
                 {
-                    System.Diagnostics.Process process = new System.Diagnostics.Process();
-                    process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
-                    process.StartInfo.UseShellExecute = false;
-                    process.StartInfo.FileName = txtEseguibileMess.Text;
-                    process.StartInfo.Arguments = command;
-                    process.StartInfo.RedirectStandardError = true;
-                    process.StartInfo.CreateNoWindow = false;
-                    command2 = process.StartInfo.FileName + " " + command;
-                    process.Start();
-                    // torna il messaggio di errore
-                    System.Threading.Thread.Sleep(500);
-                    string log_error = process.StandardError.ReadToEnd().Trim();
-                    process.WaitForExit();
-                    if (process.ExitCode != 0)
+                    using (System.Diagnostics.Process process = new System.Diagnostics.Process())
                     {
-                        if (log_error == "") log_error = "EXIT CODE MESS " + process.ExitCode.ToString();
-                        throw new Exception(log_error);
+                        process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
+                        process.StartInfo.UseShellExecute = false;
+                        process.StartInfo.FileName = txtEseguibileMess.Text;
+                        process.StartInfo.Arguments = command;
+                        process.StartInfo.RedirectStandardError = true;
+                        process.StartInfo.CreateNoWindow = false;
+                        command2 = process.StartInfo.FileName + " " + command;
+                        process.Start();
+                        // torna il messaggio di errore
+                        System.Threading.Thread.Sleep(500);
+                        string log_error = process.StandardError.ReadToEnd().Trim();
+                        process.WaitForExit();
+                        if (process.ExitCode != 0)
+                        {
+                            if (log_error == "") log_error = "EXIT CODE MESS " + process.ExitCode.ToString();
+                            throw new Exception(log_error);
+                        }
                     }
                 }
                 catch (Exception tex)
@@ -381,8 +383,7 @@ namespace IxviVan
 
                     // da mame console lancio la riproduzione dell'inputfile
                     MameEmulator mame = new MameEmulator(txtEseguibileMess.Text);
-                    cmdline = config.mess_videosnaps.mess_convert_options 
-                        + mame.parameterRomPath(new string[] { dir_avconv + @"\roms", dir_avconv + @"\roms\" + data.game_data.game_list, txtPathRoms1.Text, txtPathList1.Text + "\\" + data.game_data.game_list, txtPathRoms2.Text, txtPathList2.Text + "\\" + data.game_data.game_list, txtPathRoms3.Text, txtPathList3.Text + "\\" + data.game_data.game_list })
+                    cmdline = mame.parameterRomPath(new string[] { dir_avconv + @"\roms", dir_avconv + @"\roms\" + data.game_data.game_list, txtPathRoms1.Text, txtPathList1.Text + "\\" + data.game_data.game_list, txtPathRoms2.Text, txtPathList2.Text + "\\" + data.game_data.game_list, txtPathRoms3.Text, txtPathList3.Text + "\\" + data.game_data.game_list })
                         + (g_setup.patch_joy1 && PatchJoy1 ? " -joy1 joy" : "") 
                         + " " + txtOpzioniMess.Text
                         + " " + config.mess_videosnaps.mess_convert_options + " " + g_setup.mame_extra
@@ -397,22 +398,24 @@ namespace IxviVan
                     try
                     {
                         utility.log.Add("AVI-RAW creation command: " + txtEseguibileMess.Text + " " + cmdline);
-                        System.Diagnostics.Process process = new System.Diagnostics.Process();
-                        process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
-                        process.StartInfo.UseShellExecute = false;
-                        process.StartInfo.FileName = txtEseguibileMess.Text;
-                        process.StartInfo.Arguments = cmdline;
-                        process.StartInfo.RedirectStandardError = true;
-                        process.StartInfo.CreateNoWindow = true;
-                        process.Start();
-                        // torna il messaggio di errore
-                        System.Threading.Thread.Sleep(500);
-                        string log_error = process.StandardError.ReadToEnd().Trim();
-                        process.WaitForExit();
-                        if (process.ExitCode != 0)
+                        using (System.Diagnostics.Process process = new System.Diagnostics.Process())
                         {
-                            if (log_error == "") log_error = "EXIT CODE MESS " + process.ExitCode.ToString();
-                            throw new Exception(log_error);
+                            process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
+                            process.StartInfo.UseShellExecute = false;
+                            process.StartInfo.FileName = txtEseguibileMess.Text;
+                            process.StartInfo.Arguments = cmdline;
+                            process.StartInfo.RedirectStandardError = true;
+                            process.StartInfo.CreateNoWindow = true;
+                            process.Start();
+                            // torna il messaggio di errore
+                            System.Threading.Thread.Sleep(500);
+                            string log_error = process.StandardError.ReadToEnd().Trim();
+                            process.WaitForExit();
+                            if (process.ExitCode != 0)
+                            {
+                                if (log_error == "") log_error = "EXIT CODE MESS " + process.ExitCode.ToString();
+                                throw new Exception(log_error);
+                            }
                         }
                     }
                     catch (Exception tex)
@@ -562,40 +565,42 @@ namespace IxviVan
                 foreach (string ffmpeg_cmd in commands)
                 {
                     utility.log.Add("Conversion command: " + ffmpeg_exe + " " + ffmpeg_cmd);
-                    System.Diagnostics.Process process = new System.Diagnostics.Process();
-                    process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(ffmpeg_exe);
-                    process.StartInfo.UseShellExecute = false;
-                    process.StartInfo.FileName = ffmpeg_exe;
-                    process.StartInfo.Arguments = ffmpeg_cmd;
-                    process.StartInfo.RedirectStandardOutput = false;
-                    process.StartInfo.RedirectStandardError = true;
-                    process.StartInfo.CreateNoWindow = true;
-                    try
+                    using (System.Diagnostics.Process process = new System.Diagnostics.Process())
                     {
-                        process.Start();
-                        System.Threading.Thread.Sleep(500);
-
-                        string action = "";
-                        // Stderr is read line by line while the UI is pumped, so the progress
-                        // label follows the encoder and its output pipe is drained while it runs.
-                        do
+                        process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(ffmpeg_exe);
+                        process.StartInfo.UseShellExecute = false;
+                        process.StartInfo.FileName = ffmpeg_exe;
+                        process.StartInfo.Arguments = ffmpeg_cmd;
+                        process.StartInfo.RedirectStandardOutput = false;
+                        process.StartInfo.RedirectStandardError = true;
+                        process.StartInfo.CreateNoWindow = true;
+                        try
                         {
-                            System.Windows.Forms.Application.DoEvents();
-                            action = process.StandardError.ReadLine();
+                            process.Start();
+                            System.Threading.Thread.Sleep(500);
 
-                            if (action != null && action != "")
+                            string action = "";
+                            // Stderr is read line by line while the UI is pumped, so the progress
+                            // label follows the encoder and its output pipe is drained while it runs.
+                            do
                             {
-                                lblLogConversione.Text = "[" + DateTime.Now.ToString("HH:mm:ss") + "] " + action;
-                                Application.DoEvents();
-                            }
-                        } while (!process.HasExited);
-                        process.WaitForExit();
-                        if (process.ExitCode != 0)
-                            throw new Exception("EXIT CODE " + process.ExitCode.ToString());
-                    }
-                    catch (Exception tex)
-                    {
-                        throw new Exception(config.term("Errore durante la conversione.\nMESSAGGIO: " + tex.Message, "Error during GAMEPLAY part conversion.\nMESSAGE: " + tex.Message));
+                                System.Windows.Forms.Application.DoEvents();
+                                action = process.StandardError.ReadLine();
+
+                                if (action != null && action != "")
+                                {
+                                    lblLogConversione.Text = "[" + DateTime.Now.ToString("HH:mm:ss") + "] " + action;
+                                    Application.DoEvents();
+                                }
+                            } while (!process.HasExited);
+                            process.WaitForExit();
+                            if (process.ExitCode != 0)
+                                throw new Exception("EXIT CODE " + process.ExitCode.ToString());
+                        }
+                        catch (Exception tex)
+                        {
+                            throw new Exception(config.term("Errore durante la conversione.\nMESSAGGIO: " + tex.Message, "Error during GAMEPLAY part conversion.\nMESSAGE: " + tex.Message));
+                        }
                     }
                 }
 

@@ -102,6 +102,8 @@ namespace IxviVan {
             if (game_data.videosnaps_id == 0 || game_data.author == cboUserName.Text || data.user.is_administrator) { // può cambiare solo le proprie prenotazioni
               if (game_data.videosnaps_id == 0) {
                 game_data.videosnaps_id = this.PrenotaGioco(game_data.game_list, game_data.game_name, game_data.entity);
+                // Without a booking there is no record to take the note.
+                if (game_data.videosnaps_id == 0) continue;
                 // The author is set locally, so checks later in this session treat the new
                 // reservation as the user's own.
                 game_data.author = cboUserName.Text; /* su prenotazione imposta l'autore */
@@ -397,16 +399,17 @@ namespace IxviVan {
       if (gameData == null || gameData.folder_name == "") return;
       string fileName = "";
       try {
-        SaveFileDialog saveFileDialog = new SaveFileDialog();
-        saveFileDialog.FileName = gameData.folder_name + ".avi";
-        saveFileDialog.Filter = config.term("Video AVI|*.avi|Tutti i file|*.*", "AVI videos|*.avi|All files|*.*");
-        saveFileDialog.FilterIndex = 0;
-        saveFileDialog.OverwritePrompt = true;
-        saveFileDialog.CheckFileExists = false;
-        if (saveFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
-          return;
+        using (SaveFileDialog saveFileDialog = new SaveFileDialog()) {
+          saveFileDialog.FileName = gameData.folder_name + ".avi";
+          saveFileDialog.Filter = config.term("Video AVI|*.avi|Tutti i file|*.*", "AVI videos|*.avi|All files|*.*");
+          saveFileDialog.FilterIndex = 0;
+          saveFileDialog.OverwritePrompt = true;
+          saveFileDialog.CheckFileExists = false;
+          if (saveFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+            return;
+          }
+          fileName = saveFileDialog.FileName;
         }
-        fileName = saveFileDialog.FileName;
       } catch {
         return;
       }
@@ -549,9 +552,8 @@ namespace IxviVan {
             }
           }
         }
-        // The cursor is reset here only when nothing was found or an error occurred.
+        this.MouseDefault();
         if (this.mnuGoogleDrive.Items.Count == 0) {
-          this.MouseDefault();
           utility.ShowError(config.term("Nessun programma trovato!", "No files found!"));
         } else {
           this.mnuGoogleDrive.Show(this.lnkGoogleDriveWin64, new Point(this.lnkGoogleDriveWin64.Width - this.mnuGoogleDrive.Width, this.lnkGoogleDriveWin64.Height));
@@ -632,14 +634,16 @@ namespace IxviVan {
         }
         // The editor gets this form's shared services and the selected queue entry, and runs
         // modally over this form.
-        new frmTimecodeEdit {
+        using (frmTimecodeEdit frm = new frmTimecodeEdit {
           main = this.main,
           utility = this.utility,
           config = this.config,
           data = this.data,
           browser = this.browser,
           gameData = gameData
-        }.ShowDialog(this);
+        }) {
+          frm.ShowDialog(this);
+        }
       } catch (Exception ex) {
         utility.ShowError(config.term("Ci sono stati problemi durante la modifica del file inp.timecode", "Errors during changing inp.timecode file"), ex, false);
       }
