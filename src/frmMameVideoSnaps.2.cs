@@ -162,28 +162,26 @@ namespace IxviVan
                     try
                     {
                         utility.log.Add("AVI-RAW creation command: " + txtEseguibileMame.Text + " " + args);
-                        using (Process process = new Process())
+                        using Process process = new Process();
+                        process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMame.Text);
+                        process.StartInfo.UseShellExecute = false;
+                        process.StartInfo.FileName = txtEseguibileMame.Text;
+                        process.StartInfo.Arguments = args;
+                        process.StartInfo.RedirectStandardError = true;
+                        process.StartInfo.CreateNoWindow = true;
+                        process.Start();
+                        // The half-second pause gives the emulator time to start before its error
+                        // stream is read.
+                        System.Threading.Thread.Sleep(500);
+                        // Standard error is read to the end before WaitForExit. If the emulator
+                        // filled the redirected pipe while this thread sat in WaitForExit, both
+                        // processes would wait on each other.
+                        string output = process.StandardError.ReadToEnd().Trim();
+                        process.WaitForExit();
+                        if (process.ExitCode != 0)
                         {
-                            process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMame.Text);
-                            process.StartInfo.UseShellExecute = false;
-                            process.StartInfo.FileName = txtEseguibileMame.Text;
-                            process.StartInfo.Arguments = args;
-                            process.StartInfo.RedirectStandardError = true;
-                            process.StartInfo.CreateNoWindow = true;
-                            process.Start();
-                            // The half-second pause gives the emulator time to start before its error
-                            // stream is read.
-                            System.Threading.Thread.Sleep(500);
-                            // Standard error is read to the end before WaitForExit. If the emulator
-                            // filled the redirected pipe while this thread sat in WaitForExit, both
-                            // processes would wait on each other.
-                            string output = process.StandardError.ReadToEnd().Trim();
-                            process.WaitForExit();
-                            if (process.ExitCode != 0)
-                            {
-                                if (output == "") {  output = "EXIT CODE MAME " + process.ExitCode; }
-                                throw new System.Exception(output);
-                            }
+                            if (output == "") {  output = "EXIT CODE MAME " + process.ExitCode; }
+                            throw new System.Exception(output);
                         }
                     }
                     catch (Exception ex)
@@ -352,48 +350,46 @@ namespace IxviVan
                 foreach (string command in format_commands)
                 {
                     utility.log.Add("Conversion command: " + lib + " " + command);
-                    using (Process avconv = new Process())
+                    using Process avconv = new Process();
+                    avconv.StartInfo.WorkingDirectory = Path.GetDirectoryName(lib);
+                    avconv.StartInfo.UseShellExecute = false;
+                    avconv.StartInfo.FileName = lib;
+                    avconv.StartInfo.Arguments = command;
+                    avconv.StartInfo.RedirectStandardOutput = false;
+                    avconv.StartInfo.RedirectStandardError = true;
+                    avconv.StartInfo.CreateNoWindow = true;
+                    try
                     {
-                        avconv.StartInfo.WorkingDirectory = Path.GetDirectoryName(lib);
-                        avconv.StartInfo.UseShellExecute = false;
-                        avconv.StartInfo.FileName = lib;
-                        avconv.StartInfo.Arguments = command;
-                        avconv.StartInfo.RedirectStandardOutput = false;
-                        avconv.StartInfo.RedirectStandardError = true;
-                        avconv.StartInfo.CreateNoWindow = true;
-                        try
+                        avconv.Start();
+                        System.Threading.Thread.Sleep(500);
+                        string st = "";
+                        // Each error line from avconv is read and shown while it runs, so its pipe
+                        // never fills and the label keeps showing progress. ReadLine blocks until
+                        // a line arrives, and DoEvents keeps the form repainting between lines.
+                        do
                         {
-                            avconv.Start();
-                            System.Threading.Thread.Sleep(500);
-                            string st = "";
-                            // Each error line from avconv is read and shown while it runs, so its pipe
-                            // never fills and the label keeps showing progress. ReadLine blocks until
-                            // a line arrives, and DoEvents keeps the form repainting between lines.
-                            do
+                            System.Windows.Forms.Application.DoEvents();
+                            st = avconv.StandardError.ReadLine();
+                            if (st != null && st != "")
                             {
+                                lblLogConversione.Text = "[" + DateTime.Now.ToString("HH:mm:ss") + "] " + st;
                                 System.Windows.Forms.Application.DoEvents();
-                                st = avconv.StandardError.ReadLine();
-                                if (st != null && st != "")
-                                {
-                                    lblLogConversione.Text = "[" + DateTime.Now.ToString("HH:mm:ss") + "] " + st;
-                                    System.Windows.Forms.Application.DoEvents();
-                                }
-                            } while (!avconv.HasExited);
-                            // HasExited can turn true before the process is fully torn down.
-                            // WaitForExit makes ExitCode readable.
-                            avconv.WaitForExit();
-                            if (avconv.ExitCode != 0)
-                            {
-
-                                // Any non-zero exit from avconv counts as a failure, even when it
-                                // printed nothing.
-                                throw new System.Exception("EXIT CODE " + avconv.ExitCode);
                             }
-                        }
-                        catch (Exception ex)
+                        } while (!avconv.HasExited);
+                        // HasExited can turn true before the process is fully torn down.
+                        // WaitForExit makes ExitCode readable.
+                        avconv.WaitForExit();
+                        if (avconv.ExitCode != 0)
                         {
-                            throw new System.Exception(config.term("Errore durante la conversione.\nMESSAGGIO: " + ex.Message, "Error during GAMEPLAY part conversion.\nMESSAGE: " + ex.Message));
+
+                            // Any non-zero exit from avconv counts as a failure, even when it
+                            // printed nothing.
+                            throw new System.Exception("EXIT CODE " + avconv.ExitCode);
                         }
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new System.Exception(config.term("Errore durante la conversione.\nMESSAGGIO: " + ex.Message, "Error during GAMEPLAY part conversion.\nMESSAGE: " + ex.Message));
                     }
                 }
                 // When a destination name is given, the finished video is copied there and the

@@ -374,19 +374,17 @@ namespace IxviVan
             string dest = "";
             try
             {
-                using (SaveFileDialog dlg = new SaveFileDialog())
-                {
-                    dlg.FileName = coda_data.folder_name + ".avi";
-                    dlg.Filter = config.term("Video AVI|*.avi|Tutti i file|*.*", "AVI videos|*.avi|All files|*.*");
-                    dlg.FilterIndex = 0;
-                    dlg.OverwritePrompt = true;
-                    dlg.CheckFileExists = false;
+                using SaveFileDialog dlg = new SaveFileDialog();
+                dlg.FileName = coda_data.folder_name + ".avi";
+                dlg.Filter = config.term("Video AVI|*.avi|Tutti i file|*.*", "AVI videos|*.avi|All files|*.*");
+                dlg.FilterIndex = 0;
+                dlg.OverwritePrompt = true;
+                dlg.CheckFileExists = false;
 
-                    // show dialog
-                    if (dlg.ShowDialog() != DialogResult.OK) return;
-                    // dialog ok => get filename
-                    dest = dlg.FileName;
-                }
+                // show dialog
+                if (dlg.ShowDialog() != DialogResult.OK) return;
+                // dialog ok => get filename
+                dest = dlg.FileName;
             }
             catch
             {

@@ -888,34 +888,32 @@ namespace IxviVan
                 utility.log.Add("MAME PLAY: " + txtEseguibileMame.Text + " " + optSample);
                 try
                 {
-                    using (var readWriteErrorProcess = new Process())
+                    using var readWriteErrorProcess = new Process();
+                    readWriteErrorProcess.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMame.Text);
+                    readWriteErrorProcess.StartInfo.UseShellExecute = false;
+                    readWriteErrorProcess.StartInfo.FileName = txtEseguibileMame.Text;
+                    readWriteErrorProcess.StartInfo.Arguments = optSample;
+                    readWriteErrorProcess.StartInfo.RedirectStandardError = true;
+                    readWriteErrorProcess.StartInfo.CreateNoWindow = false;
+                    cmd = readWriteErrorProcess.StartInfo.FileName + " " + optSample;
+                    // Standard error is read to the end before WaitForExit; with stderr
+                    // redirected, waiting first could block forever once the pipe buffer fills,
+                    // because the emulator would stall writing to it.
+                    readWriteErrorProcess.Start();
+                    // The half-second pause comes before reading stderr; ReadToEnd itself blocks
+                    // until the emulator closes the stream, so the form stays unresponsive for the
+                    // whole test session.
+                    System.Threading.Thread.Sleep(500);
+                    string msg = readWriteErrorProcess.StandardError.ReadToEnd().Trim();
+                    readWriteErrorProcess.WaitForExit();
+                    // A non-zero exit code becomes an exception carrying MAME's own stderr text,
+                    // or "EXIT CODE MAME n" when stderr was empty, so the user always sees some
+                    // reason.
+                    if (readWriteErrorProcess.ExitCode != 0)
                     {
-                        readWriteErrorProcess.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMame.Text);
-                        readWriteErrorProcess.StartInfo.UseShellExecute = false;
-                        readWriteErrorProcess.StartInfo.FileName = txtEseguibileMame.Text;
-                        readWriteErrorProcess.StartInfo.Arguments = optSample;
-                        readWriteErrorProcess.StartInfo.RedirectStandardError = true;
-                        readWriteErrorProcess.StartInfo.CreateNoWindow = false;
-                        cmd = readWriteErrorProcess.StartInfo.FileName + " " + optSample;
-                        // Standard error is read to the end before WaitForExit; with stderr
-                        // redirected, waiting first could block forever once the pipe buffer fills,
-                        // because the emulator would stall writing to it.
-                        readWriteErrorProcess.Start();
-                        // The half-second pause comes before reading stderr; ReadToEnd itself blocks
-                        // until the emulator closes the stream, so the form stays unresponsive for the
-                        // whole test session.
-                        System.Threading.Thread.Sleep(500);
-                        string msg = readWriteErrorProcess.StandardError.ReadToEnd().Trim();
-                        readWriteErrorProcess.WaitForExit();
-                        // A non-zero exit code becomes an exception carrying MAME's own stderr text,
-                        // or "EXIT CODE MAME n" when stderr was empty, so the user always sees some
-                        // reason.
-                        if (readWriteErrorProcess.ExitCode != 0)
-                        {
-                            if (msg == "")
-                                msg = "EXIT CODE MAME " + readWriteErrorProcess.ExitCode.ToString();
-                            throw new Exception(msg);
-                        }
+                        if (msg == "")
+                            msg = "EXIT CODE MAME " + readWriteErrorProcess.ExitCode.ToString();
+                        throw new Exception(msg);
                     }
                 }
                 catch (Exception ex)

@@ -131,25 +131,23 @@ namespace IxviVan
                 utility.log.Add("MESS PLAY: " + txtEseguibileMess.Text + " " + command);
                 try
                 {
-                    using (System.Diagnostics.Process process = new System.Diagnostics.Process())
+                    using System.Diagnostics.Process process = new System.Diagnostics.Process();
+                    process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
+                    process.StartInfo.UseShellExecute = false;
+                    process.StartInfo.FileName = txtEseguibileMess.Text;
+                    process.StartInfo.Arguments = command;
+                    process.StartInfo.RedirectStandardError = true;
+                    process.StartInfo.CreateNoWindow = false;
+                    command2 = process.StartInfo.FileName + " " + command;
+                    process.Start();
+                    // torna il messaggio di errore
+                    System.Threading.Thread.Sleep(500);
+                    string log_error = process.StandardError.ReadToEnd().Trim();
+                    process.WaitForExit();
+                    if (process.ExitCode != 0)
                     {
-                        process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
-                        process.StartInfo.UseShellExecute = false;
-                        process.StartInfo.FileName = txtEseguibileMess.Text;
-                        process.StartInfo.Arguments = command;
-                        process.StartInfo.RedirectStandardError = true;
-                        process.StartInfo.CreateNoWindow = false;
-                        command2 = process.StartInfo.FileName + " " + command;
-                        process.Start();
-                        // torna il messaggio di errore
-                        System.Threading.Thread.Sleep(500);
-                        string log_error = process.StandardError.ReadToEnd().Trim();
-                        process.WaitForExit();
-                        if (process.ExitCode != 0)
-                        {
-                            if (log_error == "") log_error = "EXIT CODE MESS " + process.ExitCode.ToString();
-                            throw new Exception(log_error);
-                        }
+                        if (log_error == "") log_error = "EXIT CODE MESS " + process.ExitCode.ToString();
+                        throw new Exception(log_error);
                     }
                 }
                 catch (Exception tex)
@@ -398,24 +396,22 @@ namespace IxviVan
                     try
                     {
                         utility.log.Add("AVI-RAW creation command: " + txtEseguibileMess.Text + " " + cmdline);
-                        using (System.Diagnostics.Process process = new System.Diagnostics.Process())
+                        using System.Diagnostics.Process process = new System.Diagnostics.Process();
+                        process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
+                        process.StartInfo.UseShellExecute = false;
+                        process.StartInfo.FileName = txtEseguibileMess.Text;
+                        process.StartInfo.Arguments = cmdline;
+                        process.StartInfo.RedirectStandardError = true;
+                        process.StartInfo.CreateNoWindow = true;
+                        process.Start();
+                        // torna il messaggio di errore
+                        System.Threading.Thread.Sleep(500);
+                        string log_error = process.StandardError.ReadToEnd().Trim();
+                        process.WaitForExit();
+                        if (process.ExitCode != 0)
                         {
-                            process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
-                            process.StartInfo.UseShellExecute = false;
-                            process.StartInfo.FileName = txtEseguibileMess.Text;
-                            process.StartInfo.Arguments = cmdline;
-                            process.StartInfo.RedirectStandardError = true;
-                            process.StartInfo.CreateNoWindow = true;
-                            process.Start();
-                            // torna il messaggio di errore
-                            System.Threading.Thread.Sleep(500);
-                            string log_error = process.StandardError.ReadToEnd().Trim();
-                            process.WaitForExit();
-                            if (process.ExitCode != 0)
-                            {
-                                if (log_error == "") log_error = "EXIT CODE MESS " + process.ExitCode.ToString();
-                                throw new Exception(log_error);
-                            }
+                            if (log_error == "") log_error = "EXIT CODE MESS " + process.ExitCode.ToString();
+                            throw new Exception(log_error);
                         }
                     }
                     catch (Exception tex)
@@ -565,42 +561,40 @@ namespace IxviVan
                 foreach (string ffmpeg_cmd in commands)
                 {
                     utility.log.Add("Conversion command: " + ffmpeg_exe + " " + ffmpeg_cmd);
-                    using (System.Diagnostics.Process process = new System.Diagnostics.Process())
+                    using System.Diagnostics.Process process = new System.Diagnostics.Process();
+                    process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(ffmpeg_exe);
+                    process.StartInfo.UseShellExecute = false;
+                    process.StartInfo.FileName = ffmpeg_exe;
+                    process.StartInfo.Arguments = ffmpeg_cmd;
+                    process.StartInfo.RedirectStandardOutput = false;
+                    process.StartInfo.RedirectStandardError = true;
+                    process.StartInfo.CreateNoWindow = true;
+                    try
                     {
-                        process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(ffmpeg_exe);
-                        process.StartInfo.UseShellExecute = false;
-                        process.StartInfo.FileName = ffmpeg_exe;
-                        process.StartInfo.Arguments = ffmpeg_cmd;
-                        process.StartInfo.RedirectStandardOutput = false;
-                        process.StartInfo.RedirectStandardError = true;
-                        process.StartInfo.CreateNoWindow = true;
-                        try
-                        {
-                            process.Start();
-                            System.Threading.Thread.Sleep(500);
+                        process.Start();
+                        System.Threading.Thread.Sleep(500);
 
-                            string action = "";
-                            // Stderr is read line by line while the UI is pumped, so the progress
-                            // label follows the encoder and its output pipe is drained while it runs.
-                            do
+                        string action = "";
+                        // Stderr is read line by line while the UI is pumped, so the progress
+                        // label follows the encoder and its output pipe is drained while it runs.
+                        do
+                        {
+                            System.Windows.Forms.Application.DoEvents();
+                            action = process.StandardError.ReadLine();
+
+                            if (action != null && action != "")
                             {
-                                System.Windows.Forms.Application.DoEvents();
-                                action = process.StandardError.ReadLine();
-
-                                if (action != null && action != "")
-                                {
-                                    lblLogConversione.Text = "[" + DateTime.Now.ToString("HH:mm:ss") + "] " + action;
-                                    Application.DoEvents();
-                                }
-                            } while (!process.HasExited);
-                            process.WaitForExit();
-                            if (process.ExitCode != 0)
-                                throw new Exception("EXIT CODE " + process.ExitCode.ToString());
-                        }
-                        catch (Exception tex)
-                        {
-                            throw new Exception(config.term("Errore durante la conversione.\nMESSAGGIO: " + tex.Message, "Error during GAMEPLAY part conversion.\nMESSAGE: " + tex.Message));
-                        }
+                                lblLogConversione.Text = "[" + DateTime.Now.ToString("HH:mm:ss") + "] " + action;
+                                Application.DoEvents();
+                            }
+                        } while (!process.HasExited);
+                        process.WaitForExit();
+                        if (process.ExitCode != 0)
+                            throw new Exception("EXIT CODE " + process.ExitCode.ToString());
+                    }
+                    catch (Exception tex)
+                    {
+                        throw new Exception(config.term("Errore durante la conversione.\nMESSAGGIO: " + tex.Message, "Error during GAMEPLAY part conversion.\nMESSAGE: " + tex.Message));
                     }
                 }
 

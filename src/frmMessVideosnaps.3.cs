@@ -399,17 +399,16 @@ namespace IxviVan {
       if (gameData == null || gameData.folder_name == "") return;
       string fileName = "";
       try {
-        using (SaveFileDialog saveFileDialog = new SaveFileDialog()) {
-          saveFileDialog.FileName = gameData.folder_name + ".avi";
-          saveFileDialog.Filter = config.term("Video AVI|*.avi|Tutti i file|*.*", "AVI videos|*.avi|All files|*.*");
-          saveFileDialog.FilterIndex = 0;
-          saveFileDialog.OverwritePrompt = true;
-          saveFileDialog.CheckFileExists = false;
-          if (saveFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
-            return;
-          }
-          fileName = saveFileDialog.FileName;
+        using SaveFileDialog saveFileDialog = new SaveFileDialog();
+        saveFileDialog.FileName = gameData.folder_name + ".avi";
+        saveFileDialog.Filter = config.term("Video AVI|*.avi|Tutti i file|*.*", "AVI videos|*.avi|All files|*.*");
+        saveFileDialog.FilterIndex = 0;
+        saveFileDialog.OverwritePrompt = true;
+        saveFileDialog.CheckFileExists = false;
+        if (saveFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+          return;
         }
+        fileName = saveFileDialog.FileName;
       } catch {
         return;
       }
