@@ -1739,8 +1739,8 @@ namespace IxviVan
                 System.Threading.Thread.Sleep(100);
 
                 // Only the first output line is examined. If there is no output, ReadLine returns
-                // null and the exception falls to the catch, giving 0.
-                string line = spawn.StandardOutput.ReadLine().Trim();
+                // null, which reads as an empty line and gives 0.
+                string line = (spawn.StandardOutput.ReadLine() ?? "").Trim();
                 spawn.WaitForExit();
 
                 if (line != "")
