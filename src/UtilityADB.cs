@@ -1809,7 +1809,7 @@ namespace IxviVan
 
             try
             {
-                frmDownloadLibrary open_frmRicercaMusica = new frmDownloadLibrary()
+                frmDownloadLibrary frm = new frmDownloadLibrary()
                 {
                     config = config,
                     libreria = libreria,
@@ -1818,7 +1818,7 @@ namespace IxviVan
                 };
                 // Only an OK from the dialog counts as success. Any exception from the form gives
                 // false. True does not prove the library file now exists.
-                if (open_frmRicercaMusica.ShowDialog() != DialogResult.OK)
+                if (frm.ShowDialog() != DialogResult.OK)
                 {
                     return false;
                 }
