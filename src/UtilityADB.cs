@@ -948,7 +948,7 @@ namespace IxviVan
             public enum OutputType { mp4, mp4_hd, avi, mp3, custom }
 
             public OutputType output_type;
-            public string outout_file_name = "";
+            public string output_file_name = "";
             public int output_width;
             public int output_height;
             public string folder_name = "";

@@ -394,10 +394,10 @@ namespace IxviVan
                 }
                 // When a destination name is given, the finished video is copied there and the
                 // working copy stays in the output folder.
-                if (data.outout_file_name != "")
+                if (data.output_file_name != "")
                 {
-                    Utility.DeleteFile(data.outout_file_name, true);
-                    Utility.CopyFile(videofile, data.outout_file_name, true);
+                    Utility.DeleteFile(data.output_file_name, true);
+                    Utility.CopyFile(videofile, data.output_file_name, true);
                 }
                 MouseDefault();
                 lblLogConversione.Text = "";

@@ -394,7 +394,7 @@ namespace IxviVan
             {
                 UtilityADB.VideoConversion v = new UtilityADB.VideoConversion(config, coda_data);
                 v.output_type = UtilityADB.VideoConversion.OutputType.avi;
-                v.outout_file_name = dest;
+                v.output_file_name = dest;
                 ConvertToVideo(v, "mp4");
                 // Shown only if ConvertToVideo returned without throwing.
                 utility.ShowInfo(config.term("Conversione terminata correttamente", "Video converted succesfully"));

@@ -1115,7 +1115,7 @@ namespace IxviVan
             {
                 UtilityADB.VideoConversion c = new UtilityADB.VideoConversion(config, t);
                 c.output_type = UtilityADB.VideoConversion.OutputType.mp4;
-                c.outout_file_name = out_file_name;
+                c.output_file_name = out_file_name;
 
                 // ConvertToVideo is expected to throw on failure, since the success message
                 // follows it with no check of its own.

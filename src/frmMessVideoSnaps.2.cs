@@ -244,7 +244,7 @@ namespace IxviVan
                 // dati conversione
                 VideoConversion conv_data = new VideoConversion(config, data);
                 conv_data.output_type = VideoConversion.OutputType.mp4;
-                conv_data.outout_file_name = outout_file_name;
+                conv_data.output_file_name = outout_file_name;
 
                 ConvertToVideo(conv_data, "mp4");
                 utility.ShowInfo(config.term("Conversione terminata correttamente", "Video converted succesfully"));
@@ -599,10 +599,10 @@ namespace IxviVan
                 }
 
                 // copia l'mp4 nella destinazione (se richiesto dopo la conversione)
-                if (data.outout_file_name != "")
+                if (data.output_file_name != "")
                 {
-                    DeleteFile(data.outout_file_name, true);
-                    CopyFile(output_file, data.outout_file_name, true);
+                    DeleteFile(data.output_file_name, true);
+                    CopyFile(output_file, data.output_file_name, true);
                 }
 
                 MouseDefault();

@@ -415,7 +415,7 @@ namespace IxviVan {
       try {
         UtilityADB.VideoConversion conv = new UtilityADB.VideoConversion(config, gameData);
         conv.output_type = UtilityADB.VideoConversion.OutputType.avi;
-        conv.outout_file_name = fileName;
+        conv.output_file_name = fileName;
         this.ConvertToVideo(conv, "mp4");
         // Shown only when ConvertToVideo returns without throwing.
         utility.ShowInfo(config.term("Conversione terminata correttamente", "Video converted succesfully"));

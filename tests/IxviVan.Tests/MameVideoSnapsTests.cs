@@ -324,7 +324,7 @@ namespace IxviVan.Tests
                 When<frmDownloadLibrary>(f => App.Call(f, "cmdScarica_Click", f, EventArgs.Empty));
                 var partita = (UtilityADB.SavedGameData)Get<ListView>(page, "lvwCoda").Items[0].Tag;
                 string mp4 = Path.Combine(mame, "pacman.mp4");
-                var conversion = new UtilityADB.VideoConversion(main.config, partita) { output_type = UtilityADB.VideoConversion.OutputType.mp4, outout_file_name = mp4 };
+                var conversion = new UtilityADB.VideoConversion(main.config, partita) { output_type = UtilityADB.VideoConversion.OutputType.mp4, output_file_name = mp4 };
                 Assert.True((bool)App.Call(page, "ConvertToVideo", conversion, "mp4"));
                 Assert.True(File.Exists(Path.Combine(library, "bin", "avconv.exe")));
                 Assert.True(new FileInfo(mp4).Length > 1000);

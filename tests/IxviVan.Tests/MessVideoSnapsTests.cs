@@ -319,7 +319,7 @@ namespace IxviVan.Tests
                 dialogs.Texts.Clear();
                 var partita = (UtilityADB.SavedGameData)Get<ListView>(page, "lvwCoda").Items[0].Tag;
                 string mp4 = Path.Combine(mess, "smb.mp4");
-                var conversion = new UtilityADB.VideoConversion(main.config, partita) { output_type = UtilityADB.VideoConversion.OutputType.mp4, outout_file_name = mp4 };
+                var conversion = new UtilityADB.VideoConversion(main.config, partita) { output_type = UtilityADB.VideoConversion.OutputType.mp4, output_file_name = mp4 };
                 Assert.True((bool)App.Call(page, "ConvertToVideo", conversion, "mp4"));
                 Assert.True(new FileInfo(mp4).Length > 1000);
                 Assert.Contains(site.Requests, x => x.Contains("service_mess.php?ajax=ixvivan_metadata") && x.Contains("software_name=smb"));
