@@ -429,7 +429,7 @@ namespace IxviVan
 
             private string EntityToUnicode(string html)
             {
-                Dictionary<string, string> enitiesToCode = new Dictionary<string, string>();
+                Dictionary<string, string> entitiesToCode = new Dictionary<string, string>();
 
                 // Only lower-case named entities of 2 to 5 letters match. "&amp;" becomes "&#38;"
                 // and "&nbsp;" becomes "&#160;". Entities that do not decode to a single character
@@ -438,17 +438,17 @@ namespace IxviVan
                 foreach (Match match in RE.Matches(html))
                 {
                     // Each distinct entity is decoded once, then replaced everywhere in the text.
-                    if (!enitiesToCode.ContainsKey(match.Value))
+                    if (!entitiesToCode.ContainsKey(match.Value))
                     {
                         string item = System.Web.HttpUtility.HtmlDecode(match.Value);
                         if (item.Length == 1)
                         {
-                            enitiesToCode.Add(match.Value, "&#" + Convert.ToInt32(item[0]) + ";");
+                            entitiesToCode.Add(match.Value, "&#" + Convert.ToInt32(item[0]) + ";");
                         }
                     }
                 }
 
-                foreach (KeyValuePair<string, string> item in enitiesToCode)
+                foreach (KeyValuePair<string, string> item in entitiesToCode)
                 {
                     html = html.Replace(item.Key, item.Value);
                 }
@@ -1754,11 +1754,11 @@ namespace IxviVan
                         line = line.SafeSubstring(pos + " v0.".Length).ToUpper();
 
                         string value = "";
-                        foreach (char da in line)
+                        foreach (char character in line)
                         {
-                            if (da >= '0' && da <= '9')
+                            if (character >= '0' && character <= '9')
                             {
-                                value += da.ToString();
+                                value += character.ToString();
                             }
                             else
                             {
