@@ -1137,10 +1137,9 @@ namespace IxviVan
 
             public DisplayOrientation display_orientation()
             {
-                int width = this.display_width;
                 // A zero width or height means no display size is known, so the result is none
                 // regardless of rotation.
-                if (this.display_height == 0 || width == 0) { return DisplayOrientation.none; }
+                if (this.display_height == 0 || this.display_width == 0) { return DisplayOrientation.none; }
 
                 // Only 90 and 270 degree rotations count as vertical. Any other value, 180
                 // included, is horizontal.
