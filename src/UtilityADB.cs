@@ -708,7 +708,7 @@ namespace IxviVan
                     {
                         // Lines are trimmed, so a comment prefix after leading spaces is still
                         // recognised.
-                        string line = sr.ReadLine().ToString().Trim();
+                        string line = sr.ReadLine().Trim();
 
                         TimeCodeData td = new TimeCodeData();
 
@@ -1372,7 +1372,7 @@ namespace IxviVan
                     {
                         // Lines are trimmed, so a comment prefix after leading spaces is still
                         // recognised.
-                        string text = sr.ReadLine().ToString().Trim();
+                        string text = sr.ReadLine().Trim();
 
                         data.Add(FileChecksumData.ParseString(text));
                     }
@@ -1515,7 +1515,7 @@ namespace IxviVan
             {
                 while (!sr.EndOfStream)
                 {
-                    string line = sr.ReadLine().ToString().Trim();
+                    string line = sr.ReadLine().Trim();
                     // The key is matched case-sensitively at the start of the trimmed line, and
                     // only the first matching line is used. A missing file or key gives 0.
                     if (line.StartsWith("VIDEOSNAPS="))
@@ -1546,7 +1546,7 @@ namespace IxviVan
             {
                 while (!sr.EndOfStream)
                 {
-                    string line = sr.ReadLine().ToString().Trim();
+                    string line = sr.ReadLine().Trim();
                     // Only the first matching line is used. A missing file or key gives "".
                     if (line.StartsWith("SOFTWARE_LIST="))
                     {
@@ -1575,7 +1575,7 @@ namespace IxviVan
             {
                 while (!sr.EndOfStream)
                 {
-                    string line = sr.ReadLine().ToString().Trim();
+                    string line = sr.ReadLine().Trim();
                     // Only the first matching line is used, and its value goes through ToBool. A
                     // missing file or key gives false.
                     if (line.StartsWith("PATCH_JOY1="))
