@@ -2030,22 +2030,22 @@ namespace IxviVan
                 // response without this section yields empty values and false flags.
                 XmlNode node = response.getNode(nodename);
 
-                result.video_filter = response.nodeString(node, "video_filter", "") + "";
-                result.audio_filter = response.nodeString(node, "audio_filter", "") + "";
+                result.video_filter = response.nodeString(node, "video_filter", "");
+                result.audio_filter = response.nodeString(node, "audio_filter", "");
 
                 if (game_type == GameSetup.GameSetupType.MAME_PLAY || game_type == GameSetup.GameSetupType.MAME_CONVERSION)
                 {
-                    result.mame_extra = response.nodeString(node, "mame_extra", "") + "";
+                    result.mame_extra = response.nodeString(node, "mame_extra", "");
                 }
                 else if (game_type == GameSetup.GameSetupType.MESS_PLAY || game_type == GameSetup.GameSetupType.MESS_CONVERSION)
                 {
                     // For MESS types the mess_extra value is stored in mame_extra.
-                    result.mame_extra = response.nodeString(node, "mess_extra", "") + "";
+                    result.mame_extra = response.nodeString(node, "mess_extra", "");
                 }
 
-                result.mess_list_extra = response.nodeString(node, "mess_list_extra", "") + "";
+                result.mess_list_extra = response.nodeString(node, "mess_list_extra", "");
 
-                result.aspect_ratio = response.nodeString(node, "aspect_ratio", "") + "";
+                result.aspect_ratio = response.nodeString(node, "aspect_ratio", "");
 
                 result.os_windows = response.nodeBoolean(node, "os_windows", false);
                 result.read_config = response.nodeBoolean(node, "read_config", false);
