@@ -46,22 +46,22 @@ namespace IxviVan
 				process.WaitForExit();
 				if (text != "")
 				{
-					int num = text.IndexOf(" v0.");
-					if (num > 0)
+					int pos = text.IndexOf(" v0.");
+					if (pos > 0)
 					{
 						signatureText = text;
-						text = text.SafeSubstring(num + " v0.".Length).ToUpper();
-						string text2 = "";
+						text = text.SafeSubstring(pos + " v0.".Length).ToUpper();
+						string digits = "";
 						foreach (char c in text)
 						{
 							if (c < '0' || c > '9')
 							{
 								break;
 							}
-							text2 += c;
+							digits += c;
 						}
-						versionInt = text2.ToInt32();
-						versionString = "0." + text2;
+						versionInt = digits.ToInt32();
+						versionString = "0." + digits;
 					}
 				}
 			}
@@ -82,41 +82,41 @@ namespace IxviVan
 
 		public string parameterRomPath(params string[] folders)
 		{
-			string empty = "";
+			string parameter = "";
 			List<string> list = new List<string>();
 			foreach (string text in folders)
 			{
 				string item = text.Trim();
-				if (!(item == "") && !list.Exists((string x) => x == item) && Directory.Exists(item))
+				if (item != "" && !list.Exists((string x) => x == item) && Directory.Exists(item))
 				{
 					list.Add(item);
 				}
 			}
 			if (versionInt >= 187)
 			{
-				foreach (string item2 in list)
+				foreach (string path in list)
 				{
-					if (item2.IndexOf(' ') != -1)
+					if (path.IndexOf(' ') != -1)
 					{
 						throw new Exception("Non è possibile utilizzare un percorso contenente spazi");
 					}
-					empty = empty + Utility.EscapeShellParameter(item2, oneParameter: true) + ";";
+					parameter = parameter + Utility.EscapeShellParameter(path, oneParameter: true) + ";";
 				}
-				empty = empty.Trim(';');
+				parameter = parameter.Trim(';');
 			}
 			else
 			{
-				foreach (string item3 in list)
+				foreach (string path in list)
 				{
-					empty = empty + item3 + ";";
+					parameter = parameter + path + ";";
 				}
-				empty = Utility.EscapeShellParameter(empty.Trim(';'), oneParameter: true);
+				parameter = Utility.EscapeShellParameter(parameter.Trim(';'), oneParameter: true);
 			}
-			if (empty != "")
+			if (parameter != "")
 			{
-				empty = " -rompath " + empty;
+				parameter = " -rompath " + parameter;
 			}
-			return empty;
+			return parameter;
 		}
 
 		public string parameterRecordTimecode()
@@ -143,7 +143,7 @@ namespace IxviVan
 		{
 			get
 			{
-				if (!(filename != "") || !File.Exists(filename))
+				if (filename == "" || !File.Exists(filename))
 				{
 					return false;
 				}
