@@ -254,10 +254,10 @@ namespace IxviVan
         /// WebClient with a per-request timeout in seconds. A value of 0 or less keeps the
         /// WebRequest default, for example timeout 30 becomes Timeout 30000 ms.
         /// </summary>
-        public class WebClient2 : WebClient
+        public class TimeoutWebClient : WebClient
         {
             private int _timeout;
-            public WebClient2(int timeout = 0)
+            public TimeoutWebClient(int timeout = 0)
             {
                 this.timeout = timeout;
             }
@@ -305,7 +305,7 @@ namespace IxviVan
         readonly object in_progress_semaforo = new object();
         Queue<TransferFile> transfer_queue = new Queue<TransferFile>();
         private int _timeout;
-        public WebClient2 webClient_file, webClient_request;
+        public TimeoutWebClient webClient_file, webClient_request;
         public int timeout
         {
             get { return this._timeout; }
@@ -337,13 +337,13 @@ namespace IxviVan
         {
             // Only webClient_file carries the transfer events. webClient_request is kept separate
             // so request() can run while a queued transfer uses the other client.
-            webClient_file = new WebClient2(timeout);
+            webClient_file = new TimeoutWebClient(timeout);
             webClient_file.DownloadFileCompleted += new AsyncCompletedEventHandler(Download_Completed);
             webClient_file.DownloadProgressChanged += new DownloadProgressChangedEventHandler(Download_ProgressChanged);
             webClient_file.UploadFileCompleted += new UploadFileCompletedEventHandler(Upload_Completed);
             webClient_file.UploadProgressChanged += new UploadProgressChangedEventHandler(Upload_ProgressChanged);            
 
-            webClient_request = new WebClient2(timeout);
+            webClient_request = new TimeoutWebClient(timeout);
 
             this.utility = utility;
         }
@@ -411,7 +411,7 @@ namespace IxviVan
             download_function_completed = completed_function;
             download_function_started = started_function;
 
-            TransferFile current_file = new TransferFile
+            TransferFile queued_file = new TransferFile
             {
                 direction = TransferFile.DIRECTION.FILE_DOWNLOAD,
                 remote_url = url,
@@ -423,7 +423,7 @@ namespace IxviVan
 
             lock (in_progress_semaforo)
             {
-                transfer_queue.Enqueue(current_file);
+                transfer_queue.Enqueue(queued_file);
             }
             ProcessQueue();
         }  
@@ -443,7 +443,7 @@ namespace IxviVan
             upload_function_completed = completed_function;
             upload_function_started = started_function;
 
-            TransferFile current_file = new TransferFile
+            TransferFile queued_file = new TransferFile
             {
                 direction = TransferFile.DIRECTION.FILE_UPLOAD,
                 remote_url = url,
@@ -455,7 +455,7 @@ namespace IxviVan
 
             lock (in_progress_semaforo)
             {
-                transfer_queue.Enqueue(current_file);
+                transfer_queue.Enqueue(queued_file);
             }
             ProcessQueue();
         }
@@ -702,8 +702,7 @@ namespace IxviVan
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(50);
                     Application.DoEvents();
-                    TransferFile temp = queue.Dequeue();
-                    transfer_queue.Enqueue(temp);
+                    transfer_queue.Enqueue(queue.Dequeue());
                 }
             }
         }
