@@ -55,7 +55,7 @@ namespace IxviVan
         this.txtFile.BackColor = System.Drawing.Color.LemonChiffon;
         this.txtFile.Name = "txtFile";
         this.toolTip.SetToolTip(this.txtFile, resources.GetString("txtFile.ToolTip"));
-        this.txtFile.TextChanged += new System.EventHandler(this.txtFolder_TextChanged);
+        this.txtFile.TextChanged += new System.EventHandler(this.txtFile_TextChanged);
         // 
         // lblLanguage
         // 

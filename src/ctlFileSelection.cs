@@ -154,7 +154,7 @@ namespace IxviVan
             MessageBox.Show(term(italian, english), term("ERRORE", "ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-        private void txtFolder_TextChanged(object sender, EventArgs e)
+        private void txtFile_TextChanged(object sender, EventArgs e)
             {
             // The Open button is enabled only while the box holds text.
             cmdOpen.Enabled = (txtFile.Text != "");
