@@ -435,8 +435,8 @@ namespace IxviVan
             // used, for example "it" or "en".
             system.language = ini.readString(section, "language", Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
 
-            // A timeout of 0 is the default when the key is absent. The shown code does not say
-            // how callers read 0.
+            // A timeout of 0 is the default when the key is absent. The web clients then keep the
+            // WebRequest default timeout.
             system.web_timeout = ini.readInt(section, "web_timeout", 0);
             system.upload_ftp = ini.readString(section, "upload_ftp", "ftp://ftp.videosnaps-upload.example/");
 
@@ -591,7 +591,7 @@ namespace IxviVan
             mess_download.entity = ini.readStringList(section, "entity");
             mess_download.output_path = ini.readString(section, "output_path", "C:\\MAME");
             mess_download.roms_path = ini.readString(section, "roms_path", "C:\\MAME\\roms");
-            mess_download.overwrite = (MESS_DOWNLOAD.Overwrite)ini.readInt(section, "overwrite", (int)MAME_DOWNLOAD.Overwrite.ignora);
+            mess_download.overwrite = (MESS_DOWNLOAD.Overwrite)ini.readInt(section, "overwrite", (int)MESS_DOWNLOAD.Overwrite.ignora);
             mess_download.custom_folders = new List<KeyValuePair<string, string>>();
             foreach (string key in ini.readStringList(section, "custom_folders"))
             {
