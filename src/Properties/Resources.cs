@@ -3,8 +3,7 @@ using System.Drawing;
 namespace IxviVan.Properties
 {
     /// <summary>
-    /// Immagini del programma. Le immagini originali non fanno parte del codice: ognuna è un
-    /// segnaposto vuoto di 16x16 pixel.
+    /// Immagini del programma: ognuna è un'immagine vuota di 16x16 pixel.
     /// </summary>
     internal static class Resources
     {
