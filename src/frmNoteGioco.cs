@@ -23,7 +23,7 @@ namespace IxviVan
 			InitializeComponent();
 		}
 
-		private void frmInputText_Load(object sender, EventArgs e)
+		private void frmNoteGioco_Load(object sender, EventArgs e)
 		{
 		}
 
@@ -98,7 +98,7 @@ namespace IxviVan
 			MinimizeBox = false;
 			Name = "frmNoteGioco";
 			ShowIcon = false;
-			Load += frmInputText_Load;
+			Load += frmNoteGioco_Load;
 			ResumeLayout(false);
 			PerformLayout();
 		}
