@@ -163,9 +163,9 @@ namespace IxviVan
             this.lblMenuMameRomset.ForeColor = System.Drawing.Color.White;
             this.lblMenuMameRomset.Name = "lblMenuMameRomset";
             this.lblMenuMameRomset.UseMnemonic = false;
-            this.lblMenuMameRomset.Click += new System.EventHandler(this.lblMenuMamePulizia_Click);
-            this.lblMenuMameRomset.MouseEnter += new System.EventHandler(this.lblMenuMamePulizia_MouseEnter);
-            this.lblMenuMameRomset.MouseLeave += new System.EventHandler(this.lblMenuMamePulizia_MouseLeave);
+            this.lblMenuMameRomset.Click += new System.EventHandler(this.lblMenuMameRomset_Click);
+            this.lblMenuMameRomset.MouseEnter += new System.EventHandler(this.lblMenuMameRomset_MouseEnter);
+            this.lblMenuMameRomset.MouseLeave += new System.EventHandler(this.lblMenuMameRomset_MouseLeave);
             // 
             // lblMenuMameRomset2
             // 

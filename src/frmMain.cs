@@ -178,12 +178,12 @@ namespace IxviVan
             EvidenziaVoce(lblMenuMessDownload);
         }
 
-        private void lblMenuMamePulizia_MouseLeave(object sender, EventArgs e)
+        private void lblMenuMameRomset_MouseLeave(object sender, EventArgs e)
         {
             EvidenziaVoce(lblMenuMameRomset, false);
         }
 
-        private void lblMenuMamePulizia_MouseEnter(object sender, EventArgs e)
+        private void lblMenuMameRomset_MouseEnter(object sender, EventArgs e)
         {
             EvidenziaVoce(lblMenuMameRomset);
         }
@@ -578,11 +578,7 @@ namespace IxviVan
             AttivaVoce(ADB.VoceMenu.MESS_DOWNLOAD);
         }
 
-        /// <summary>
-        /// Wired in the designer to lblMenuMameRomset and opens the romset page, not the clean
-        /// page.
-        /// </summary>
-        private void lblMenuMamePulizia_Click(object sender, EventArgs e)
+        private void lblMenuMameRomset_Click(object sender, EventArgs e)
         {
             AttivaVoce(ADB.VoceMenu.MAME_ROMSET);
         }

@@ -25,7 +25,7 @@ namespace IxviVan.Tests
         /// <summary>Romset item, then cmdPulizia, as the user clicks them.</summary>
         static frmMamePulizia OpenWizard(frmMain main)
         {
-            App.Call(main, "lblMenuMamePulizia_Click", null, EventArgs.Empty);
+            App.Call(main, "lblMenuMameRomset_Click", null, EventArgs.Empty);
             Assert.True(main.fMameRomset.Visible);
             App.Call(main.fMameRomset, "cmdEsportaXml_Click", null, EventArgs.Empty);
             Application.DoEvents();
@@ -152,7 +152,7 @@ namespace IxviVan.Tests
             using (new Dialogs())
             {
                 var main = Start();
-                App.Call(main, "lblMenuMamePulizia_Click", null, EventArgs.Empty);
+                App.Call(main, "lblMenuMameRomset_Click", null, EventArgs.Empty);
                 main.fMameRomset.Close();
                 Assert.Null(main.fMameRomset);
                 main.Close();
