@@ -77,9 +77,9 @@ namespace IxviVan
                     {
                         // config.term takes the Italian text first and the English one second. The
                         // required-version sentence is left out when versione_richiesta is empty.
-                        string msg_it = config.term("ATTENZIONE\n\nQuesta versione non può più funzionare ed è necessario scaricarne una più aggiornata.\n" + (data.setup.versione_richiesta != "" ? "E' richiesta almeno la versione " + data.setup.versione_richiesta : "") + "\n\nUsare il link in basso a sinistra per scaricare gli aggiornamenti", "WARNING\n\nThis release can't be used because it's obsolete and you need to download a new release before proceed.\n" + (data.setup.versione_richiesta != "" ? "It's required at least version " + data.setup.versione_richiesta : "") + "\n\nUse the bottom left link to download the updates");
+                        string msg = config.term("ATTENZIONE\n\nQuesta versione non può più funzionare ed è necessario scaricarne una più aggiornata.\n" + (data.setup.versione_richiesta != "" ? "E' richiesta almeno la versione " + data.setup.versione_richiesta : "") + "\n\nUsare il link in basso a sinistra per scaricare gli aggiornamenti", "WARNING\n\nThis release can't be used because it's obsolete and you need to download a new release before proceed.\n" + (data.setup.versione_richiesta != "" ? "It's required at least version " + data.setup.versione_richiesta : "") + "\n\nUse the bottom left link to download the updates");
 
-                        utility.ShowWarning(msg_it);
+                        utility.ShowWarning(msg);
                     }
                 }
                 catch (Exception ex)
@@ -91,9 +91,9 @@ namespace IxviVan
                         data = new ApplicationData(config, utility, null);
 
                     bool allow_offline = data.config.general.online != ApplicationConfig.GENERAL.Online.online;
-                    string msg_it = config.term("Non è stato possibile collegarsi al sito Arcade Database.\nSe il PC non è connesso ad internet e si vuole nascondere questo messaggio, modificare le opzioni di accesso in OFFLINE", "An error occured while connecting to the Arcade Database web site.\nIf the PC is not connected to the Internet, please change the connection mode in the home window to OFFLINE");
+                    string msg = config.term("Non è stato possibile collegarsi al sito Arcade Database.\nSe il PC non è connesso ad internet e si vuole nascondere questo messaggio, modificare le opzioni di accesso in OFFLINE", "An error occured while connecting to the Arcade Database web site.\nIf the PC is not connected to the Internet, please change the connection mode in the home window to OFFLINE");
 
-                    utility.ShowError(msg_it, ex, false);
+                    utility.ShowError(msg, ex, false);
                 }
 
                 AbilitaOperazioni();
