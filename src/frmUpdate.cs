@@ -77,15 +77,15 @@ namespace IxviVan
 				process.StartInfo.CreateNoWindow = true;
 				process.Start();
 				process.BeginOutputReadLine();
-				string text = process.StandardError.ReadToEnd().Trim();
+				string errori = process.StandardError.ReadToEnd().Trim();
 				process.WaitForExit();
-				if (process.ExitCode != 0 || text != "")
+				if (process.ExitCode != 0 || errori != "")
 				{
-					if (process.ExitCode != 0 && text != "")
+					if (process.ExitCode != 0 && errori != "")
 					{
-						text = text + "\n\nEXIT CODE " + process.ExitCode;
+						errori = errori + "\n\nEXIT CODE " + process.ExitCode;
 					}
-					throw new Exception(text);
+					throw new Exception(errori);
 				}
 				lblMessaggio.Text = config.term("I file sono stati scaricati correttamente.\nChiudere e riavviare il programma per rendere effettive le modifiche", "The files has been downloaded successfully.\nPlease close and restart the program to use the new release");
 				lblMessaggio.Font = new System.Drawing.Font(lblMessaggio.Font.FontFamily, lblMessaggio.Font.Size, System.Drawing.FontStyle.Bold);
