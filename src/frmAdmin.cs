@@ -212,10 +212,10 @@ public class frmAdmin : Form {
 						if (date != "") date = date.Substring(6, 4) + "-" + date.Substring(3, 2) + "-" + date.Substring(0, 2);
 
 						// Aggiorna videosnaps
-						string url2 = config.url("/service_mame.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_type + "&id=0&game_name=" + Utility.EscapeUrlParameter(game_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=shortplay&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(game_name + ".shortplay." + date));
-						UtilityADB.Request request2 = utility.adb.request(url2, browser, true);
-						if (request2.ok) {
-							var videosnaps_id = request2.getInt32("videosnaps_id");
+						string url = config.url("/service_mame.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_type + "&id=0&game_name=" + Utility.EscapeUrlParameter(game_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=shortplay&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(game_name + ".shortplay." + date));
+						UtilityADB.Request request = utility.adb.request(url, browser, true);
+						if (request.ok) {
+							var videosnaps_id = request.getInt32("videosnaps_id");
 						} else {
 							err++; sw.WriteLine(buf); continue; 
 						}
@@ -240,10 +240,10 @@ public class frmAdmin : Form {
 						string version   = "0";						// "0.07"
 
 						// Aggiorna videosnaps
-						string url2 = config.url("/service_mame.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_status + "&id=0&game_name=" + Utility.EscapeUrlParameter(game_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=" + Utility.EscapeUrlParameter(file_type) + "&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(game_name + "." + file_type + "." + date));
-						UtilityADB.Request request2 = utility.adb.request(url2, browser, true);
-						if (request2.ok) {
-							var videosnaps_id = request2.getInt32("videosnaps_id");
+						string url = config.url("/service_mame.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_status + "&id=0&game_name=" + Utility.EscapeUrlParameter(game_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=" + Utility.EscapeUrlParameter(file_type) + "&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(game_name + "." + file_type + "." + date));
+						UtilityADB.Request request = utility.adb.request(url, browser, true);
+						if (request.ok) {
+							var videosnaps_id = request.getInt32("videosnaps_id");
 						} else {
 							err++; sw.WriteLine(buf); continue; 
 						}
@@ -342,10 +342,10 @@ public class frmAdmin : Form {
 						if (date != "") date = date.Substring(6, 4) + "-" + date.Substring(3, 2) + "-" + date.Substring(0, 2);
 
 						// Aggiorna videosnaps
-						string url2 = config.url("/service_mess.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_type + "&id=0&machine_name=" + Utility.EscapeUrlParameter(system_name) + "&software_list=" + Utility.EscapeUrlParameter(software_list) + "&software_name=" + Utility.EscapeUrlParameter(software_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=shortplay&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(system_name + "-" + software_name + ".shortplay." + date));
-						UtilityADB.Request request2 = utility.adb.request(url2, browser, true);
-						if (request2.ok) {
-							var videosnaps_id = request2.getInt32("videosnaps_id");
+						string url = config.url("/service_mess.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_type + "&id=0&machine_name=" + Utility.EscapeUrlParameter(system_name) + "&software_list=" + Utility.EscapeUrlParameter(software_list) + "&software_name=" + Utility.EscapeUrlParameter(software_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=shortplay&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(system_name + "-" + software_name + ".shortplay." + date));
+						UtilityADB.Request request = utility.adb.request(url, browser, true);
+						if (request.ok) {
+							var videosnaps_id = request.getInt32("videosnaps_id");
 						} else {
 							err++; sw.WriteLine(buf); continue; 
 						}
@@ -379,22 +379,22 @@ public class frmAdmin : Form {
 						string version   = "0";						// "0.07"
 
 						// Verifica se il record di importazione esiste già
-						string url2 = config.url("/service_mess.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=verifica" + "&id=0&software_name=" + Utility.EscapeUrlParameter(software_name) + "&software_list=" + Utility.EscapeUrlParameter(software_list) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=" + Utility.EscapeUrlParameter(file_type));
-						UtilityADB.Request request2 = utility.adb.request(url2, browser, true);
+						string url = config.url("/service_mess.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=verifica" + "&id=0&software_name=" + Utility.EscapeUrlParameter(software_name) + "&software_list=" + Utility.EscapeUrlParameter(software_list) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=" + Utility.EscapeUrlParameter(file_type));
+						UtilityADB.Request request = utility.adb.request(url, browser, true);
 						var videosnaps_id = 0;
-						if (request2.ok) {
-							XmlNode gameNode2 = request2.getNode("videosnaps");
-							if (gameNode2 != null) {
-								videosnaps_id = request2.attrInt32(gameNode2, "id");
+						if (request.ok) {
+							XmlNode node = request.getNode("videosnaps");
+							if (node != null) {
+								videosnaps_id = request.attrInt32(node, "id");
 							}
 						}
 
 						// Se non esiste aggiorna videosnaps
 						if (videosnaps_id == 0) {
-							url2 = config.url("/service_mess.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_status + "&id=0&machine_name=" + Utility.EscapeUrlParameter(system_name) + "&software_list=" + Utility.EscapeUrlParameter(software_list) + "&software_name=" + Utility.EscapeUrlParameter(software_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=" + Utility.EscapeUrlParameter(file_type) + "&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(system_name + "-" + software_name + "." + file_type + "." + date));
-							request2 = utility.adb.request(url2, browser, true);
-							if (request2.ok) {
-								videosnaps_id = request2.getInt32("videosnaps_id");
+							url = config.url("/service_mess.php?ajax=videosnaps_manage&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&status=" + file_status + "&id=0&machine_name=" + Utility.EscapeUrlParameter(system_name) + "&software_list=" + Utility.EscapeUrlParameter(software_list) + "&software_name=" + Utility.EscapeUrlParameter(software_name) + "&author=" + Utility.EscapeUrlParameter(author) + "&date=" + Utility.EscapeUrlParameter(date) + "&version=" + Utility.EscapeUrlParameter(version) + "&entity=" + Utility.EscapeUrlParameter(file_type) + "&note=" + Utility.EscapeUrlParameter(note) + "" + "&nome_file=" + Utility.EscapeUrlParameter(system_name + "-" + software_name + "." + file_type + "." + date));
+							request = utility.adb.request(url, browser, true);
+							if (request.ok) {
+								videosnaps_id = request.getInt32("videosnaps_id");
 							} else {
 								err++; sw.WriteLine(buf); continue; 
 							}
