@@ -154,9 +154,9 @@ namespace IxviVan
 
         private TextBox Campo(int y)
         {
-            var text = new TextBox { Location = new Point(180, y), Size = new Size(300, 20), MaxLength = 255 };
-            pnlFinestra.Controls.Add(text);
-            return text;
+            var textBox = new TextBox { Location = new Point(180, y), Size = new Size(300, 20), MaxLength = 255 };
+            pnlFinestra.Controls.Add(textBox);
+            return textBox;
         }
 
         private void InitializeComponent()
