@@ -37,7 +37,7 @@ namespace IxviVan {
             this.cmdPulizia.Image = global::IxviVan.Properties.Resources.button_options;
             this.cmdPulizia.Name = "cmdPulizia";
             this.cmdPulizia.UseVisualStyleBackColor = true;
-            this.cmdPulizia.Click += new System.EventHandler(this.cmdEsportaXml_Click);
+            this.cmdPulizia.Click += new System.EventHandler(this.cmdPulizia_Click);
             // 
             // cmdMerge
             // 
@@ -45,7 +45,7 @@ namespace IxviVan {
             this.cmdMerge.Image = global::IxviVan.Properties.Resources.button_options;
             this.cmdMerge.Name = "cmdMerge";
             this.cmdMerge.UseVisualStyleBackColor = true;
-            this.cmdMerge.Click += new System.EventHandler(this.cmdDowngradeFile_Click);
+            this.cmdMerge.Click += new System.EventHandler(this.cmdMerge_Click);
             // 
             // pnlFinestra
             // 

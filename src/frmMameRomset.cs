@@ -76,13 +76,13 @@ namespace IxviVan {
         }
 
         /// <summary>
-        /// Wired to cmdPulizia's Click in the designer; opens the cleanup menu item.
+        /// Opens the cleanup menu item.
         /// </summary>
-        private void cmdEsportaXml_Click(object sender, EventArgs e) {
+        private void cmdPulizia_Click(object sender, EventArgs e) {
             main.AttivaVoce(ADB.VoceMenu.MAME_PULIZIA);
         }
 
-        private void cmdDowngradeFile_Click(object sender, EventArgs e) {
+        private void cmdMerge_Click(object sender, EventArgs e) {
         }
 
         private class RenameSet {

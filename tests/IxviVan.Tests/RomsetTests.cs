@@ -27,7 +27,7 @@ namespace IxviVan.Tests
         {
             App.Call(main, "lblMenuMamePulizia_Click", null, EventArgs.Empty);
             Assert.True(main.fMameRomset.Visible);
-            App.Call(main.fMameRomset, "cmdEsportaXml_Click", null, EventArgs.Empty);
+            App.Call(main.fMameRomset, "cmdPulizia_Click", null, EventArgs.Empty);
             Application.DoEvents();
             Assert.True(main.fMamePulizia.Visible);
             return main.fMamePulizia;
