@@ -723,7 +723,7 @@ namespace IxviVan
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.Tag = "download";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmMameConversion_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmMamePulizia_FormClosing);
             this.Load += new System.EventHandler(this.frmMamePulizia_Load);
             this.pnlMedia.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.picMedia)).EndInit();

@@ -251,7 +251,7 @@ namespace IxviVan
         /// <summary>
         /// Saves the base path and executable back into the settings read in Load.
         /// </summary>
-        private void frmMameConversion_FormClosing(object sender, FormClosingEventArgs e)
+        private void frmMamePulizia_FormClosing(object sender, FormClosingEventArgs e)
         {
             Application.DoEvents();
             config.mame_pulizia.base_path = txtBasePath.Text;
