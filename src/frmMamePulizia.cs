@@ -157,8 +157,7 @@ namespace IxviVan
             {
                 get
                 {
-                    int value = (int)this.media_type;
-                    return value.ToString();
+                    return ((int)this.media_type).ToString();
                 }
             }
 
