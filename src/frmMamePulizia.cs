@@ -494,17 +494,17 @@ namespace IxviVan
             // Shifted by one so each case matches the 1-based position of the entries added in
             // Load. Options 4 and 5 (recycle, delete) and no selection show no path field and
             // leave the label blank.
-            switch (cboRimuovi.SelectedIndex + 1)
+            switch ((TipoRimozione)(cboRimuovi.SelectedIndex + 1))
             {
-                case 1:
+                case TipoRimozione.sposta_sottocartella_unica:
                     this.txtRimuoviSottocartellaUnica.Show();
                     this.lblRimuovi.Text = config.term("Sottocartella:", "Subfolder:");
                     break;
-                case 2:
+                case TipoRimozione.sposta_cartella:
                     this.txtRimuoviCartella.Show();
                     this.lblRimuovi.Text = config.term("Percorso:", "Path:");
                     break;
-                case 3:
+                case TipoRimozione.sposta_sottocartelle_originali:
                     this.txtRimuoviSottocartelleSeparate.Show();
                     this.lblRimuovi.Text = config.term("Sottocartella:", "Subfolder:");
                     break;
