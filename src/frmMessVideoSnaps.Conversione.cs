@@ -434,26 +434,26 @@ namespace IxviVan
                 string ffmpeg_ini = System.IO.Path.Combine(config.mess_videosnaps.output_path, data.game_data.folder_name);
 
                 // calcolo parametri conversione
-                TimeCodeFile.TimeCodeData tcd1 = data.timecode_file.TagIntroStart();
-                TimeCodeFile.TimeCodeData tcd2 = data.timecode_file.TagIntroStop();
-                TimeCodeFile.TimeCodeData tcd3 = data.timecode_file.TagGameplayStart();
-                TimeCodeFile.TimeCodeData tcd4 = data.timecode_file.TagGameplayStop();
+                TimeCodeFile.TimeCodeData tag_intro_start = data.timecode_file.TagIntroStart();
+                TimeCodeFile.TimeCodeData tag_intro_stop = data.timecode_file.TagIntroStop();
+                TimeCodeFile.TimeCodeData tag_gameplay_start = data.timecode_file.TagGameplayStart();
+                TimeCodeFile.TimeCodeData tag_gameplay_stop = data.timecode_file.TagGameplayStop();
 
                 List<string> commands = new List<string>();
 
                 // gameplay   
                 cmdline = "-y -i " + EscapeShellParameter(ffmpeg_ini + ".raw.avi", true)
-                    + " -ss " + tcd3.start + " -t " + tcd4.elapsed
+                    + " -ss " + tag_gameplay_start.start + " -t " + tag_gameplay_stop.elapsed
                     + " -c:a copy -c:v rawvideo"
-                    + " -vf fade=in:" + tcd3.frame_start.ToString("0") + ":30" + ",fade=out:" + (tcd4.frame_start - 20).ToString("0") + ":20"
+                    + " -vf fade=in:" + tag_gameplay_start.frame_start.ToString("0") + ":30" + ",fade=out:" + (tag_gameplay_stop.frame_start - 20).ToString("0") + ":20"
                     + " " + EscapeShellParameter(ffmpeg_ini + ".raw.part1.avi", true);
                 commands.Add(cmdline);
 
                 // intro
                 cmdline = "-y -i " + EscapeShellParameter(ffmpeg_ini + ".raw.avi", true)
-                    + " -ss " + tcd1.start + " -t " + tcd2.elapsed
+                    + " -ss " + tag_intro_start.start + " -t " + tag_intro_stop.elapsed
                     + " -c:a copy -c:v rawvideo"
-                    + " -vf fade=in:" + tcd1.frame_start.ToString("0") + ":30" + ",fade=out:" + (tcd2.frame_start - 5).ToString("0") + ":5"
+                    + " -vf fade=in:" + tag_intro_start.frame_start.ToString("0") + ":30" + ",fade=out:" + (tag_intro_stop.frame_start - 5).ToString("0") + ":5"
                     + " " + EscapeShellParameter(ffmpeg_ini + ".raw.part2.avi", true);
                 commands.Add(cmdline);
 
