@@ -91,8 +91,8 @@ namespace IxviVan
             try
             {
                 // scelta gioco
-                lvwGamesData g = selectedGameData;
-                if (g == null || g.game_list == "" || g.game_name == "")
+                lvwGamesData lvw_data = selectedGameData;
+                if (lvw_data == null || lvw_data.game_list == "" || lvw_data.game_name == "")
                 {
                     utility.ShowInfo(config.term("Selezionare un gioco dalla lista", "Select a game from list"));
                     txtGameFilter.Focus();
@@ -114,20 +114,20 @@ namespace IxviVan
 
 
                 // opzioni avanzate
-                UtilityADB.GameSetup g_setup = utility.adb.GetGameSetup(config, browser, UtilityADB.GameSetup.GameSetupType.MESS_PLAY, system, g.entity, g.game_list, g.game_name);
+                UtilityADB.GameSetup g_setup = utility.adb.GetGameSetup(config, browser, UtilityADB.GameSetup.GameSetupType.MESS_PLAY, system, lvw_data.entity, lvw_data.game_list, lvw_data.game_name);
 
                 // lancio
                 MameEmulator mame = new MameEmulator(txtEseguibileMess.Text);
-                string command2 = "";
+                string command_line = "";
                 // Rom search paths are the emulator's own roms folder and its per-list subfolder,
                 // then three user-configured rom/list pairs. Each list path gets the software list
                 // name appended.
-                string command = mame.parameterRomPath(new string[] { mame.folder + @"\roms", mame.folder + @"\roms\"+ g.game_list, txtPathRoms1.Text, txtPathList1.Text + "\\" + g.game_list, txtPathRoms2.Text, txtPathList2.Text + "\\" + g.game_list, txtPathRoms3.Text, txtPathList3.Text + "\\" + g.game_list })
+                string command = mame.parameterRomPath(new string[] { mame.folder + @"\roms", mame.folder + @"\roms\"+ lvw_data.game_list, txtPathRoms1.Text, txtPathList1.Text + "\\" + lvw_data.game_list, txtPathRoms2.Text, txtPathList2.Text + "\\" + lvw_data.game_list, txtPathRoms3.Text, txtPathList3.Text + "\\" + lvw_data.game_list })
                     + (g_setup.patch_joy1 && chkPatchJoy1.Checked ? " -joy1 joy" : "") 
                     + " " + txtOpzioniMess.Text
                     + " " + config.mess_videosnaps.mess_play_options + " " + g_setup.mame_extra
                     + (g_setup.read_config ? " -readconfig" : " -noreadconfig")
-                    + " " + system + " " + g.game_name;
+                    + " " + system + " " + lvw_data.game_name;
                 utility.log.Add("MESS PLAY: " + txtEseguibileMess.Text + " " + command);
                 try
                 {
@@ -138,7 +138,7 @@ namespace IxviVan
                     process.StartInfo.Arguments = command;
                     process.StartInfo.RedirectStandardError = true;
                     process.StartInfo.CreateNoWindow = false;
-                    command2 = process.StartInfo.FileName + " " + command;
+                    command_line = process.StartInfo.FileName + " " + command;
                     process.Start();
                     // torna il messaggio di errore
                     System.Threading.Thread.Sleep(500);
@@ -154,7 +154,7 @@ namespace IxviVan
                 {
                     // Any start or exit failure is wrapped with the full command line so the user
                     // can reproduce it by hand.
-                    throw new Exception(config.term("Errore durante l'avvio del MESS.\nComando: " + command2 + "\nMESSAGGIO: " + tex.Message, "Error loading MESS.\nCommand: " + command2 + "\nMESSAGE: " + tex.Message), tex);
+                    throw new Exception(config.term("Errore durante l'avvio del MESS.\nComando: " + command_line + "\nMESSAGGIO: " + tex.Message, "Error loading MESS.\nCommand: " + command_line + "\nMESSAGE: " + tex.Message), tex);
                 }
             }
             catch (Exception ex)
@@ -221,17 +221,17 @@ namespace IxviVan
             if (data == null || data.folder_name == "") return;
 
             // chiedo il file ove salvare l'mp4
-            string outout_file_name = "";
+            string output_file_name = "";
             try
             {
-                SaveFileDialog d = new SaveFileDialog();
-                d.FileName = data.folder_name + ".mp4";
-                d.Filter = config.term("Video MP4|*.mp4|Tutti i file|*.*", "MP4 videos|*.mp4|All files|*.*");
-                d.FilterIndex = 0;
-                d.OverwritePrompt = true;
-                d.CheckFileExists = false;
-                if (d.ShowDialog() != DialogResult.OK) return;
-                outout_file_name = d.FileName;
+                SaveFileDialog saveFileDialog = new SaveFileDialog();
+                saveFileDialog.FileName = data.folder_name + ".mp4";
+                saveFileDialog.Filter = config.term("Video MP4|*.mp4|Tutti i file|*.*", "MP4 videos|*.mp4|All files|*.*");
+                saveFileDialog.FilterIndex = 0;
+                saveFileDialog.OverwritePrompt = true;
+                saveFileDialog.CheckFileExists = false;
+                if (saveFileDialog.ShowDialog() != DialogResult.OK) return;
+                output_file_name = saveFileDialog.FileName;
             }
             catch
             {
@@ -244,7 +244,7 @@ namespace IxviVan
                 // dati conversione
                 VideoConversion conv_data = new VideoConversion(config, data);
                 conv_data.output_type = VideoConversion.OutputType.mp4;
-                conv_data.outout_file_name = outout_file_name;
+                conv_data.outout_file_name = output_file_name;
 
                 ConvertToVideo(conv_data, "mp4");
                 utility.ShowInfo(config.term("Conversione terminata correttamente", "Video converted succesfully"));
@@ -276,7 +276,7 @@ namespace IxviVan
                 // logga
                 utility.log.Add("BEGIN CONVERSION - " + data.game_data.folder_name);
 
-                string dir_avconv = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
+                string mess_path = System.IO.Path.GetDirectoryName(txtEseguibileMess.Text);
                 string game_name = data.game_data.game_name;
                 string source_folder = System.IO.Path.Combine(config.mess_videosnaps.input_path, data.game_data.folder_name);
 
@@ -324,7 +324,7 @@ namespace IxviVan
                 metadata_comment += "NOTICE: This is a preview video created by " + config.GetApplicationName() + " version " + config.CurrentApplicationVersion;
 
                 // carico parametri .info
-                bool PatchJoy1 = utility.adb.InfoFile_PatchJoy1(System.IO.Path.Combine(source_folder, data.game_data.system_name + "-" + data.game_data.game_name + ".info"));
+                bool patch_joy1_setting = utility.adb.InfoFile_PatchJoy1(System.IO.Path.Combine(source_folder, data.game_data.system_name + "-" + data.game_data.game_name + ".info"));
 
 
                 // carico opzioni avanzate
@@ -337,7 +337,7 @@ namespace IxviVan
 
                 // conversione su file avi raw
                 string avi_file_tmp = System.IO.Path.Combine(config.mess_videosnaps.output_path, data.game_data.folder_name + ".raw.avi");
-                string avi_file = System.IO.Path.Combine(dir_avconv, "snap", data.game_data.folder_name + ".raw.avi");
+                string avi_file = System.IO.Path.Combine(mess_path, "snap", data.game_data.folder_name + ".raw.avi");
 
                 // preferole ad una conversone gia fatta
                 if (System.IO.File.Exists(avi_file_tmp))
@@ -353,36 +353,36 @@ namespace IxviVan
                 {
                     // inieziamo nvram, cfg, dif, hi, inp, inp.timecode
                     string raw_nvram_file = System.IO.Path.Combine(source_folder, "nvram", data.game_data.game_name + ".nv");
-                    string conv_nvram_file = System.IO.Path.Combine(dir_avconv, "nvram", data.game_data.system_name, game_name + ".nv");
+                    string conv_nvram_file = System.IO.Path.Combine(mess_path, "nvram", data.game_data.system_name, game_name + ".nv");
                     // Each replay input is deleted from the emulator folder before copying, so a
                     // leftover file from another game is never reused. The six copies are the
                     // nvram, cfg, dif, hi, inp and inp.timecode files.
                     DeleteFile(conv_nvram_file, true); CopyFile(raw_nvram_file, conv_nvram_file, true);
 
                     string raw_cfg_file = System.IO.Path.Combine(source_folder, game_name + ".cfg");
-                    string conv_cfg_file = System.IO.Path.Combine(dir_avconv, "cfg", game_name + ".cfg");
+                    string conv_cfg_file = System.IO.Path.Combine(mess_path, "cfg", game_name + ".cfg");
                     DeleteFile(conv_cfg_file, true); CopyFile(raw_cfg_file, conv_cfg_file, true);
 
                     string raw_diff_file = System.IO.Path.Combine(source_folder, game_name + ".dif");
-                    string conv_diff_file = System.IO.Path.Combine(dir_avconv, "diff", game_name + ".dif");
+                    string conv_diff_file = System.IO.Path.Combine(mess_path, "diff", game_name + ".dif");
                     DeleteFile(conv_diff_file, true); CopyFile(raw_diff_file, conv_diff_file, true);
 
                     string raw_hi_file = System.IO.Path.Combine(source_folder, game_name + ".hi");
-                    string conv_hi_file = System.IO.Path.Combine(dir_avconv, "hi", game_name + ".hi");
+                    string conv_hi_file = System.IO.Path.Combine(mess_path, "hi", game_name + ".hi");
                     DeleteFile(conv_hi_file, true); CopyFile(raw_hi_file, conv_hi_file, true);
 
                     string raw_inp_file = System.IO.Path.Combine(source_folder, data.game_data.system_name + "-" + game_name + ".inp");
-                    string conv_inp_file = System.IO.Path.Combine(dir_avconv, "inp", data.game_data.system_name + "-" + game_name + ".inp");
+                    string conv_inp_file = System.IO.Path.Combine(mess_path, "inp", data.game_data.system_name + "-" + game_name + ".inp");
                     DeleteFile(conv_inp_file, true); CopyFile(raw_inp_file, conv_inp_file, true);
 
                     string raw_timecode_file = System.IO.Path.Combine(source_folder, data.game_data.system_name + "-" + game_name + ".inp.timecode");
-                    string conv_timecode_file = System.IO.Path.Combine(dir_avconv, "inp", data.game_data.system_name + "-" + game_name + ".inp.timecode");
+                    string conv_timecode_file = System.IO.Path.Combine(mess_path, "inp", data.game_data.system_name + "-" + game_name + ".inp.timecode");
                     DeleteFile(conv_timecode_file, true); CopyFile(raw_timecode_file, conv_timecode_file, true);
 
                     // da mame console lancio la riproduzione dell'inputfile
                     MameEmulator mame = new MameEmulator(txtEseguibileMess.Text);
-                    cmdline = mame.parameterRomPath(new string[] { dir_avconv + @"\roms", dir_avconv + @"\roms\" + data.game_data.game_list, txtPathRoms1.Text, txtPathList1.Text + "\\" + data.game_data.game_list, txtPathRoms2.Text, txtPathList2.Text + "\\" + data.game_data.game_list, txtPathRoms3.Text, txtPathList3.Text + "\\" + data.game_data.game_list })
-                        + (g_setup.patch_joy1 && PatchJoy1 ? " -joy1 joy" : "") 
+                    cmdline = mame.parameterRomPath(new string[] { mess_path + @"\roms", mess_path + @"\roms\" + data.game_data.game_list, txtPathRoms1.Text, txtPathList1.Text + "\\" + data.game_data.game_list, txtPathRoms2.Text, txtPathList2.Text + "\\" + data.game_data.game_list, txtPathRoms3.Text, txtPathList3.Text + "\\" + data.game_data.game_list })
+                        + (g_setup.patch_joy1 && patch_joy1_setting ? " -joy1 joy" : "") 
                         + " " + txtOpzioniMess.Text
                         + " " + config.mess_videosnaps.mess_convert_options + " " + g_setup.mame_extra
                         + (g_setup.read_config ? " -readconfig" : " -noreadconfig")
@@ -574,17 +574,17 @@ namespace IxviVan
                         process.Start();
                         System.Threading.Thread.Sleep(500);
 
-                        string action = "";
+                        string log_line = "";
                         // Stderr is read line by line while the UI is pumped, so the progress
                         // label follows the encoder and its output pipe is drained while it runs.
                         do
                         {
                             System.Windows.Forms.Application.DoEvents();
-                            action = process.StandardError.ReadLine();
+                            log_line = process.StandardError.ReadLine();
 
-                            if (action != null && action != "")
+                            if (log_line != null && log_line != "")
                             {
-                                lblLogConversione.Text = "[" + DateTime.Now.ToString("HH:mm:ss") + "] " + action;
+                                lblLogConversione.Text = "[" + DateTime.Now.ToString("HH:mm:ss") + "] " + log_line;
                                 Application.DoEvents();
                             }
                         } while (!process.HasExited);
