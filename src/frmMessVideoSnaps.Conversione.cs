@@ -668,25 +668,25 @@ namespace IxviVan
             // held by the current user proceed with no prompt.
             if (single_data != null)
             {
-                if (single_data.status == 9)
+                if (single_data.status == Costanti.VideoSnaps_Stato.STATO_OK)
                 {
                     insert = true; // gioco sospeso, fa una prenotazione per poterlo pubblicare
                 }
                 else
                 {
-                    if (single_data.status == 4)
+                    if (single_data.status == Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE)
                     {
                         frozen = true; // è in coda per la pubblicazione (identico a video pubblicato)
                     }
                     else
                     {
-                        if (single_data.author != cboUserName.Text && (single_data.status == 2 || single_data.status == 3))// prenotazione da parte di un utente diverso
+                        if (single_data.author != cboUserName.Text && (single_data.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO || single_data.status == Costanti.VideoSnaps_Stato.STATO_IN_CORSO))// prenotazione da parte di un utente diverso
                         {
                             frozen = true;
                         }
-                        else if (single_data.status == 1 || single_data.status == 8 ||
-                            (single_data.status == 2 && single_data.author == cboUserName.Text) || // gioco intro pubblicato a nome mio
-                            (single_data.status == 3 && single_data.author == cboUserName.Text))   // gioco UR pubblicato a nome mio
+                        else if (single_data.status == Costanti.VideoSnaps_Stato.STATO_LIBERO || single_data.status == Costanti.VideoSnaps_Stato.STATO_ERRORE ||
+                            (single_data.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO && single_data.author == cboUserName.Text) || // gioco intro pubblicato a nome mio
+                            (single_data.status == Costanti.VideoSnaps_Stato.STATO_IN_CORSO && single_data.author == cboUserName.Text))   // gioco UR pubblicato a nome mio
                         {
                             insert = false;
                             frozen = false;

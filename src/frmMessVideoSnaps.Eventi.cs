@@ -61,7 +61,7 @@ namespace IxviVan {
         foreach (ListViewItem item in this.lvwGames.SelectedItems) {
           lvwGamesData game_data = item.Tag as lvwGamesData;
           if (game_data != null && game_data.ok) {
-            if (game_data.status == 2 || data.user.is_administrator) {
+            if (game_data.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO || data.user.is_administrator) {
               // Top-level folders named "<any system>-<game_name>.<entity>.*" in the input path hold recordings
               // not yet uploaded. Names are reduced to the last path segment, lowercased and
               // sorted before they are shown or deleted.
