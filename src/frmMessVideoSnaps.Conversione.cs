@@ -650,7 +650,7 @@ namespace IxviVan
         }
         public int PrenotaGioco(string game_list, string game_name, string entity)
         {
-            bool insert = false;
+            bool gioco_gia_realizzato = false;
             bool frozen = false;
             // An empty entity or one that needs no reservation returns 0, the same value as a
             // failure.
@@ -670,7 +670,7 @@ namespace IxviVan
             {
                 if (single_data.status == Costanti.VideoSnaps_Stato.STATO_OK)
                 {
-                    insert = true; // gioco sospeso, fa una prenotazione per poterlo pubblicare
+                    gioco_gia_realizzato = true; // gioco sospeso, fa una prenotazione per poterlo pubblicare
                 }
                 else
                 {
@@ -688,7 +688,7 @@ namespace IxviVan
                             (single_data.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO && single_data.author == cboUserName.Text) || // gioco intro pubblicato a nome mio
                             (single_data.status == Costanti.VideoSnaps_Stato.STATO_IN_CORSO && single_data.author == cboUserName.Text))   // gioco UR pubblicato a nome mio
                         {
-                            insert = false;
+                            gioco_gia_realizzato = false;
                             frozen = false;
                         }
                     }
@@ -707,7 +707,7 @@ namespace IxviVan
             }
 
             // giochi con la prenotazione sospesa
-            if (insert)
+            if (gioco_gia_realizzato)
             {
                 string session = "";
                 if (single_data.date_gameplay != "") session = Format.Date(single_data.date_gameplay);
