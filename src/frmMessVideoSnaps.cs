@@ -515,18 +515,18 @@ namespace IxviVan
                     int trattino = nome.IndexOf('-');
                     if (trattino < 1) continue;
 
-                    var x = new UtilityADB.SavedGameData() { is_mame = false, folder_name = folder_name, entity = parti[parti.Length - 2], date_gameplay = parti[parti.Length - 1] };
-                    x.system_name = nome.Substring(0, trattino);
-                    x.game_name = nome.Substring(trattino + 1);
-                    var conversione = new UtilityADB.VideoConversion(config, x);
-                    x.game_list = utility.adb.InfoFile_SoftwareList(conversione.file_gameinfo);
-                    x.videosnaps_id = utility.adb.InfoFile_VideosnapsId(conversione.file_gameinfo);
-                    x.filename_inp = Path.Combine(folder, nome + ".inp");
+                    var partita = new UtilityADB.SavedGameData() { is_mame = false, folder_name = folder_name, entity = parti[parti.Length - 2], date_gameplay = parti[parti.Length - 1] };
+                    partita.system_name = nome.Substring(0, trattino);
+                    partita.game_name = nome.Substring(trattino + 1);
+                    var conversione = new UtilityADB.VideoConversion(config, partita);
+                    partita.game_list = utility.adb.InfoFile_SoftwareList(conversione.file_gameinfo);
+                    partita.videosnaps_id = utility.adb.InfoFile_VideosnapsId(conversione.file_gameinfo);
+                    partita.filename_inp = Path.Combine(folder, nome + ".inp");
                     if (conversione.timecode_file.DataIsValid())
-                        x.durata_millisecondi = conversione.timecode_file.TagIntroStop().msec_elapsed + conversione.timecode_file.TagGameplayStop().msec_elapsed;
+                        partita.durata_millisecondi = conversione.timecode_file.TagIntroStop().msec_elapsed + conversione.timecode_file.TagGameplayStop().msec_elapsed;
 
-                    var item = new ListViewItem(new[] { x.system_name, x.game_list, x.game_name, x.entity, Format.Date(x.date_gameplay.Replace("-", "")), new UtilityADB.TimeCodeFile.TimeValues(x.durata_millisecondi).ToString() });
-                    item.Tag = x;
+                    var item = new ListViewItem(new[] { partita.system_name, partita.game_list, partita.game_name, partita.entity, Format.Date(partita.date_gameplay.Replace("-", "")), new UtilityADB.TimeCodeFile.TimeValues(partita.durata_millisecondi).ToString() });
+                    item.Tag = partita;
                     lvwCoda.Items.Add(item);
                 }
             }
@@ -814,8 +814,8 @@ namespace IxviVan
                 // Candidates are tried in order: the emulator's own roms folder, then the three
                 // user ROM paths. A .7z archive is tried only when no .zip was copied. The result
                 // becomes USE_ROM in the info file.
-                bool copied1 = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
-                if (copied1 == false)
+                bool copied_rom = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
+                if (copied_rom == false)
                 {
                     possible_files.Clear();
                     possible_files.Add(Path.Combine(mess_path, "roms", system_data.name + ".7z"));
@@ -823,10 +823,10 @@ namespace IxviVan
                     possible_files.Add(Path.Combine(txtPathRoms2.Text, system_data.name + ".7z"));
                     possible_files.Add(Path.Combine(txtPathRoms3.Text, system_data.name + ".7z"));
                     system_rom_filename = Path.Combine(roms_folder, system_data.name + ".7z");
-                    copied1 = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
+                    copied_rom = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
                 }
 
-                bool copied1_clone = false;
+                bool copied_parent_rom = false;
                 // The parent set is looked for only when there is a parent and it differs from the
                 // system itself. Otherwise USE_PARENT_ROM stays 0.
                 if (system_data.clone_of != "" && system_data.clone_of != system_data.name)
@@ -837,8 +837,8 @@ namespace IxviVan
                     possible_files.Add(Path.Combine(txtPathRoms2.Text, system_data.clone_of + ".zip"));
                     possible_files.Add(Path.Combine(txtPathRoms3.Text, system_data.clone_of + ".zip"));
                     system_rom_filename = Path.Combine(roms_folder, system_data.clone_of + ".zip");
-                    copied1_clone = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
-                    if (copied1_clone == false)
+                    copied_parent_rom = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
+                    if (copied_parent_rom == false)
                     {
                         possible_files.Clear();
                         possible_files.Add(Path.Combine(mess_path, "roms", system_data.clone_of + ".7z"));
@@ -846,7 +846,7 @@ namespace IxviVan
                         possible_files.Add(Path.Combine(txtPathRoms2.Text, system_data.clone_of + ".7z"));
                         possible_files.Add(Path.Combine(txtPathRoms3.Text, system_data.clone_of + ".7z"));
                         system_rom_filename = Path.Combine(roms_folder, system_data.clone_of + ".7z");
-                        copied1_clone = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
+                        copied_parent_rom = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
                     }
                 }
 
@@ -858,8 +858,8 @@ namespace IxviVan
                 possible_files.Add(Path.Combine(txtPathList2.Text, game_data.game_list, game_data.game_name + ".zip"));
                 possible_files.Add(Path.Combine(txtPathList3.Text, game_data.game_list, game_data.game_name + ".zip"));
                 system_rom_filename = Path.Combine(roms_folder, game_data.game_list, game_data.game_name + ".zip");
-                bool copied2 = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
-                if (copied2 == false)
+                bool copied_list_rom = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
+                if (copied_list_rom == false)
                 {
                     possible_files.Clear();
                     possible_files.Add(Path.Combine(mess_path, "roms", game_data.game_list, game_data.game_name + ".7z"));
@@ -867,10 +867,10 @@ namespace IxviVan
                     possible_files.Add(Path.Combine(txtPathList2.Text, game_data.game_list, game_data.game_name + ".7z"));
                     possible_files.Add(Path.Combine(txtPathList3.Text, game_data.game_list, game_data.game_name + ".7z"));
                     system_rom_filename = Path.Combine(roms_folder, game_data.game_list, game_data.game_name + ".7z");
-                    copied2 = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
+                    copied_list_rom = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
                 }
 
-                bool copied2_clone = false;
+                bool copied_list_parent_rom = false;
                 if (game_data.cloneof != "" && game_data.game_name != game_data.cloneof)
                 {
                     possible_files.Clear();
@@ -879,8 +879,8 @@ namespace IxviVan
                     possible_files.Add(Path.Combine(txtPathList2.Text, game_data.game_list, game_data.cloneof + ".zip"));
                     possible_files.Add(Path.Combine(txtPathList3.Text, game_data.game_list, game_data.cloneof + ".zip"));
                     system_rom_filename = Path.Combine(roms_folder, game_data.game_list, game_data.cloneof + ".zip");
-                    copied2_clone = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
-                    if (copied2_clone == false)
+                    copied_list_parent_rom = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
+                    if (copied_list_parent_rom == false)
                     {
                         possible_files.Clear();
                         possible_files.Add(Path.Combine(mess_path, "roms", game_data.game_list, game_data.cloneof + ".7z"));
@@ -888,7 +888,7 @@ namespace IxviVan
                         possible_files.Add(Path.Combine(txtPathList2.Text, game_data.game_list, game_data.cloneof + ".7z"));
                         possible_files.Add(Path.Combine(txtPathList3.Text, game_data.game_list, game_data.cloneof + ".7z"));
                         system_rom_filename = Path.Combine(roms_folder, game_data.game_list, game_data.cloneof + ".7z");
-                        copied2_clone = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
+                        copied_list_parent_rom = Utility.CopyFirstFileOnly(possible_files, system_rom_filename, max_file_size);
                     }
                 }
 
@@ -909,11 +909,11 @@ namespace IxviVan
                     file.WriteLine("GAMEPLAY_DATE=" + gameplay_date);
                     file.WriteLine("VIDEOSNAPS=" + id_videosnaps.ToString());
                     file.WriteLine("PARENT=" + system_data.clone_of);
-                    file.WriteLine("USE_ROM=" + (copied1 == true ? "1" : "0"));
-                    file.WriteLine("USE_PARENT_ROM=" + (copied1_clone == true ? "1" : "0"));
+                    file.WriteLine("USE_ROM=" + (copied_rom == true ? "1" : "0"));
+                    file.WriteLine("USE_PARENT_ROM=" + (copied_parent_rom == true ? "1" : "0"));
                     file.WriteLine("PARENT_LIST=" + game_data.cloneof);
-                    file.WriteLine("USE_LIST_ROM=" + (copied2 == true ? "1" : "0"));
-                    file.WriteLine("USE_LIST_PARENT_ROM=" + (copied2_clone == true ? "1" : "0"));
+                    file.WriteLine("USE_LIST_ROM=" + (copied_list_rom == true ? "1" : "0"));
+                    file.WriteLine("USE_LIST_PARENT_ROM=" + (copied_list_parent_rom == true ? "1" : "0"));
                     file.WriteLine("PATCH=" + cfg.patch);
                     // The joystick patch needs both the game setup flag and the checkbox. The same
                     // condition adds -joy1 to the command line, so the info file matches what was
@@ -922,11 +922,11 @@ namespace IxviVan
                 }
 
                 // AVVIA MESS
-                var m = new MameEmulator(txtEseguibileMess.Text);
+                var emulator = new MameEmulator(txtEseguibileMess.Text);
 
                 // The ROM search path lists the emulator's roms folders first, then each user root
                 // with its software-list subfolder.
-                string opzioni = m.parameterRomPath(new string[] {
+                string opzioni = emulator.parameterRomPath(new string[] {
                     mess_path + "\\roms", // rom nella cartella root
                     mess_path + "\\roms\\" + game_data.game_list, // rom nella cartella roms della lista
 					// altre possibili cartelle root con le roms
@@ -939,7 +939,7 @@ namespace IxviVan
                             + cfg.mame_extra
                             + (cfg.read_config == true ? " -readconfig" : " -noreadconfig")
                             + " -record " + Utility.EscapeShellParameter(system_data.name + "-" + game_data.game_name + ".inp", true)
-                            + m.parameterRecordTimecode() + " " + system_data.name + " " + game_data.game_name;
+                            + emulator.parameterRecordTimecode() + " " + system_data.name + " " + game_data.game_name;
 
                 utility.log.Add("MESS RECORD: " + txtEseguibileMess.Text + " " + opzioni);
                 try
@@ -1018,8 +1018,8 @@ namespace IxviVan
                     StreamReader sr = new StreamReader(timecode_filename, Encoding.UTF8);
                     int quanti_tag = 0;
                     long totale_durata = 0;
-                    long quanti_intro = 0;
-                    long quanti_gameplay = 0;
+                    long durata_intro = 0;
+                    long durata_gameplay = 0;
                     while (sr.EndOfStream == false)
                     {
                         var txt = sr.ReadLine().Trim();
@@ -1033,7 +1033,7 @@ namespace IxviVan
                             if (t.Length >= 5)
                             {
                                 totale_durata += t[4].ToInt64();
-                                quanti_intro += t[4].ToInt64();
+                                durata_intro += t[4].ToInt64();
                             }
                         }
                         else if (txt.StartsWith("GAMEPLAY_STOP")) //GAMEPLAY_STOP 00002 INP 0
@@ -1043,7 +1043,7 @@ namespace IxviVan
                             if (t.Length >= 5)
                             {
                                 totale_durata += t[4].ToInt64();
-                                quanti_gameplay += t[4].ToInt64();
+                                durata_gameplay += t[4].ToInt64();
                             }
                         }
                         else if (txt.StartsWith("INTRO_START") || txt.StartsWith("GAMEPLAY_START"))
@@ -1079,14 +1079,14 @@ namespace IxviVan
 
                     // Each part is checked on its own, so a total over 8 seconds still fails when
                     // either the intro or the gameplay is under 4000.
-                    if (quanti_intro < 4 * 1000)
+                    if (durata_intro < 4 * 1000)
                     {
                         throw new Exception(config.term(
                             "Partita non valida, la durata dell'INTRO deve essere di almeno 4 secondi",
                             "Invalid gameplay, the length of INTRO must be at least 4 seconds"));
                     }
 
-                    if (quanti_gameplay < 4 * 1000)
+                    if (durata_gameplay < 4 * 1000)
                     {
                         throw new Exception(config.term(
                             "Partita non valida, la durata del GAMEPLAY deve essere di almeno 8 secondi",
@@ -1096,7 +1096,7 @@ namespace IxviVan
                     // This is an else-if chain, so at most one warning is shown. A long intro
                     // hides any gameplay or total warning. None of these branches throws, so the
                     // recording is kept.
-                    if (quanti_intro > 90 * 1000)
+                    if (durata_intro > 90 * 1000)
                     {
                         utility.ShowWarning(config.term(
                             "ATTENZIONE: La durata della parte di INTRO è superiore al minuto e mezzo.\n" +
@@ -1108,7 +1108,7 @@ namespace IxviVan
                             "\nBest range is about 30-60 seconds, but in some situation this is correct (for example if this game has a beautiful intro)" +
                             "\nNOTICE: This is a warning can be ignored, the game is correctly recorded"));
                     }
-                    else if (quanti_gameplay > 60 * 1000)
+                    else if (durata_gameplay > 60 * 1000)
                     {
                         utility.ShowWarning(config.term(
                             "ATTENZIONE: La durata della parte di GAMEPLAY è superiore al minuto.\n" +
