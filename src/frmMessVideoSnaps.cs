@@ -1441,7 +1441,7 @@ namespace IxviVan
                                                         "&software_name=" + Utility.EscapeUrlParameter(x.game_name) +
                                                         "&software_list=" + Utility.EscapeUrlParameter(x.game_list) +
                                                         "&nome_file=" + Utility.EscapeUrlParameter(x.folder_name));
-                                var response = utility.adb.request(url, browser, show_errors: false);
+                                utility.adb.request(url, browser, show_errors: false);
                             }
 
                             // invia a videosnaps a scopo di controllo
