@@ -869,13 +869,13 @@ namespace IxviVan
                 string gamename = lvw_data.game_name;
                 UtilityADB.GameSetup settings = utility.adb.GetGameSetup(config, browser, UtilityADB.GameSetup.GameSetupType.MAME_PLAY, lvw_data.game_name, lvw_data.entity, "", "");
 
-                var EmulatorProcess = new MameEmulator(txtEseguibileMame.Text);
+                var emulator = new MameEmulator(txtEseguibileMame.Text);
 
                 string cmd = "";
                 // The ROM search path lists the folder "roms" next to the executable first, then
                 // the three configured folders in order; empty text boxes are passed along as they
                 // stand.
-                string optSample = EmulatorProcess.parameterRomPath(new string[] {
+                string opzioni = emulator.parameterRomPath(new string[] {
                     mame_root + "\\roms",
                     txtPathRoms1.Text,
                     txtPathRoms2.Text,
@@ -885,34 +885,34 @@ namespace IxviVan
                     + txtOpzioniMame.Text
                     + " " + config.mame_videosnaps.mame_play_options + " " + settings.mame_extra
                     + (settings.read_config ? " -readconfig" : " -noreadconfig") + " " + gamename;
-                utility.log.Add("MAME PLAY: " + txtEseguibileMame.Text + " " + optSample);
+                utility.log.Add("MAME PLAY: " + txtEseguibileMame.Text + " " + opzioni);
                 try
                 {
-                    using var readWriteErrorProcess = new Process();
-                    readWriteErrorProcess.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMame.Text);
-                    readWriteErrorProcess.StartInfo.UseShellExecute = false;
-                    readWriteErrorProcess.StartInfo.FileName = txtEseguibileMame.Text;
-                    readWriteErrorProcess.StartInfo.Arguments = optSample;
-                    readWriteErrorProcess.StartInfo.RedirectStandardError = true;
-                    readWriteErrorProcess.StartInfo.CreateNoWindow = false;
-                    cmd = readWriteErrorProcess.StartInfo.FileName + " " + optSample;
+                    using var process = new Process();
+                    process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMame.Text);
+                    process.StartInfo.UseShellExecute = false;
+                    process.StartInfo.FileName = txtEseguibileMame.Text;
+                    process.StartInfo.Arguments = opzioni;
+                    process.StartInfo.RedirectStandardError = true;
+                    process.StartInfo.CreateNoWindow = false;
+                    cmd = process.StartInfo.FileName + " " + opzioni;
                     // Standard error is read to the end before WaitForExit; with stderr
                     // redirected, waiting first could block forever once the pipe buffer fills,
                     // because the emulator would stall writing to it.
-                    readWriteErrorProcess.Start();
+                    process.Start();
                     // The half-second pause comes before reading stderr; ReadToEnd itself blocks
                     // until the emulator closes the stream, so the form stays unresponsive for the
                     // whole test session.
                     System.Threading.Thread.Sleep(500);
-                    string msg = readWriteErrorProcess.StandardError.ReadToEnd().Trim();
-                    readWriteErrorProcess.WaitForExit();
+                    string msg = process.StandardError.ReadToEnd().Trim();
+                    process.WaitForExit();
                     // A non-zero exit code becomes an exception carrying MAME's own stderr text,
                     // or "EXIT CODE MAME n" when stderr was empty, so the user always sees some
                     // reason.
-                    if (readWriteErrorProcess.ExitCode != 0)
+                    if (process.ExitCode != 0)
                     {
                         if (msg == "")
-                            msg = "EXIT CODE MAME " + readWriteErrorProcess.ExitCode.ToString();
+                            msg = "EXIT CODE MAME " + process.ExitCode.ToString();
                         throw new Exception(msg);
                     }
                 }
