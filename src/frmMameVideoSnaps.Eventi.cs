@@ -392,10 +392,10 @@ namespace IxviVan
             }
             try
             {
-                UtilityADB.VideoConversion v = new UtilityADB.VideoConversion(config, coda_data);
-                v.output_type = UtilityADB.VideoConversion.OutputType.avi;
-                v.outout_file_name = dest;
-                ConvertToVideo(v, "mp4");
+                UtilityADB.VideoConversion conversione = new UtilityADB.VideoConversion(config, coda_data);
+                conversione.output_type = UtilityADB.VideoConversion.OutputType.avi;
+                conversione.outout_file_name = dest;
+                ConvertToVideo(conversione, "mp4");
                 // Shown only if ConvertToVideo returned without throwing.
                 utility.ShowInfo(config.term("Conversione terminata correttamente", "Video converted succesfully"));
             }

@@ -1090,17 +1090,17 @@ namespace IxviVan
 
         private void cmdConvertiMP4_Click(object sender, EventArgs e)
         {
-            var t = selectedCodaData;
+            var coda_data = selectedCodaData;
             // Conversion needs a single saved session with a folder name; the folder name also
             // gives the suggested output file name.
-            if (t == null || t.folder_name == "")
+            if (coda_data == null || coda_data.folder_name == "")
                 return;
 
             string out_file_name = "";
             try
             {
                 SaveFileDialog file_dlg = new SaveFileDialog();
-                file_dlg.FileName = t.folder_name + ".mp4";
+                file_dlg.FileName = coda_data.folder_name + ".mp4";
                 file_dlg.Filter = config.term("Video MP4|*.mp4|Tutti i file|*.*", "MP4 videos|*.mp4|All files|*.*");
                 file_dlg.FilterIndex = 0;
                 file_dlg.OverwritePrompt = true;
@@ -1113,13 +1113,13 @@ namespace IxviVan
 
             try
             {
-                UtilityADB.VideoConversion c = new UtilityADB.VideoConversion(config, t);
-                c.output_type = UtilityADB.VideoConversion.OutputType.mp4;
-                c.outout_file_name = out_file_name;
+                UtilityADB.VideoConversion conversione = new UtilityADB.VideoConversion(config, coda_data);
+                conversione.output_type = UtilityADB.VideoConversion.OutputType.mp4;
+                conversione.outout_file_name = out_file_name;
 
                 // ConvertToVideo is expected to throw on failure, since the success message
                 // follows it with no check of its own.
-                ConvertToVideo(c, "mp4");
+                ConvertToVideo(conversione, "mp4");
 
                 utility.ShowInfo(config.term("Conversione terminata correttamente", "Video converted succesfully"));
             }
