@@ -745,14 +745,14 @@ namespace IxviVan
                 switch (lvw_data.status)
                 {
                     case 0: //IN ARRIVO
-                    case 1: //APERTO
+                    case Costanti.VideoSnaps_Stato.STATO_LIBERO: //APERTO
                         cmdRegistraPartita.Enabled = true;
                         cmdStatoPrenota.Enabled = lvw_data.richiede_prenotazione || is_admin;
                         cmdStatoLibero.Enabled = false;
                         cmdStatoNota.Enabled = false;
                         cmdStatoErrore.Enabled = true;
                         break;
-                    case 2: //PRENOTATO
+                    case Costanti.VideoSnaps_Stato.STATO_PRENOTATO: //PRENOTATO
                         cmdRegistraPartita.Enabled = is_my_game || is_admin;
                         cmdStatoPrenota.Enabled = false;
                         // && binds tighter than ||, so an administrator always gets these buttons;
@@ -762,28 +762,28 @@ namespace IxviVan
                         cmdStatoNota.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoErrore.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         break;
-                    case 3: //INCOMPLETO
+                    case Costanti.VideoSnaps_Stato.STATO_IN_CORSO: //INCOMPLETO
                         cmdRegistraPartita.Enabled = is_my_game || is_admin;
                         cmdStatoPrenota.Enabled = false;
                         cmdStatoLibero.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoNota.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoErrore.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         break;
-                    case 4: //CHIUSO
+                    case Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE: //CHIUSO
                         cmdRegistraPartita.Enabled = is_admin;
                         cmdStatoPrenota.Enabled = is_admin;
                         cmdStatoLibero.Enabled = is_admin;
                         cmdStatoNota.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoErrore.Enabled = is_admin;
                         break;
-                    case 9: //FINITO
+                    case Costanti.VideoSnaps_Stato.STATO_OK: //FINITO
                         cmdRegistraPartita.Enabled = true;
                         cmdStatoPrenota.Enabled = true;
                         cmdStatoLibero.Enabled = false;
                         cmdStatoNota.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoErrore.Enabled = true;
                         break;
-                    case 8: //CORROTTO
+                    case Costanti.VideoSnaps_Stato.STATO_ERRORE: //CORROTTO
                         cmdRegistraPartita.Enabled = true;
                         cmdStatoPrenota.Enabled = true;
                         cmdStatoLibero.Enabled = is_admin;
