@@ -616,7 +616,7 @@ namespace IxviVan
                 ListViewItem item = lvwGames.SelectedItems[0];
                 // The tag is cast with "as" and used straight away, so a tag of some other type
                 // throws instead of returning null.
-                if (item.Tag == null || item.Tag == null || !(item.Tag as lvwGamesData).ok)
+                if (item.Tag == null || !(item.Tag as lvwGamesData).ok)
                     return null;
                 return item;
             }
@@ -1138,7 +1138,7 @@ namespace IxviVan
 
                 ListViewItem item = lvwCoda.SelectedItems[0];
                 // A saved session with an empty game name counts as no selection.
-                if (item.Tag == null || item.Tag == null || (item.Tag as UtilityADB.SavedGameData).game_name == "")
+                if (item.Tag == null || (item.Tag as UtilityADB.SavedGameData).game_name == "")
                     return null;
                 return item;
             }
