@@ -95,32 +95,32 @@ namespace IxviVan
                 lblLogConversione.Text = config.term("Generazione file video non compresso...", "Generating raw video file...");
                 System.Windows.Forms.Application.DoEvents();
                 // CREA FILE AVI MAME (non compresso)
-                string mamemp4 = Path.Combine(config.mame_videosnaps.output_path, data.game_data.folder_name + ".raw.avi");
+                string raw_avi_file = Path.Combine(config.mame_videosnaps.output_path, data.game_data.folder_name + ".raw.avi");
                 // The emulator writes the -aviwrite file into the "snap" folder under its own
                 // directory, which is also the working directory set below. It is moved to the
                 // output folder afterwards.
                 string mame_file_name = Path.Combine(mame_path, "snap", data.game_data.folder_name + ".raw.avi");
-                if (File.Exists(mamemp4))
+                if (File.Exists(raw_avi_file))
                 {
                     string msg = config.term("Un file AVI RAW è già presente nella cartella di lavoro.\nPosso riutilizzarlo?", "An AVI RAW file exists in the working folder.\nCan I use this file?");
                     if (utility.QuestionBox(msg) != DialogResult.Yes)
                     {
-                        Utility.DeleteFile(mamemp4, true);
+                        Utility.DeleteFile(raw_avi_file, true);
                     }
                 }
                 // This branch runs when no raw AVI exists yet, or when the user refused to reuse
                 // the old one and it was deleted above. Otherwise the slow emulator replay is
                 // skipped.
-                if (!File.Exists(mamemp4))
+                if (!File.Exists(raw_avi_file))
                 {
                     // COPIA FILE NVRAM e CFG
-                    string mame_file_nvram_path = Path.Combine(input_path, "nvram");
-                    string save_file_nvram_path = Path.Combine(mame_path, "nvram\\" + game_name);
+                    string nvram_path_origin = Path.Combine(input_path, "nvram");
+                    string nvram_path_destination = Path.Combine(mame_path, "nvram\\" + game_name);
                     // The game's nvram folder is wiped and rebuilt so the replay starts only from
                     // the saved state of this recording, with no leftovers from earlier sessions.
-                    Utility.DeleteDirectory(save_file_nvram_path, true);
-                    Utility.CreateDirectory(save_file_nvram_path);
-                    if (Directory.Exists(mame_file_nvram_path)) { Utility.CopyDirectory(mame_file_nvram_path, save_file_nvram_path, true); }
+                    Utility.DeleteDirectory(nvram_path_destination, true);
+                    Utility.CreateDirectory(nvram_path_destination);
+                    if (Directory.Exists(nvram_path_origin)) { Utility.CopyDirectory(nvram_path_origin, nvram_path_destination, true); }
                     string cfg_file_origin = Path.Combine(input_path, game_name + ".cfg");
                     string cfg_file_destination = Path.Combine(mame_path, "cfg", game_name + ".cfg");
                     // Each support file (cfg, dif, hi, inp, timecode) is deleted at its
@@ -192,11 +192,11 @@ namespace IxviVan
                     }
                     // CONTROLLI
                     if (!File.Exists(mame_file_name)) { throw new System.Exception("File avi Mame non generato correttamente!"); }
-                    Utility.DeleteFile(mamemp4, true);
-                    Utility.MoveFile(mame_file_name, mamemp4, true);
+                    Utility.DeleteFile(raw_avi_file, true);
+                    Utility.MoveFile(mame_file_name, raw_avi_file, true);
                 }
                 // This check also covers the reuse path, where the emulator did not run.
-                if (!File.Exists(mamemp4)) { throw new System.Exception(config.term("File avi Mame non generato correttamente!", "AVI raw Mame not generated!")); }
+                if (!File.Exists(raw_avi_file)) { throw new System.Exception(config.term("File avi Mame non generato correttamente!", "AVI raw Mame not generated!")); }
 
 
                 // PERCORSO LIBRERIA
@@ -211,19 +211,19 @@ namespace IxviVan
                 {
                     // Intro and gameplay segments come from the timecode file. Each gives a start
                     // time, a length (elapsed) and a starting frame used for the fades.
-                    UtilityADB.TimeCodeFile.TimeCodeData xI = data.timecode_file.TagIntroStart();
-                    UtilityADB.TimeCodeFile.TimeCodeData yI = data.timecode_file.TagIntroStop();
-                    UtilityADB.TimeCodeFile.TimeCodeData xG = data.timecode_file.TagGameplayStart();
-                    UtilityADB.TimeCodeFile.TimeCodeData yG = data.timecode_file.TagGameplayStop();
+                    UtilityADB.TimeCodeFile.TimeCodeData intro_start = data.timecode_file.TagIntroStart();
+                    UtilityADB.TimeCodeFile.TimeCodeData intro_stop = data.timecode_file.TagIntroStop();
+                    UtilityADB.TimeCodeFile.TimeCodeData gameplay_start = data.timecode_file.TagGameplayStart();
+                    UtilityADB.TimeCodeFile.TimeCodeData gameplay_stop = data.timecode_file.TagGameplayStop();
                     // PART1
                     args = "-y -i " + Utility.EscapeShellParameter(videomp4 + ".raw.avi", true) +
-                           " -ss " + xG.start + " -t " + yG.elapsed +
-                           " -c:a copy -c:v rawvideo -vf fade=in:" + xG.frame_start.ToString("0") + ":30,fade=out:" + (yG.frame_start - 20).ToString("0") + ":20 " + Utility.EscapeShellParameter(videomp4 + ".raw.part1.avi", true);
+                           " -ss " + gameplay_start.start + " -t " + gameplay_stop.elapsed +
+                           " -c:a copy -c:v rawvideo -vf fade=in:" + gameplay_start.frame_start.ToString("0") + ":30,fade=out:" + (gameplay_stop.frame_start - 20).ToString("0") + ":20 " + Utility.EscapeShellParameter(videomp4 + ".raw.part1.avi", true);
                     format_commands.Add(args);
                     // PART2
                     args = "-y -i " + Utility.EscapeShellParameter(videomp4 + ".raw.avi", true) +
-                           " -ss " + xI.start + " -t " + yI.elapsed +
-                           " -c:a copy -c:v rawvideo -vf fade=in:" + xI.frame_start.ToString("0") + ":30,fade=out:" + (yI.frame_start - 5).ToString("0") + ":5 " + Utility.EscapeShellParameter(videomp4 + ".raw.part2.avi", true);
+                           " -ss " + intro_start.start + " -t " + intro_stop.elapsed +
+                           " -c:a copy -c:v rawvideo -vf fade=in:" + intro_start.frame_start.ToString("0") + ":30,fade=out:" + (intro_stop.frame_start - 5).ToString("0") + ":5 " + Utility.EscapeShellParameter(videomp4 + ".raw.part2.avi", true);
                     format_commands.Add(args);
 
                     if (data.output_type == UtilityADB.VideoConversion.OutputType.mp4)
