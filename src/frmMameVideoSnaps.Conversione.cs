@@ -445,7 +445,7 @@ namespace IxviVan
         public int PrenotaGioco(string game_name, string entity)
         {
             bool gioco_gia_realizzato = false;
-            bool choose = false;
+            bool prenotazione_impedita = false;
             if (entity == "") return 0;
             if (!lvwGamesData.RichiedePrenotazione(entity)) return 0;
 
@@ -462,20 +462,20 @@ namespace IxviVan
                 else if (record.status == Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE)
                 {
                     // Il gioco è segnato come non compatibile, e impedisco la prenotazione!
-                    choose = true;
+                    prenotazione_impedita = true;
                 }
                 else if ((record.author != cboUserName.Text) &&
                          ((record.status == Costanti.VideoSnaps_Stato.STATO_IN_CORSO) ||
                           (record.status == Costanti.VideoSnaps_Stato.STATO_PRENOTATO)))
                 {
                     // Il gioco è stato prenotato da un altro utente, e impedisco la prenotazione!
-                    choose = true;
+                    prenotazione_impedita = true;
                 }
 
             }
 
             // This is reached only when the server returned a record, so record is not null here.
-            if (choose)
+            if (prenotazione_impedita)
             {
                 string prenotato_da = "";
                 if (record.date_gameplay != "") { prenotato_da = Format.Date(record.date_gameplay); }
@@ -495,8 +495,7 @@ namespace IxviVan
                                          "\nVuoi prenotarlo per fare un altro video?"
                                         ,"The game " + game_name + " has been already done" + (record.author != cboUserName.Text ? " by " + record.author : "") + (prenotato_da != "" ? " on date " + prenotato_da : "") +
                                          "\nWould you make a better gameplay?");
-                DialogResult response = utility.QuestionBox(msg);
-                if (response != DialogResult.Yes)
+                if (utility.QuestionBox(msg) != DialogResult.Yes)
                 {
                     return 0;
                 }
@@ -513,10 +512,10 @@ namespace IxviVan
                                 (data.user.is_administrator ? "&date=" + Utility.EscapeUrlParameter(dtpToday.Value.ToString("yyyy-MM-dd").Replace("-", "")) : "&date=" + Utility.EscapeUrlParameter(DateTime.Now.ToString("yyyy-MM-dd").Replace("-", ""))) +
                                 "&entity=" + Utility.EscapeUrlParameter(entity));
 
-            UtilityADB.Request response2 = utility.adb.request(url, browser, true);
-            if (response2.ok)
+            UtilityADB.Request response = utility.adb.request(url, browser, true);
+            if (response.ok)
             {
-                videosnaps_id = response2.getInt32("videosnaps_id", 0);
+                videosnaps_id = response.getInt32("videosnaps_id", 0);
             }
             return videosnaps_id;
         }
