@@ -547,7 +547,6 @@ namespace IxviVan
                     record.date_gameplay = response.nodeString(node, "date_gameplay", "");
                     record.status = response.nodeInt32(node, "status", 0);
                     record.note = response.nodeString(node, "note", "");
-                    record.status = response.nodeInt32(node, "status", 0);
                 }
             }
             return record;
