@@ -433,38 +433,38 @@ namespace IxviVan
                     {
                         foreach (XmlNode program in programs.ChildNodes)
                         {
-                            ToolStripMenuItem items = null;
+                            ToolStripMenuItem submenu = null;
                             string menu = request.nodeString(program, "menu", "");
                             if (menu != "")
                             {
                                 // Menu groups are found by Name. The first program with a given
                                 // menu value creates the submenu, and later ones are added under
                                 // it. Programs with an empty menu value go at the top level.
-                                items = mnuGoogleDrive.Items[menu] as ToolStripMenuItem;
-                                if (items == null)
+                                submenu = mnuGoogleDrive.Items[menu] as ToolStripMenuItem;
+                                if (submenu == null)
                                 {
-                                    items = new ToolStripMenuItem();
-                                    items.Text = menu;
-                                    items.Name = request.nodeString(program, "menu", "");
-                                    items.Tag = items.Name;
-                                    mnuGoogleDrive.Items.Add(items);
+                                    submenu = new ToolStripMenuItem();
+                                    submenu.Text = menu;
+                                    submenu.Name = request.nodeString(program, "menu", "");
+                                    submenu.Tag = submenu.Name;
+                                    mnuGoogleDrive.Items.Add(submenu);
                                 }
                             }
 
-                            ToolStripMenuItem menu2 = new ToolStripMenuItem();
-                            menu2.Text = request.nodeString(program, "version", "");
+                            ToolStripMenuItem program_item = new ToolStripMenuItem();
+                            program_item.Text = request.nodeString(program, "version", "");
                             // The download url travels in Tag and is read back by
                             // mnuGoogleDrive_Click.
-                            menu2.Tag = request.nodeString(program, "url", "");
-                            menu2.Click += mnuGoogleDrive_Click;
+                            program_item.Tag = request.nodeString(program, "url", "");
+                            program_item.Click += mnuGoogleDrive_Click;
 
-                            if (items != null)
+                            if (submenu != null)
                             {
-                                items.DropDownItems.Add(menu2);
+                                submenu.DropDownItems.Add(program_item);
                             }
                             else
                             {
-                                mnuGoogleDrive.Items.Add(menu2);
+                                mnuGoogleDrive.Items.Add(program_item);
                             }
                         }
                     }
@@ -506,33 +506,33 @@ namespace IxviVan
                     {
                         foreach (XmlNode program in programs.ChildNodes)
                         {
-                            ToolStripMenuItem items = null;
+                            ToolStripMenuItem submenu = null;
                             string menu = request.nodeString(program, "menu", "");
                             if (menu != "")
                             {
-                                items = mnuGoogleDrive.Items[menu] as ToolStripMenuItem;
-                                if (items == null)
+                                submenu = mnuGoogleDrive.Items[menu] as ToolStripMenuItem;
+                                if (submenu == null)
                                 {
-                                    items = new ToolStripMenuItem();
-                                    items.Text = menu;
-                                    items.Name = request.nodeString(program, "menu", "");
-                                    items.Tag = items.Name;
-                                    mnuGoogleDrive.Items.Add(items);
+                                    submenu = new ToolStripMenuItem();
+                                    submenu.Text = menu;
+                                    submenu.Name = request.nodeString(program, "menu", "");
+                                    submenu.Tag = submenu.Name;
+                                    mnuGoogleDrive.Items.Add(submenu);
                                 }
                             }
 
-                            ToolStripMenuItem menu2 = new ToolStripMenuItem();
-                            menu2.Text = request.nodeString(program, "version", "");
-                            menu2.Tag = request.nodeString(program, "url", "");
-                            menu2.Click += mnuGoogleDrive_Click;
+                            ToolStripMenuItem program_item = new ToolStripMenuItem();
+                            program_item.Text = request.nodeString(program, "version", "");
+                            program_item.Tag = request.nodeString(program, "url", "");
+                            program_item.Click += mnuGoogleDrive_Click;
 
-                            if (items != null)
+                            if (submenu != null)
                             {
-                                items.DropDownItems.Add(menu2);
+                                submenu.DropDownItems.Add(program_item);
                             }
                             else
                             {
-                                mnuGoogleDrive.Items.Add(menu2);
+                                mnuGoogleDrive.Items.Add(program_item);
                             }
                         }
                     }
