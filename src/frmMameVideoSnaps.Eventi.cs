@@ -33,7 +33,7 @@ namespace IxviVan
                     // se non ho un videosnaps (video avi), ne devo creare uno nuovo
                     if (d.videosnaps_id == 0) d.videosnaps_id = PrenotaGioco(d.game_name, d.entity);
                     // elimino eventuali gameplay di questo gioco
-                    List<string> directories = Directory.GetDirectories(config.mame_videosnaps.input_path, d.game_name + "." + d.entity + ".*", SearchOption.TopDirectoryOnly).Select<string, string>(x => Path.GetFileName(x).ToLower()).OrderBy<string, string>(x => (x)).ToList<string>(); ;
+                    List<string> directories = Directory.GetDirectories(config.mame_videosnaps.input_path, d.game_name + "." + d.entity + ".*", SearchOption.TopDirectoryOnly).Select(x => Path.GetFileName(x).ToLower()).OrderBy(x => x).ToList();
                     // The pattern matches local gameplay folders named game_name.entity.* that
                     // have not been sent to the server yet. Names come back lower-cased and
                     // without their path. Any answer but Yes skips the whole game, including the
