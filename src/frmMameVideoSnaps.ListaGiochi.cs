@@ -26,7 +26,7 @@ namespace IxviVan
                 if (elenco_giochi.Count == 0) return;
                 string game_names = string.Join(";", elenco_giochi.OrderBy(x => x).ToList());
                 string url = config.url("/service_arcade.php?ajax=videosnaps_uploaded" + "&login_token=" + Utility.EscapeUrlParameter(config.website.login_token) + "&autore=" + Utility.EscapeUrlParameter(autore) + "&elenco_giochi=" + Utility.EscapeUrlParameter(game_names));
-                var req = utility.adb.request(url, browser);
+                utility.adb.request(url, browser);
             }
             catch { }
         }
@@ -128,10 +128,10 @@ namespace IxviVan
 
                 // The "roms" folder next to the emulator executable is searched first. Each
                 // folder is added only if it exists, and Distinct drops a path listed twice.
-                string directory_roms_mame = Path.GetDirectoryName(txtEseguibileMame.Text);
+                string mame_path = Path.GetDirectoryName(txtEseguibileMame.Text);
                 List<string> directories = new List<string>();
-                if (Directory.Exists(Path.Combine(directory_roms_mame, "roms")))
-                    directories.Add(Path.Combine(directory_roms_mame, "roms"));
+                if (Directory.Exists(Path.Combine(mame_path, "roms")))
+                    directories.Add(Path.Combine(mame_path, "roms"));
                 if (txtPathRoms1.Exists())
                     directories.Add(txtPathRoms1.Text);
                 if (txtPathRoms2.Exists())
@@ -209,9 +209,9 @@ namespace IxviVan
                                 .Select(x => Path.GetFileName(x).ToLower())
                                 .ToList());
                     }
-                    foreach (string precGame_name in files_nomi)
+                    foreach (string file_name in files_nomi)
                     {
-                        string game_name = precGame_name;
+                        string game_name = file_name;
                         // Removes the extension, so "pacman.zip" and "pacman.7z" both give
                         // "pacman". A dot in the first position is kept, so ".zip" stays as it is.
                         // Distinct then leaves one entry per game.
