@@ -4,7 +4,7 @@ namespace IxviVan
 {
 	public partial class frmMameVideoSnaps : Form
 	{
-		#region Enums
+		#region lvwGamesData
 
 		/// <summary>
 		/// One capture entry in the games list; fields default to empty strings, zero ids and
@@ -77,6 +77,6 @@ namespace IxviVan
 			public string video_mp4 = "";
 		}
 
-		#endregion Enums
+		#endregion lvwGamesData
 	}
 }
