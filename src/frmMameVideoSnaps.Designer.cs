@@ -536,7 +536,7 @@ namespace IxviVan
             this.chkArcadeOnly.Name = "chkArcadeOnly";
             this.toolTip.SetToolTip(this.chkArcadeOnly, resources.GetString("chkArcadeOnly.ToolTip"));
             this.chkArcadeOnly.UseVisualStyleBackColor = true;
-            this.chkArcadeOnly.CheckedChanged += new System.EventHandler(this.chkIncludiMess_CheckedChanged);
+            this.chkArcadeOnly.CheckedChanged += new System.EventHandler(this.chkArcadeOnly_CheckedChanged);
             // 
             // panel4
             // 

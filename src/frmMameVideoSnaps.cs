@@ -931,7 +931,7 @@ namespace IxviVan
             }
         }
 
-        private void chkIncludiMess_CheckedChanged(object sender, EventArgs e)
+        private void chkArcadeOnly_CheckedChanged(object sender, EventArgs e)
         {
             if (application_loading)
                 return;
