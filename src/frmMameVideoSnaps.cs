@@ -616,7 +616,7 @@ namespace IxviVan
                 ListViewItem item = lvwGames.SelectedItems[0];
                 // The tag is cast with "as" and used straight away, so a tag of some other type
                 // throws instead of returning null.
-                if (item.Tag == null || item.Tag == null || !(item.Tag as lvwGamesData).ok)
+                if (item.Tag == null || !(item.Tag as lvwGamesData).ok)
                     return null;
                 return item;
             }
@@ -745,14 +745,14 @@ namespace IxviVan
                 switch (lvw_data.status)
                 {
                     case 0: //IN ARRIVO
-                    case 1: //APERTO
+                    case Costanti.VideoSnaps_Stato.STATO_LIBERO: //APERTO
                         cmdRegistraPartita.Enabled = true;
                         cmdStatoPrenota.Enabled = lvw_data.richiede_prenotazione || is_admin;
                         cmdStatoLibero.Enabled = false;
                         cmdStatoNota.Enabled = false;
                         cmdStatoErrore.Enabled = true;
                         break;
-                    case 2: //PRENOTATO
+                    case Costanti.VideoSnaps_Stato.STATO_PRENOTATO: //PRENOTATO
                         cmdRegistraPartita.Enabled = is_my_game || is_admin;
                         cmdStatoPrenota.Enabled = false;
                         // && binds tighter than ||, so an administrator always gets these buttons;
@@ -762,28 +762,28 @@ namespace IxviVan
                         cmdStatoNota.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoErrore.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         break;
-                    case 3: //INCOMPLETO
+                    case Costanti.VideoSnaps_Stato.STATO_IN_CORSO: //INCOMPLETO
                         cmdRegistraPartita.Enabled = is_my_game || is_admin;
                         cmdStatoPrenota.Enabled = false;
                         cmdStatoLibero.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoNota.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoErrore.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         break;
-                    case 4: //CHIUSO
+                    case Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE: //CHIUSO
                         cmdRegistraPartita.Enabled = is_admin;
                         cmdStatoPrenota.Enabled = is_admin;
                         cmdStatoLibero.Enabled = is_admin;
                         cmdStatoNota.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoErrore.Enabled = is_admin;
                         break;
-                    case 9: //FINITO
+                    case Costanti.VideoSnaps_Stato.STATO_OK: //FINITO
                         cmdRegistraPartita.Enabled = true;
                         cmdStatoPrenota.Enabled = true;
                         cmdStatoLibero.Enabled = false;
                         cmdStatoNota.Enabled = lvw_data.richiede_prenotazione && is_my_game || is_admin;
                         cmdStatoErrore.Enabled = true;
                         break;
-                    case 8: //CORROTTO
+                    case Costanti.VideoSnaps_Stato.STATO_ERRORE: //CORROTTO
                         cmdRegistraPartita.Enabled = true;
                         cmdStatoPrenota.Enabled = true;
                         cmdStatoLibero.Enabled = is_admin;
@@ -869,13 +869,13 @@ namespace IxviVan
                 string gamename = lvw_data.game_name;
                 UtilityADB.GameSetup settings = utility.adb.GetGameSetup(config, browser, UtilityADB.GameSetup.GameSetupType.MAME_PLAY, lvw_data.game_name, lvw_data.entity, "", "");
 
-                var EmulatorProcess = new MameEmulator(txtEseguibileMame.Text);
+                var emulator = new MameEmulator(txtEseguibileMame.Text);
 
                 string cmd = "";
                 // The ROM search path lists the folder "roms" next to the executable first, then
                 // the three configured folders in order; empty text boxes are passed along as they
                 // stand.
-                string optSample = EmulatorProcess.parameterRomPath(new string[] {
+                string opzioni = emulator.parameterRomPath(new string[] {
                     mame_root + "\\roms",
                     txtPathRoms1.Text,
                     txtPathRoms2.Text,
@@ -885,34 +885,34 @@ namespace IxviVan
                     + txtOpzioniMame.Text
                     + " " + config.mame_videosnaps.mame_play_options + " " + settings.mame_extra
                     + (settings.read_config ? " -readconfig" : " -noreadconfig") + " " + gamename;
-                utility.log.Add("MAME PLAY: " + txtEseguibileMame.Text + " " + optSample);
+                utility.log.Add("MAME PLAY: " + txtEseguibileMame.Text + " " + opzioni);
                 try
                 {
-                    using var readWriteErrorProcess = new Process();
-                    readWriteErrorProcess.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMame.Text);
-                    readWriteErrorProcess.StartInfo.UseShellExecute = false;
-                    readWriteErrorProcess.StartInfo.FileName = txtEseguibileMame.Text;
-                    readWriteErrorProcess.StartInfo.Arguments = optSample;
-                    readWriteErrorProcess.StartInfo.RedirectStandardError = true;
-                    readWriteErrorProcess.StartInfo.CreateNoWindow = false;
-                    cmd = readWriteErrorProcess.StartInfo.FileName + " " + optSample;
+                    using var process = new Process();
+                    process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(txtEseguibileMame.Text);
+                    process.StartInfo.UseShellExecute = false;
+                    process.StartInfo.FileName = txtEseguibileMame.Text;
+                    process.StartInfo.Arguments = opzioni;
+                    process.StartInfo.RedirectStandardError = true;
+                    process.StartInfo.CreateNoWindow = false;
+                    cmd = process.StartInfo.FileName + " " + opzioni;
                     // Standard error is read to the end before WaitForExit; with stderr
                     // redirected, waiting first could block forever once the pipe buffer fills,
                     // because the emulator would stall writing to it.
-                    readWriteErrorProcess.Start();
+                    process.Start();
                     // The half-second pause comes before reading stderr; ReadToEnd itself blocks
                     // until the emulator closes the stream, so the form stays unresponsive for the
                     // whole test session.
                     System.Threading.Thread.Sleep(500);
-                    string msg = readWriteErrorProcess.StandardError.ReadToEnd().Trim();
-                    readWriteErrorProcess.WaitForExit();
+                    string msg = process.StandardError.ReadToEnd().Trim();
+                    process.WaitForExit();
                     // A non-zero exit code becomes an exception carrying MAME's own stderr text,
                     // or "EXIT CODE MAME n" when stderr was empty, so the user always sees some
                     // reason.
-                    if (readWriteErrorProcess.ExitCode != 0)
+                    if (process.ExitCode != 0)
                     {
                         if (msg == "")
-                            msg = "EXIT CODE MAME " + readWriteErrorProcess.ExitCode.ToString();
+                            msg = "EXIT CODE MAME " + process.ExitCode.ToString();
                         throw new Exception(msg);
                     }
                 }
@@ -931,7 +931,7 @@ namespace IxviVan
             }
         }
 
-        private void chkIncludiMess_CheckedChanged(object sender, EventArgs e)
+        private void chkArcadeOnly_CheckedChanged(object sender, EventArgs e)
         {
             if (application_loading)
                 return;
@@ -1090,17 +1090,17 @@ namespace IxviVan
 
         private void cmdConvertiMP4_Click(object sender, EventArgs e)
         {
-            var t = selectedCodaData;
+            var coda_data = selectedCodaData;
             // Conversion needs a single saved session with a folder name; the folder name also
             // gives the suggested output file name.
-            if (t == null || t.folder_name == "")
+            if (coda_data == null || coda_data.folder_name == "")
                 return;
 
             string out_file_name = "";
             try
             {
                 SaveFileDialog file_dlg = new SaveFileDialog();
-                file_dlg.FileName = t.folder_name + ".mp4";
+                file_dlg.FileName = coda_data.folder_name + ".mp4";
                 file_dlg.Filter = config.term("Video MP4|*.mp4|Tutti i file|*.*", "MP4 videos|*.mp4|All files|*.*");
                 file_dlg.FilterIndex = 0;
                 file_dlg.OverwritePrompt = true;
@@ -1113,13 +1113,13 @@ namespace IxviVan
 
             try
             {
-                UtilityADB.VideoConversion c = new UtilityADB.VideoConversion(config, t);
-                c.output_type = UtilityADB.VideoConversion.OutputType.mp4;
-                c.output_file_name = out_file_name;
+                UtilityADB.VideoConversion conversione = new UtilityADB.VideoConversion(config, coda_data);
+                conversione.output_type = UtilityADB.VideoConversion.OutputType.mp4;
+                conversione.output_file_name = out_file_name;
 
                 // ConvertToVideo is expected to throw on failure, since the success message
                 // follows it with no check of its own.
-                ConvertToVideo(c, "mp4");
+                ConvertToVideo(conversione, "mp4");
 
                 utility.ShowInfo(config.term("Conversione terminata correttamente", "Video converted succesfully"));
             }
@@ -1138,7 +1138,7 @@ namespace IxviVan
 
                 ListViewItem item = lvwCoda.SelectedItems[0];
                 // A saved session with an empty game name counts as no selection.
-                if (item.Tag == null || item.Tag == null || (item.Tag as UtilityADB.SavedGameData).game_name == "")
+                if (item.Tag == null || (item.Tag as UtilityADB.SavedGameData).game_name == "")
                     return null;
                 return item;
             }
