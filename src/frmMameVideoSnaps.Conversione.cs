@@ -211,19 +211,19 @@ namespace IxviVan
                 {
                     // Intro and gameplay segments come from the timecode file. Each gives a start
                     // time, a length (elapsed) and a starting frame used for the fades.
-                    UtilityADB.TimeCodeFile.TimeCodeData intro_start = data.timecode_file.TagIntroStart();
-                    UtilityADB.TimeCodeFile.TimeCodeData intro_stop = data.timecode_file.TagIntroStop();
-                    UtilityADB.TimeCodeFile.TimeCodeData gameplay_start = data.timecode_file.TagGameplayStart();
-                    UtilityADB.TimeCodeFile.TimeCodeData gameplay_stop = data.timecode_file.TagGameplayStop();
+                    UtilityADB.TimeCodeFile.TimeCodeData tag_intro_start = data.timecode_file.TagIntroStart();
+                    UtilityADB.TimeCodeFile.TimeCodeData tag_intro_stop = data.timecode_file.TagIntroStop();
+                    UtilityADB.TimeCodeFile.TimeCodeData tag_gameplay_start = data.timecode_file.TagGameplayStart();
+                    UtilityADB.TimeCodeFile.TimeCodeData tag_gameplay_stop = data.timecode_file.TagGameplayStop();
                     // PART1
                     args = "-y -i " + Utility.EscapeShellParameter(videomp4 + ".raw.avi", true) +
-                           " -ss " + gameplay_start.start + " -t " + gameplay_stop.elapsed +
-                           " -c:a copy -c:v rawvideo -vf fade=in:" + gameplay_start.frame_start.ToString("0") + ":30,fade=out:" + (gameplay_stop.frame_start - 20).ToString("0") + ":20 " + Utility.EscapeShellParameter(videomp4 + ".raw.part1.avi", true);
+                           " -ss " + tag_gameplay_start.start + " -t " + tag_gameplay_stop.elapsed +
+                           " -c:a copy -c:v rawvideo -vf fade=in:" + tag_gameplay_start.frame_start.ToString("0") + ":30,fade=out:" + (tag_gameplay_stop.frame_start - 20).ToString("0") + ":20 " + Utility.EscapeShellParameter(videomp4 + ".raw.part1.avi", true);
                     format_commands.Add(args);
                     // PART2
                     args = "-y -i " + Utility.EscapeShellParameter(videomp4 + ".raw.avi", true) +
-                           " -ss " + intro_start.start + " -t " + intro_stop.elapsed +
-                           " -c:a copy -c:v rawvideo -vf fade=in:" + intro_start.frame_start.ToString("0") + ":30,fade=out:" + (intro_stop.frame_start - 5).ToString("0") + ":5 " + Utility.EscapeShellParameter(videomp4 + ".raw.part2.avi", true);
+                           " -ss " + tag_intro_start.start + " -t " + tag_intro_stop.elapsed +
+                           " -c:a copy -c:v rawvideo -vf fade=in:" + tag_intro_start.frame_start.ToString("0") + ":30,fade=out:" + (tag_intro_stop.frame_start - 5).ToString("0") + ":5 " + Utility.EscapeShellParameter(videomp4 + ".raw.part2.avi", true);
                     format_commands.Add(args);
 
                     if (data.output_type == UtilityADB.VideoConversion.OutputType.mp4)

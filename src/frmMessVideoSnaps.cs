@@ -428,32 +428,32 @@ namespace IxviVan
             switch (lvw_data.status)
             {
                 case 0: //IN ARRIVO
-                case 1: //APERTO
+                case Costanti.VideoSnaps_Stato.STATO_LIBERO: //APERTO
                     cmdRegistraPartita.Enabled = true;
                     cmdStatoPrenota.Enabled = lvw_data.richiede_prenotazione || is_admin;
                     cmdStatoErrore.Enabled = true;
                     break;
-                case 2: //PRENOTATO
-                case 3: //INCOMPLETO
+                case Costanti.VideoSnaps_Stato.STATO_PRENOTATO: //PRENOTATO
+                case Costanti.VideoSnaps_Stato.STATO_IN_CORSO: //INCOMPLETO
                     cmdRegistraPartita.Enabled = is_my_game || is_admin;
                     cmdStatoLibero.Enabled = is_my_booking;
                     cmdStatoNota.Enabled = is_my_booking;
                     cmdStatoErrore.Enabled = is_my_booking;
                     break;
-                case 4: //CHIUSO
+                case Costanti.VideoSnaps_Stato.STATO_DA_CONVERTIRE: //CHIUSO
                     cmdRegistraPartita.Enabled = is_admin;
                     cmdStatoPrenota.Enabled = is_admin;
                     cmdStatoLibero.Enabled = is_admin;
                     cmdStatoNota.Enabled = is_my_booking;
                     cmdStatoErrore.Enabled = is_admin;
                     break;
-                case 9: //FINITO
+                case Costanti.VideoSnaps_Stato.STATO_OK: //FINITO
                     cmdRegistraPartita.Enabled = true;
                     cmdStatoPrenota.Enabled = true;
                     cmdStatoNota.Enabled = is_my_booking;
                     cmdStatoErrore.Enabled = true;
                     break;
-                case 8: //CORROTTO
+                case Costanti.VideoSnaps_Stato.STATO_ERRORE: //CORROTTO
                     cmdRegistraPartita.Enabled = true;
                     cmdStatoPrenota.Enabled = true;
                     cmdStatoLibero.Enabled = is_admin;
