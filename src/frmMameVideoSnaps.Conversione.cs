@@ -477,10 +477,10 @@ namespace IxviVan
             // This is reached only when the server returned a record, so record is not null here.
             if (prenotazione_impedita)
             {
-                string prenotato_da = "";
-                if (record.date_gameplay != "") { prenotato_da = Format.Date(record.date_gameplay); }
-                string msg = config.term("Il gioco " + game_name + " è stato prenotato da " + (record.author) + (prenotato_da != "" ? " in data " + prenotato_da : ""),
-                    "The game " + game_name + " is already reserved by " + (record.author) + (prenotato_da != "" ? " on date " + prenotato_da : ""));
+                string data_partita = "";
+                if (record.date_gameplay != "") { data_partita = Format.Date(record.date_gameplay); }
+                string msg = config.term("Il gioco " + game_name + " è stato prenotato da " + (record.author) + (data_partita != "" ? " in data " + data_partita : ""),
+                    "The game " + game_name + " is already reserved by " + (record.author) + (data_partita != "" ? " on date " + data_partita : ""));
                 // Mostro l'errore se ci sono problemi
                 utility.ShowWarning(msg);
                 return 0;
@@ -489,11 +489,11 @@ namespace IxviVan
             // A published game can be booked again only after the user confirms.
             if (gioco_gia_realizzato)
             {
-                string prenotato_da = "";
-                if (record.date_gameplay != "") { prenotato_da = Format.Date(record.date_gameplay); }
-                string msg = config.term("Il gioco " + game_name + " ha già un video pubblicato" + (record.author != cboUserName.Text ? " da " + record.author : "") + (prenotato_da != "" ? " il " + prenotato_da : "") +
+                string data_partita = "";
+                if (record.date_gameplay != "") { data_partita = Format.Date(record.date_gameplay); }
+                string msg = config.term("Il gioco " + game_name + " ha già un video pubblicato" + (record.author != cboUserName.Text ? " da " + record.author : "") + (data_partita != "" ? " il " + data_partita : "") +
                                          "\nVuoi prenotarlo per fare un altro video?"
-                                        ,"The game " + game_name + " has been already done" + (record.author != cboUserName.Text ? " by " + record.author : "") + (prenotato_da != "" ? " on date " + prenotato_da : "") +
+                                        ,"The game " + game_name + " has been already done" + (record.author != cboUserName.Text ? " by " + record.author : "") + (data_partita != "" ? " on date " + data_partita : "") +
                                          "\nWould you make a better gameplay?");
                 if (utility.QuestionBox(msg) != DialogResult.Yes)
                 {

@@ -698,10 +698,10 @@ namespace IxviVan
             // giochi mia prenotazione, un'altra prenotazione, un video congelato o sospeso
             if(frozen)
             {
-                string session = "";
-                if(single_data.date_gameplay != "") session = Format.Date(single_data.date_gameplay);
-                string error = config.term("Il gioco " + game_list + " / " + game_name + " è stato prenotato da " + single_data.author + (session != "" ? " in data " + session : ""),
-                    "The game " + game_list + " / " + game_name + " is already reserved by " + single_data.author + (session != "" ? " on date " + session : ""));
+                string data_partita = "";
+                if(single_data.date_gameplay != "") data_partita = Format.Date(single_data.date_gameplay);
+                string error = config.term("Il gioco " + game_list + " / " + game_name + " è stato prenotato da " + single_data.author + (data_partita != "" ? " in data " + data_partita : ""),
+                    "The game " + game_list + " / " + game_name + " is already reserved by " + single_data.author + (data_partita != "" ? " on date " + data_partita : ""));
                 utility.ShowWarning(error);
                 return 0; // operazione fallita
             }
@@ -709,10 +709,10 @@ namespace IxviVan
             // giochi con la prenotazione sospesa
             if (gioco_gia_realizzato)
             {
-                string session = "";
-                if (single_data.date_gameplay != "") session = Format.Date(single_data.date_gameplay);
-                string question = config.term("Il gioco " + game_list + " / " + game_name + " ha già un video pubblicato" + (single_data.author != cboUserName.Text ? " da " + single_data.author : "") + (session != "" ? " il " + session : "") + "\nVuoi prenotarlo per fare un altro video?",
-                    "The game " + game_list + " / " + game_name + " has been already done" + (single_data.author != cboUserName.Text ? " by " + single_data.author : "") + (session != "" ? " on date " + session : "") + "\nWould you make a better gameplay?");
+                string data_partita = "";
+                if (single_data.date_gameplay != "") data_partita = Format.Date(single_data.date_gameplay);
+                string question = config.term("Il gioco " + game_list + " / " + game_name + " ha già un video pubblicato" + (single_data.author != cboUserName.Text ? " da " + single_data.author : "") + (data_partita != "" ? " il " + data_partita : "") + "\nVuoi prenotarlo per fare un altro video?",
+                    "The game " + game_list + " / " + game_name + " has been already done" + (single_data.author != cboUserName.Text ? " by " + single_data.author : "") + (data_partita != "" ? " on date " + data_partita : "") + "\nWould you make a better gameplay?");
                 if(utility.QuestionBox(question)!= DialogResult.Yes) return 0;
             }
 
